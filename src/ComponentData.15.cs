@@ -265,7 +265,7 @@ namespace FenroVel
 
             try
             {
-                DataTable TempTable = GetModelList(AppID, comTypeId);
+                DataTable TempTable = GetModelList(AppID, comTypeId, "", "", true, false);
                 PopulateOptionalProperties(ref TempTable, comTypeId, false);
 
                 DataTable RetTable = TempTable.Clone();

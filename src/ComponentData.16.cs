@@ -456,7 +456,7 @@ namespace FenroVel
 
         private static bool IsNumericLiteral(string value)
         {
-            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number) && double.IsFinite(number);
+            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number) && !(double.IsNaN(number) || double.IsInfinity(number));
         }
 
         public bool InsertDocumentsCopy(string FileName, string description, string subFolder, string mainFolder, bool isWebFolder)

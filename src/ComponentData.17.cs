@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using FenvoRa;
 using Microsoft.VisualBasic.CompilerServices;
 using static HyDrawSystem.PropertySpec;
-using static HyDrawSystem.Utilities;
 
 namespace FenroVel
 {

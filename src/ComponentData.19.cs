@@ -536,19 +536,30 @@ namespace FenroVel
         public static bool IsHyDrawCall = false;
         public static bool UseSQLInHyDraw = false;
 
+        private bool ExecutePropertyUpdate(string oSql, PropertySpec compProperty, int fieldSize)
+        {
+            var argdata = new PropertySqlContext { compProperty = compProperty, Owner = this, oSql = oSql };
+            var argdata2 = new PropertyFieldSizeContext { fieldSize = fieldSize };
+            return UpdatePropertyToTable(ref argdata, ref argdata2);
+        }
+
+        private bool ExecutePropertyInsert(string oSql, PropertySpec compProperty, int fieldSize)
+        {
+            var argdata = new PropertySqlContext { compProperty = compProperty, Owner = this, oSql = oSql };
+            var argdata2 = new PropertyTypeFieldSizeContext { fieldSize = fieldSize };
+            return UpdatePropertyTypeToTable(ref argdata, ref argdata2);
+        }
+
         /// <summary>
-        /// The name and data type are copied into locals because properties cannot be passed by
-        /// ref. They are written back afterwards so any change made by the call reaches
-        /// compProperty.
+        /// The name and data type are copied into locals and written back to compProperty
+        /// after the call.
         /// </summary>
         private bool UpdatePropertyToTable(ref PropertySqlContext argdata, ref PropertyFieldSizeContext argdata2)
         {
             var propertyName = argdata.compProperty.Name;
             var nameType = (int)argdata.compProperty.Datatype;
-            var flag = TransactedCommandExicuteNonQuery(argdata.oSql, ref propertyName, ref nameType, out argdata2.fieldSize);
+            var flag = TransactedCommandExicuteNonQuery(argdata.oSql, propertyName, nameType, argdata2.fieldSize);
             argdata.compProperty.Name = propertyName;
-            // The int returned through ref is cast straight back to the enum without any range
-            // check.
             argdata.compProperty.Datatype = (PropertySpec.EnumDataType)nameType;
             return flag;
         }
@@ -557,7 +568,7 @@ namespace FenroVel
         {
             var propertyName = argdata.compProperty.Name;
             var nameType = (int)argdata.compProperty.Datatype;
-            var flag = TransactedCommandExicuteNonQuery(argdata.oSql, ref propertyName, ref nameType, out argdata2.fieldSize);
+            var flag = TransactedCommandExicuteNonQuery(argdata.oSql, propertyName, nameType, argdata2.fieldSize);
             argdata.compProperty.Name = propertyName;
             argdata.compProperty.Datatype = (PropertySpec.EnumDataType)nameType;
             return flag;

@@ -299,12 +299,5 @@ namespace FenroVel
 			return false;
 		}
 
-		private static string EscapeSqlLiteral(string value)
-		{
-			// A null value passes through unchanged, so it is spliced into the statement as an
-			// empty literal.
-			return value == null ? value : value.Replace("'", "''");
-		}
-
 	}
 }

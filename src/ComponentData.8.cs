@@ -4,15 +4,13 @@ using System.Data.Common;
 using System.Globalization;
 using System.Windows;
 using VestLocalization;
-using JalnoVikSystem;
+using HyDrawSystem;
 using Microsoft.Win32;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 namespace FenroVel;
 public partial class ComponentData : System.IDisposable
 {
-    private ResManager oResManager;
-
     #region Update DataTable
     public bool UpdatePropertyValue(string InternalName, int modelCodeID, string oValue)
     {
@@ -200,7 +198,7 @@ public partial class ComponentData : System.IDisposable
         return false;
     }
 
-    public bool UpdatePropertyValueNew(DataRow[] r, string InternalName, int modelCodeID, string oValue, JalnoVikSystem.PropertySpec compProperty)
+    public bool UpdatePropertyValueNew(DataRow[] r, string InternalName, int modelCodeID, string oValue, HyDrawSystem.PropertySpec compProperty)
     {
         #region Reader Conditions
         if (string.IsNullOrEmpty(oValue.Trim()))
@@ -324,7 +322,7 @@ public partial class ComponentData : System.IDisposable
                 fieldSize = 0;
                 try
                 {
-                    if (compProperty.Datatype == JalnoVikSystem.PropertySpec.EnumDataType.Text)
+                    if (compProperty.Datatype == HyDrawSystem.PropertySpec.EnumDataType.Text)
                     {
                         DataTable oComponentsTable;
                         oComponentsTable = GetComponentsLength(oLinkedTable, oTableName);
@@ -429,7 +427,7 @@ public partial class ComponentData : System.IDisposable
             fieldSize = 0;
             try
             {
-                if (compProperty.Datatype == JalnoVikSystem.PropertySpec.EnumDataType.Text)
+                if (compProperty.Datatype == HyDrawSystem.PropertySpec.EnumDataType.Text)
                 {
                     DataTable oComponentsTable;
                     oComponentsTable = GetComponentsLength(oLinkedTable, oTableName);

@@ -27,7 +27,6 @@ public partial class ComponentData : System.IDisposable {
 
 	const string EmptyCavityInternalName = "EmptyCavity";
 	const string InterfaceInternalName = "Interface";
-	static string PrevLibName;
 	protected virtual void Dispose(bool disposing)
 	{
 		if (!disposed) {

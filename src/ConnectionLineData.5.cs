@@ -533,7 +533,7 @@ namespace FenroVel
 		private static string SqlNumber(string text)
 		{
 			double number;
-			if (double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) && double.IsFinite(number))
+			if (double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) && !(double.IsNaN(number) || double.IsInfinity(number)))
 			{
 				return text.Trim();
 			}

@@ -1005,7 +1005,7 @@ namespace FenroVel
         private static bool TryFormatNumber(string value, out string literal)
         {
             double number;
-            if (double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) && double.IsFinite(number))
+            if (double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) && !(double.IsNaN(number) || double.IsInfinity(number)))
             {
                 literal = number.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
                 return true;

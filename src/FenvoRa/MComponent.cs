@@ -8,6 +8,7 @@ using FenroVel;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
+using My = FenroVel.My;
 
 namespace FenvoRa
 {
