@@ -2581,7 +2581,7 @@ namespace FenroVel
             }
             else
             {
-                return ((System.Collections.IEnumerable)oConn.GetSchema().Rows).OfType<System.Data.DataRow>().Any(dRow => dRow[2].ToString().ToLowerInvariant().Equals(TblName.ToLowerInvariant()));
+                return ((System.Collections.IEnumerable)oConn.GetSchema("Tables").Rows).OfType<System.Data.DataRow>().Any(dRow => dRow[2].ToString().ToLowerInvariant().Equals(TblName.ToLowerInvariant()));
             }
         }
 

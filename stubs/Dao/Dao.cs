@@ -20,7 +20,7 @@ namespace Microsoft.Office.Interop.Access.Dao
     {
         public virtual Database OpenDatabase(string Name, object Options = null, object ReadOnly = null, object Connect = null)
         {
-            string path = Name.Replace('\\', '/');
+            string path = System.Data.OleDb.JetSql.ActualPath(Name);
             if (!System.IO.File.Exists(path))
                 throw new COMException("Could not find file '" + Name + "'.", unchecked((int)0x800A0BBD));
             return new Database(path);
