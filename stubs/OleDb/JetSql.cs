@@ -1,9 +1,9 @@
 // Stand-in for the Access database engine's OLE DB provider (see OleDbConnection.cs): brings the Jet
 // SQL the library sends to SQLite. TOP n, #date# and {guid} literals, bare Yes/No/True/False,
-// DELETE <columns> FROM, a number run into a keyword ("=12and"), Jet column types in CREATE and
-// ALTER TABLE (text compares ignoring case, a Text(n) refuses longer text, COUNTER numbers rows),
-// and the ALTER TABLE forms SQLite lacks (ALTER COLUMN, ADD/DROP CONSTRAINT, AUTOINCREMENT
-// columns, several columns at once), done by rebuilding the table.
+// DELETE <columns> FROM, a number run into a keyword ("=12and"), alias.Table.Column, Jet column
+// types in CREATE and ALTER TABLE (text compares ignoring case, a Text(n) refuses longer text,
+// COUNTER numbers rows), and the ALTER TABLE forms SQLite lacks (ALTER COLUMN, ADD/DROP
+// CONSTRAINT, AUTOINCREMENT columns, several columns at once), done by rebuilding the table.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -132,7 +132,13 @@ namespace System.Data.OleDb
                 if (!IsSpace(token))
                     previous = token;
             }
+            // Access reads a derived table's column "Table.Column" as alias.Table.Column.
+            for (int i = 0; i + 4 < tokens.Count; i++)
+                if (IsName(tokens[i]) && tokens[i + 1] == "." && IsName(tokens[i + 2]) && tokens[i + 3] == "." && IsName(tokens[i + 4]))
+                    tokens.RemoveRange(i + 1, 2);
         }
+
+        private static bool IsName(string token) => token[0] == '[' || char.IsLetter(token[0]) || token[0] == '_';
 
         /// <summary>SELECT TOP n ... becomes SELECT ... LIMIT n, at the end of that SELECT's parentheses.</summary>
         private static void Top(List<string> tokens)
