@@ -63,7 +63,7 @@ namespace FenroVel
 				}
 				if (CommandExicuteNonQuery(sqlString, myTrans)) {
                     if (CreateMasterValueTable) {
-                        sqlString = "CREATE TABLE " + MastTableName + "(ID " + FenvoRa.MComponent.GetDataType("COUNTER") + " CONSTRAINT PrimaryKey PRIMARY KEY,   " + PropertyName + " " + DataType + " )";
+                        sqlString = "CREATE TABLE " + MastTableName + "(" + PropertyName + "ID " + FenvoRa.MComponent.GetDataType("COUNTER") + " CONSTRAINT PrimaryKey PRIMARY KEY,   " + PropertyName + " " + DataType + " )";
 						if (CommandExicuteNonQuery(sqlString, myTrans)) {
 							sqlString = "Update LastUsedPropertyID Set LastModelPropId = " + lastPropertyIndex + " Where LastModelPropId = " + (lastPropertyIndex - 1);
 							CommandExicuteNonQuery(sqlString, myTrans);
@@ -133,7 +133,7 @@ namespace FenroVel
                 }
                 if (CommandExicuteNonQuery(sqlString, myTrans)) {
 					if ((CreateMasterList)) {
-                        sqlString = "CREATE TABLE " + MastTableName + " (ID   " + FenvoRa.MComponent.GetDataType("COUNTER") + " CONSTRAINT PrimaryKey PRIMARY KEY,   " + PropertyName + " " + DataType + " )";
+                        sqlString = "CREATE TABLE " + MastTableName + " (" + PropertyName + "ID   " + FenvoRa.MComponent.GetDataType("COUNTER") + " CONSTRAINT PrimaryKey PRIMARY KEY,   " + PropertyName + " " + DataType + " )";
 						if (CommandExicuteNonQuery(sqlString, myTrans)) {
 							myTrans.Commit();
 							myTrans.Dispose();
