@@ -44,7 +44,8 @@ namespace System.Data.OleDb
             string path = JetSql.ActualPath(source);
             if (!File.Exists(path))
                 throw new OleDbException("Could not find file '" + source + "'.", OleDbException.E_FAIL);
-            sqlite = JetSql.Open(path);
+            bool workbook = (Setting("Extended Properties") ?? "").IndexOf("excel", StringComparison.OrdinalIgnoreCase) >= 0;
+            sqlite = workbook ? JetWorkbook.Open(path) : JetSql.Open(path);
         }
 
         public void Close()
