@@ -69,6 +69,19 @@ namespace System.Data.OleDb
             return columns;
         }
 
+        /// <summary>
+        /// Access keeps any nonzero number written to a Yes/No column as -1 (True): after an INSERT
+        /// or UPDATE, so do the Yes/No columns of the table written.
+        /// </summary>
+        internal static void StoreYesNo(string sql, SqliteConnection connection)
+        {
+            Match table = Regex.Match(sql ?? "", @"^\s*(?:INSERT\s+INTO|UPDATE)\s+\[?(\w+)", RegexOptions.IgnoreCase);
+            if (table.Success)
+                foreach (KeyValuePair<string, string> column in Columns(connection, table.Groups[1].Value))
+                    if (JetValues.FieldType(column.Value) == typeof(bool))
+                        new SqliteCommand("UPDATE [" + table.Groups[1].Value + "] SET [" + column.Key + "] = -1 WHERE typeof([" + column.Key + "]) IN ('integer', 'real') AND [" + column.Key + "] NOT IN (0, -1)", connection).ExecuteNonQuery();
+        }
+
         internal static List<string> PrimaryKey(SqliteConnection connection, string table)
         {
             var keys = new SortedList<long, string>();

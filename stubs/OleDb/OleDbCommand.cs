@@ -83,7 +83,12 @@ namespace System.Data.OleDb
             }
         }
 
-        public int ExecuteNonQuery() => Run(command => command.ExecuteNonQuery());
+        public int ExecuteNonQuery() => Run(command =>
+        {
+            int rows = command.ExecuteNonQuery();
+            JetSql.StoreYesNo(CommandText, Connection.sqlite);
+            return rows;
+        });
 
         public object ExecuteScalar()
         {
