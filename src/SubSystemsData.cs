@@ -1277,18 +1277,7 @@ namespace FenroVel
         /// <returns></returns>
         public bool SetCurrentUnit(HyDrawSystem.Utilities.EnumUnitType unitType)
         {
-            string sqlCommandText;
-            if (unitType == HyDrawSystem.Utilities.EnumUnitType.UNIT_METRIC)
-            {
-                sqlCommandText = "Update UnitSetting Set CurrentUnitType  = 1 ";
-            }
-            else
-            {
-                sqlCommandText = "Update UnitSetting Set CurrentUnitType  = 0 ";
-            }
-
-            return TransactedCommandExicuteNonQuery(sqlCommandText);
-
+            return mvarHyDrawGenData.SetCurrentUnit(unitType);
         }
 
 
@@ -2656,18 +2645,7 @@ namespace FenroVel
 
         public bool IsChildLibrary(string libraryName)
         {
-            string sqlCommand = "Select ParentLibraryID from LibraryDetails Where LibraryName = " + MComponent.AddQuotes(libraryName);
-            int ParentLIbID = GetIntegerValueUsingCommandExecuteScalar(sqlCommand);
-            if (ParentLIbID == 0)
-            {
-                // Contains only master library details.
-                return false;
-            }
-            else
-            {
-                // Contains both master and child library.
-                return true;
-            }
+            return mvarHyDrawGenData.IsChildLibrary(libraryName);
         }
 
         public DataTable GetSubSysListForNodeID(int NodeID)
