@@ -4,16 +4,21 @@ using System.Configuration;
 namespace HyDrawLibraryManager_Utility
 {
     /// <summary>
-    /// The program's settings, read from the running program's appSettings (keys named like the
-    /// properties), with the defaults of a local Access installation.
+    /// The program's settings, read when created from the appSettings of the running program's
+    /// configuration file (keys named like the properties), with the defaults of a local Access
+    /// installation.
     /// </summary>
     public class CUtility
     {
         public static bool DontCopyFiles { get; set; }
 
-        private static string Setting(string key, string defaultValue)
+        private readonly KeyValueConfigurationCollection settings = ConfigurationManager.OpenMappedExeConfiguration(
+            new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile },
+            ConfigurationUserLevel.None).AppSettings.Settings;
+
+        private string Setting(string key, string defaultValue)
         {
-            return ConfigurationManager.AppSettings[key] ?? defaultValue;
+            return settings[key]?.Value ?? defaultValue;
         }
 
         public bool UseSQLLibrary => bool.Parse(Setting("UseSQLLibrary", "false"));

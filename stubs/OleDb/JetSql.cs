@@ -99,10 +99,10 @@ namespace System.Data.OleDb
             RegexOptions.Compiled | RegexOptions.Singleline);
 
         /// <summary>The tokens of the text, comments left out.</summary>
-        private static List<string> Tokenize(string sql) =>
+        internal static List<string> Tokenize(string sql) =>
             TokenPattern.Matches(sql).Cast<Match>().Select(m => m.Value).Where(t => !t.StartsWith("--") && !t.StartsWith("/*")).ToList();
 
-        private static bool IsWord(string token, string word) => string.Equals(token, word, StringComparison.OrdinalIgnoreCase);
+        internal static bool IsWord(string token, string word) => string.Equals(token, word, StringComparison.OrdinalIgnoreCase);
 
         private static bool IsSpace(string token) => char.IsWhiteSpace(token[0]);
 
@@ -151,7 +151,7 @@ namespace System.Data.OleDb
                     tokens.RemoveRange(i + 1, 2);
         }
 
-        private static bool IsName(string token) => token[0] == '[' || char.IsLetter(token[0]) || token[0] == '_';
+        internal static bool IsName(string token) => token[0] == '[' || char.IsLetter(token[0]) || token[0] == '_';
 
         /// <summary>SELECT TOP n ... becomes SELECT ... LIMIT n, at the end of that SELECT's parentheses.</summary>
         private static void Top(List<string> tokens)
@@ -182,7 +182,7 @@ namespace System.Data.OleDb
         // ---- DDL ----
 
         /// <summary>Splits at the commas outside parentheses.</summary>
-        private static List<string> SplitTopLevel(string text)
+        internal static List<string> SplitTopLevel(string text)
         {
             var parts = new List<string>();
             var part = new StringBuilder();
@@ -206,10 +206,10 @@ namespace System.Data.OleDb
             return parts;
         }
 
-        private static bool IsConstraint(string definition) =>
+        internal static bool IsConstraint(string definition) =>
             Regex.IsMatch(definition, @"^(CONSTRAINT|PRIMARY|UNIQUE|CHECK|FOREIGN)\b", RegexOptions.IgnoreCase);
 
-        private static string ColumnName(string definition) => Tokenize(definition)[0].Trim('[', ']', '"');
+        internal static string ColumnName(string definition) => Tokenize(definition)[0].Trim('[', ']', '"');
 
         private static bool IsCounter(string definition) =>
             Regex.IsMatch(definition, @"^\S+\s+(COUNTER|AUTOINCREMENT|AUTONUMBER|INT\s+IDENTITY)\b", RegexOptions.IgnoreCase);
@@ -278,9 +278,9 @@ namespace System.Data.OleDb
         }
 
         /// <summary>The definitions of an existing table, read back from its CREATE TABLE text.</summary>
-        private static List<string> Existing(SqliteConnection connection, string table, out string name)
+        internal static List<string> Existing(SqliteConnection connection, string table, out string name, string schema = "main")
         {
-            using (var reader = new SqliteCommand("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = @t COLLATE NOCASE", connection) { Parameters = { new SqliteParameter("@t", table) } }.ExecuteReader())
+            using (var reader = new SqliteCommand("SELECT name, sql FROM [" + schema + "].sqlite_master WHERE type = 'table' AND name = @t COLLATE NOCASE", connection) { Parameters = { new SqliteParameter("@t", table) } }.ExecuteReader())
             {
                 if (!reader.Read())
                     throw new SqliteException((int)SQLiteErrorCode.Error, "no such table: " + table);
@@ -292,7 +292,7 @@ namespace System.Data.OleDb
         }
 
         /// <summary>Rebuilds the table with new definitions, keeping the rows of the columns that stay.</summary>
-        private static List<string> Rebuild(string table, List<string> oldDefinitions, List<string> definitions)
+        internal static List<string> Rebuild(string table, List<string> oldDefinitions, List<string> definitions, string schema = "main")
         {
             var kept = definitions.Where(d => !IsConstraint(d)).Select(ColumnName)
                 .Where(c => oldDefinitions.Any(d => !IsConstraint(d) && string.Equals(ColumnName(d), c, StringComparison.OrdinalIgnoreCase)))
@@ -300,10 +300,10 @@ namespace System.Data.OleDb
             string columns = string.Join(", ", kept);
             return new List<string>
             {
-                "CREATE TABLE [" + table + "__rebuild] (" + string.Join(", ", definitions) + ")",
-                "INSERT INTO [" + table + "__rebuild] (" + columns + ") SELECT " + columns + " FROM [" + table + "]",
-                "DROP TABLE [" + table + "]",
-                "ALTER TABLE [" + table + "__rebuild] RENAME TO [" + table + "]",
+                "CREATE TABLE [" + schema + "].[" + table + "__rebuild] (" + string.Join(", ", definitions) + ")",
+                "INSERT INTO [" + schema + "].[" + table + "__rebuild] (" + columns + ") SELECT " + columns + " FROM [" + schema + "].[" + table + "]",
+                "DROP TABLE [" + schema + "].[" + table + "]",
+                "ALTER TABLE [" + schema + "].[" + table + "__rebuild] RENAME TO [" + table + "]",
             };
         }
 

@@ -63,7 +63,7 @@ namespace System.Data.OleDb
                 throw new InvalidOperationException("The command requires a transaction when the connection assigned to it is in a pending local transaction, and only that one.");
             try
             {
-                List<string> steps = JetSql.Translate(CommandText, Connection.sqlite);
+                List<string> steps = Connection.Server ? TSql.Translate(CommandText, Connection) : JetSql.Translate(CommandText, Connection.sqlite);
                 for (int i = 0; ; i++)
                 {
                     var command = new SqliteCommand(steps[i], Connection.sqlite);
@@ -86,7 +86,8 @@ namespace System.Data.OleDb
         public int ExecuteNonQuery() => Run(command =>
         {
             int rows = command.ExecuteNonQuery();
-            JetSql.StoreYesNo(CommandText, Connection.sqlite);
+            if (!Connection.Server)
+                JetSql.StoreYesNo(CommandText, Connection.sqlite);
             return rows;
         });
 

@@ -15,6 +15,9 @@ namespace System.Data.OleDb
         internal SqliteConnection sqlite;
         internal OleDbTransaction pending;
 
+        /// <summary>True on SQL Server (the TSql stand-in), false on an Access file or workbook.</summary>
+        internal bool Server { get; private set; }
+
         public OleDbConnection(string connectionString)
         {
             ConnectionString = connectionString;
@@ -40,6 +43,12 @@ namespace System.Data.OleDb
         {
             if (sqlite != null)
                 throw new InvalidOperationException("The connection was not closed. The connection's current state is open.");
+            Server = TSql.IsServer(Setting("Provider"));
+            if (Server)
+            {
+                sqlite = TSql.Open(Setting("Initial Catalog"));
+                return;
+            }
             string source = Setting("Data Source") ?? "";
             string path = JetSql.ActualPath(source);
             if (!File.Exists(path))

@@ -1,0 +1,93 @@
+// Jobs DBX and L2: the SQL Server mode, set up as a user sets it up (CUtility's settings in the
+// program's configuration, the user name and password encrypted), on the SQL Server stand-in.
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using FenroVel;
+using FenvoRa;
+using Xunit;
+
+public sealed class SqlServerTests : IDisposable
+{
+    private readonly TestData data = new TestData();
+    private readonly string server;
+
+    public SqlServerTests()
+    {
+        server = Path.Combine(data.Root, "Server");
+        Directory.CreateDirectory(server);
+        foreach (string catalog in new[] { "HyDrawData", "ComponentData", "HydraulicGenericData" })
+            File.Copy(Path.Combine(data.DataFolder, catalog + ".mdb"), Path.Combine(server, catalog + ".mdf"));
+        Settings(("UseSQLLibrary", "true"), ("SQLServerName", "localhost"), ("SQLUserName", Encrypt("sa")), ("SQLPassword", Encrypt("secret")), ("SQLServerStandInFolder", server));
+        MComponent.UseSQLLibrary = true;
+        MComponent.SQLServerName = "localhost";
+    }
+
+    public void Dispose()
+    {
+        if (savedConfig == null)
+            File.Delete(ConfigFile);
+        else
+            File.WriteAllText(ConfigFile, savedConfig);
+        MComponent.outility = new HyDrawLibraryManager_Utility.CUtility();
+        MComponent.UseSQLLibrary = false;
+        data.Dispose();
+    }
+
+    private static readonly string ConfigFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+    private readonly string savedConfig = File.Exists(ConfigFile) ? File.ReadAllText(ConfigFile) : null;
+
+    /// <summary>Writes the settings into the running program's configuration file, as a user does.</summary>
+    private static void Settings(params (string Key, string Value)[] values)
+    {
+        File.WriteAllText(ConfigFile, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>"
+            + string.Concat(values.Select(v => "<add key=\"" + v.Key + "\" value=\"" + v.Value + "\" />")) + "</appSettings></configuration>");
+    }
+
+    /// <summary>The user name or password as the settings hold it (what MComponent.DecryptText reads).</summary>
+    private static string Encrypt(string text)
+    {
+        using (var aes = new RijndaelManaged { Mode = CipherMode.CBC })
+        using (ICryptoTransform encryptor = aes.CreateEncryptor(new byte[32], new byte[16]))
+        {
+            byte[] plain = Encoding.UTF8.GetBytes(text);
+            return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+        }
+    }
+
+    [Fact]
+    public void CheckDBExistenceFindsOnlyExistingCatalogs()
+    {
+        Assert.True(Public_Module.CheckDBExistence("ComponentData", "sa", "secret"));
+        Assert.False(Public_Module.CheckDBExistence("NoSuchLibrary", "sa", "secret"));
+        var missing = new LibrariesData("NoSuchLibrary.mdb", data.DataFolder, null, 1);
+        Assert.Equal(ConnectionState.Closed, missing.oConn.State);
+    }
+
+    [Fact]
+    public void ANewLibraryDatabaseTakesItsParentsSchemaAndHoldsFoldersAndSymbols()
+    {
+        using (var hyDraw = new HyDrawGenData())
+        {
+            Assert.True(hyDraw.CreateNewSQLDatabase("NewLibrary"));
+            hyDraw.CopyParentSchema("NewLibrary", "HydraulicGenericData.mdb");
+            hyDraw.RenameDatabase("NewLibrary", "UserLibrary");
+            Assert.True(File.Exists(Path.Combine(server, "UserLibrary.mdf")));
+            Assert.Equal("ComponentData", hyDraw.GetDataBaseName());
+        }
+        using (var library = new LibrariesData("UserLibrary.mdb", data.DataFolder))
+        {
+            Assert.Equal(0, library.FetchMenuData().Rows.Count);
+            Assert.True(library.AddMenuItem(0, "Valves", false, 1, Guid.NewGuid().ToString()));
+            int node = library.GetMenuItemID(0, "Valves");
+            Assert.True(library.AddNewSymbolData("DV-10", node, "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
+            Assert.Equal("DV-10", library.GetSymbolListForNodeID(node).Rows[0]["DrawingName"]);
+        }
+        using (var hyDraw = new HyDrawGenData())
+            Assert.True(hyDraw.DeleteDatabase("UserLibrary"));
+        Assert.False(File.Exists(Path.Combine(server, "UserLibrary.mdf")));
+    }
+}
