@@ -107,7 +107,8 @@ namespace System.Data.OleDb
 
         internal int FieldCount => reader.FieldCount;
 
-        internal string GetName(int i) => reader.GetName(i);
+        /// <summary>The column's name; SQLite numbers a name repeated inside a nested join ("PropertyID:1"), Access does not.</summary>
+        internal string GetName(int i) => Regex.Replace(reader.GetName(i), @":\d+$", "");
 
         internal string DeclaredType(int i) => reader.GetDataTypeName(i);
 
@@ -130,7 +131,7 @@ namespace System.Data.OleDb
             get
             {
                 for (int i = 0; i < reader.FieldCount; i++)
-                    if (string.Equals(reader.GetName(i), name, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(GetName(i), name, StringComparison.OrdinalIgnoreCase))
                         return this[i];
                 throw new IndexOutOfRangeException(name);
             }
