@@ -848,7 +848,7 @@ namespace FenroVel
 
 		public int GetApplicationIDFromComponentType(string ComponentType)
 		{
-			string sqlCommandText = "Select ApplicationID From ComponentTypes Where ComponentType =" + ComponentType;
+			string sqlCommandText = "Select ApplicationID From ComponentTypes Where ComponentType =" + FenvoRa.MComponent.AddQuotes(ComponentType);
 			return GetIntegerValueUsingCommandExecuteScalar(sqlCommandText);
 		}
 

@@ -480,7 +480,7 @@ namespace FenroVel
 
         public string GetComponentTypeGroupName(string ComponentType, int ApplicationID, bool IsAccessory)
         {
-            string QueryX = "SELECT GroupDisplayName from ComponentTypeGroup " + " INNER JOIN ComponentTypes ON ComponentTypeGroup.ID=ComponentTypes.ComponentTypeGroupID" + " where ComponentTypes.ComponentType ='" + ComponentType?.Replace("'", "''") + "'" + " And ComponentTypes.HasSymbol = " + MComponent.GetBooleanValue(IsAccessory) + " And ComponentTypes.ApplicationID = " + ApplicationID;
+            string QueryX = "SELECT GroupDisplayName from ComponentTypeGroup " + " INNER JOIN ComponentTypes ON ComponentTypeGroup.ID=ComponentTypes.ComponentTypeGroupID" + " where ComponentTypes.ComponentType ='" + ComponentType?.Replace("'", "''") + "'" + " And ComponentTypes.HasSymbol = " + MComponent.GetBooleanValue(!IsAccessory) + " And ComponentTypes.ApplicationID = " + ApplicationID;
             return GetStringValueUsingCommandExecuteScalar(QueryX);
         }
 

@@ -209,11 +209,11 @@ namespace FenroVel
                     // gets a plain quoted literal.
                     if (MComponent.UseSQLLibrary == true)
                     {
-                        strCmd = strCmd + " InternalName = N '" + EscapeSqlLiteral(CompType[0]) + "'";
+                        strCmd = strCmd + "N'" + EscapeSqlLiteral(CompType[0]) + "')";
                     }
                     else
                     {
-                        strCmd = strCmd + " InternalName='" + EscapeSqlLiteral(CompType[0]) + "'";
+                        strCmd = strCmd + "'" + EscapeSqlLiteral(CompType[0]) + "')";
                     }
                 }
             }
@@ -223,11 +223,11 @@ namespace FenroVel
                 // appends the rest, separated by commas.
                 if (MComponent.UseSQLLibrary == true)
                 {
-                    strCmd = strCmd + " InternalName IN (N'" + EscapeSqlLiteral(CompType[0]) + "'";
+                    strCmd = strCmd + "N'" + EscapeSqlLiteral(CompType[0]) + "'";
                 }
                 else
                 {
-                    strCmd = strCmd + " InternalName IN ('" + EscapeSqlLiteral(CompType[0]) + "'";
+                    strCmd = strCmd + "'" + EscapeSqlLiteral(CompType[0]) + "'";
                 }
 
                 var loopTo = CompType.Length - 1;
@@ -243,7 +243,7 @@ namespace FenroVel
                     }
                 }
 
-                // Closes the inner IN list that was opened for multiple names.
+                // Closes the IN list.
                 strCmd = strCmd + ")";
             }
 
