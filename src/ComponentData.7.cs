@@ -439,6 +439,7 @@ namespace FenroVel
             string InternalFieldName = string.Empty;
             string TableName = GetTableName(internalName, ref LinkedTableName, ref InternalFieldName);
             var dtPropertyData = GetLinkedComponentTypeIDsForModelProperty(PropertyId);
+            bool isMaterList = IsPRopertyHasMasterList(internalName);
             try
             {
                 OleDbTransaction oTrans = null;
@@ -454,7 +455,6 @@ namespace FenroVel
                     }
                 }
 
-                bool isMaterList = IsPRopertyHasMasterList(internalName);
                 string sqlProp = "Delete From Properties Where PropertyID = " + PropertyId.ToString();
                 // Delete The Propertty From the Component Model Properties Table
                 if (CommandExicuteNonQuery(sqlProp, oTrans))

@@ -28,7 +28,7 @@ namespace FenroVel
             string CompTableName = "Component" + MastTableName;
 
 			int propTypeID = mvarHyDrawGenData.GetPropDataTypeID(DataType);
-			int unitID = mvarHyDrawGenData.GetUnitID("");
+			int unitID = UnitCategoryID;
 
             //Since we now use a good list of default properites, the DataType variable passed are based on these properties. Since we do not coose the specific properity we need a method or common way to get the data type of the
             //Model properties. Certain data type must be converted to a data base type, example. Text would be converted to varchar or string. All these are implemented in the if condition below
@@ -121,6 +121,9 @@ namespace FenroVel
 			if (DataType == "Text") {
                 DataType = FenvoRa.MComponent.GetDataType("TEXT(100)");
 			}
+            else if (DataType == "Yes/No") {
+                DataType = FenvoRa.MComponent.GetDataType("LOGICAL");
+            }
 
             //Need to set the table names of the property in the Properties table
             sqlString = "Update  Properties set TableName = '" + PropertyName + "' , LinkedTableName = 'Component" + PropertyName + "' Where InternalName = '" + PropertyName + "'";
@@ -172,7 +175,7 @@ namespace FenroVel
             string PropertyName = "DesignProperty" + lastPropertyIndex;
             string Name = oResManager.GetString("DesignProperty") + " " + lastPropertyIndex;
 
-			int propTypeID = mvarHyDrawGenData.GetPropDataTypeID(oResManager.GetString("Text"));
+			int propTypeID = mvarHyDrawGenData.GetPropDataTypeID(DataType);
 
 			OleDbTransaction myTrans = null;
             try {
