@@ -268,10 +268,7 @@ namespace FenroVel
         {
             string qry;
             bool DisplayableProperty = true;
-            // There is no join condition between Properties and ComponentProperties. Each
-            // displayable property is therefore paired with every ComponentProperties row of the
-            // given type.
-            qry = "Select * From Properties,ComponentProperties where Properties.DisplayProperty = " + MComponent.GetBooleanValue(DisplayableProperty) + " And ComponentProperties.ComponentTypeId  =" + ComponentTypeID + " order by DisplayName";
+            qry = "Select * From Properties,ComponentProperties where Properties.PropertyID = ComponentProperties.PropertyID and Properties.DisplayProperty = " + MComponent.GetBooleanValue(DisplayableProperty) + " And ComponentProperties.ComponentTypeId  =" + ComponentTypeID + " order by DisplayName";
             return this.FillUsingAdapterAndReturnDataTable(qry, "DisplayableProperties");
         }
 
@@ -413,10 +410,7 @@ namespace FenroVel
         public System.Data.DataTable GetDisplayableDesignProperties(int ComponentTypeID)
         {
             bool DisplayableProperty = true;
-            // DesignProperties is paired with ComponentProperties, not ComponentDesignProperties,
-            // and there is no join condition, so the rows form a cross product filtered only by
-            // type.
-            string qry = "Select * From DesignProperties,ComponentProperties where DesignProperties.DisplayProperty = " + MComponent.GetBooleanValue(DisplayableProperty) + " And ComponentProperties.ComponentTypeId  =" + ComponentTypeID + " order by DisplayName";
+            string qry = "Select * From DesignProperties,ComponentDesignProperties where DesignProperties.PropertyID = ComponentDesignProperties.PropertyID and DesignProperties.DisplayProperty = " + MComponent.GetBooleanValue(DisplayableProperty) + " And ComponentDesignProperties.ComponentTypeId  =" + ComponentTypeID + " order by DisplayName";
             return this.FillUsingAdapterAndReturnDataTable(qry, "DisplayableDesignProperties");
         }
 
