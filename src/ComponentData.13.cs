@@ -271,7 +271,7 @@ namespace FenroVel
                 DeleteDisplayPropertyCompTypelink(propID);
                 DeleteDisplayPropertyInfo(propID);
                 string comtext = "Delete From DisplayProperties where PropertyID = " + propID;
-                TransactedCommandExicuteNonQuery(comtext);
+                return TransactedCommandExicuteNonQuery(comtext);
             }
             return false;
         }
@@ -279,15 +279,13 @@ namespace FenroVel
         public bool DeleteDisplayPropertyInfo(int DisplayPropID, int PropertyIndex)
         {
             string comtext = "Delete From DisplayPropertyInfo where DisplayPropID = " + DisplayPropID + " and PropIndex =" + PropertyIndex;
-            TransactedCommandExicuteNonQuery(comtext);
-            return false;
+            return TransactedCommandExicuteNonQuery(comtext);
         }
 
         public bool DeleteDisplayPropertyInfo(int DisplayPropID)
         {
             string comtext = "Delete From DisplayPropertyInfo where DisplayPropID = " + DisplayPropID;
-            TransactedCommandExicuteNonQuery(comtext);
-            return false;
+            return TransactedCommandExicuteNonQuery(comtext);
         }
 
 
