@@ -367,10 +367,7 @@ namespace FenroVel
             ConnectionLineData conn = null;
             try
             {
-                // The check uses its own short-lived connection, disposed in finally, so the
-                // shared oConn is not touched.
-                conn = new ConnectionLineData();
-                DataTable userTables = conn.oConn.GetSchema("Tables", restrictions);
+                DataTable userTables = oConn.GetSchema("Tables", restrictions);
                 return userTables.Rows.Count > 0;
             }
             catch
