@@ -721,8 +721,8 @@ namespace FenroVel
 
         public string GetCavityByID(int cavityID)
         {
-            var cmdText = "Select value from CavityName Where CavityNameID = " + cavityID;
-            return this.GetBooleanValueUsingCommandExecuteScalar(cmdText).ToString();
+            var cmdText = "Select CavityName from CavityName Where CavityNameID = " + cavityID;
+            return this.GetStringValueUsingCommandExecuteScalar(cmdText);
         }
 
         public string GetPropertyInternalName(string DisplayName)
