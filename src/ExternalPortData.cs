@@ -935,7 +935,7 @@ namespace FenroVel
                 CavityName = PortProperties.Item("CavityName").Value;
 
             if (PortIndex > 0)
-                return this.UpdatePortData(PortIndex, PortSize, description, portTipe, pressureRating, pressureLineFlow, returnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType);
+                return this.UpdatePortData(PortIndex, PortSize, description, portTipe, pressureRating, pressureLineFlow, returnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, CavityName);
 
             return false;
         }
@@ -1641,8 +1641,7 @@ namespace FenroVel
         }
 
         /// <summary>
-        /// The row is found by size and type only, with no fallback to size alone. The cavity is
-        /// read but passed as blank, so the stored cavity stays unchanged.
+        /// The row is found by size and type only, with no fallback to size alone.
         /// </summary>
         public bool UpdatePortDataWCF(PropertySpec[] PropsArray, EnumUnitType unitType)
         {
@@ -1673,7 +1672,7 @@ namespace FenroVel
             var NominalID = "0.0";
             if (oProps.PropertyExists("NominalID"))
                 NominalID = oProps.Item("NominalID").Value;
-            if (UpdatePortData(PortIndex, PortSize, Description, PortType, PressureRating, PressureLineFlow, ReturnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, "", "") == false)
+            if (UpdatePortData(PortIndex, PortSize, Description, PortType, PressureRating, PressureLineFlow, ReturnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, CavityName, "") == false)
                 return false;
 
             return true;
