@@ -1135,14 +1135,10 @@ namespace FenroVel
                 return true;
             return false;
         }
-        /// <summary>
-        /// The duplicate check looks in PortProperty by display name, and the new row goes into
-        /// PortDesignProperty.
-        /// </summary>
         public bool InsertPortDesignProperty(string DisplayName, int dataType, int UnitId, bool isDisplay)
         {
             //Check Weather it is already there
-            if (this.isPortPropertyExists(DisplayName))
+            if (this.isPortDesignPropertyExists(DisplayName))
                 return false;
             // The new internal name is one past the highest PropertyID. On an empty table Max
             // returns DBNull, which the integer helper turns into 0, so the first design property
