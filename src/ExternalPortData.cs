@@ -2114,21 +2114,19 @@ namespace FenroVel
             {
                 this.DeleteDisplayPropertyInfo(PropertyID);
                 var fltr = "Delete From PortDisplayProperties where PropertyID = " + PropertyID;
-                this.TransactedCommandExicuteNonQuery(fltr);
+                return this.TransactedCommandExicuteNonQuery(fltr);
             }
             return false;
         }
         public bool DeleteDisplayPropertyInfo(int DisplayPropID, int PropertyIndex)
         {
             var fltr = "Delete From PortDisplayPropertyInfo where DisplayPropID = " + DisplayPropID + " and PropIndex =" + PropertyIndex;
-            this.TransactedCommandExicuteNonQuery(fltr);
-            return false;
+            return this.TransactedCommandExicuteNonQuery(fltr);
         }
         public bool DeleteDisplayPropertyInfo(int DisplayPropID)
         {
             var fltr = "Delete From PortDisplayPropertyInfo where DisplayPropID = " + DisplayPropID;
-            this.TransactedCommandExicuteNonQuery(fltr);
-            return false;
+            return this.TransactedCommandExicuteNonQuery(fltr);
         }
         /// <summary>
         /// ExecuteScalar returns the first column of the first row, so this is true when a matching
