@@ -721,8 +721,8 @@ namespace FenroVel
 
         public string GetCavityByID(int cavityID)
         {
-            var cmdText = "Select value from CavityName Where CavityNameID = " + cavityID;
-            return this.GetBooleanValueUsingCommandExecuteScalar(cmdText).ToString();
+            var cmdText = "Select CavityName from CavityName Where CavityNameID = " + cavityID;
+            return this.GetStringValueUsingCommandExecuteScalar(cmdText);
         }
 
         public string GetPropertyInternalName(string DisplayName)
@@ -935,7 +935,7 @@ namespace FenroVel
                 CavityName = PortProperties.Item("CavityName").Value;
 
             if (PortIndex > 0)
-                return this.UpdatePortData(PortIndex, PortSize, description, portTipe, pressureRating, pressureLineFlow, returnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType);
+                return this.UpdatePortData(PortIndex, PortSize, description, portTipe, pressureRating, pressureLineFlow, returnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, CavityName);
 
             return false;
         }
@@ -1135,14 +1135,10 @@ namespace FenroVel
                 return true;
             return false;
         }
-        /// <summary>
-        /// The duplicate check looks in PortProperty by display name, and the new row goes into
-        /// PortDesignProperty.
-        /// </summary>
         public bool InsertPortDesignProperty(string DisplayName, int dataType, int UnitId, bool isDisplay)
         {
             //Check Weather it is already there
-            if (this.isPortPropertyExists(DisplayName))
+            if (this.isPortDesignPropertyExists(DisplayName))
                 return false;
             // The new internal name is one past the highest PropertyID. On an empty table Max
             // returns DBNull, which the integer helper turns into 0, so the first design property
@@ -1641,8 +1637,7 @@ namespace FenroVel
         }
 
         /// <summary>
-        /// The row is found by size and type only, with no fallback to size alone. The cavity is
-        /// read but passed as blank, so the stored cavity stays unchanged.
+        /// The row is found by size and type only, with no fallback to size alone.
         /// </summary>
         public bool UpdatePortDataWCF(PropertySpec[] PropsArray, EnumUnitType unitType)
         {
@@ -1673,7 +1668,7 @@ namespace FenroVel
             var NominalID = "0.0";
             if (oProps.PropertyExists("NominalID"))
                 NominalID = oProps.Item("NominalID").Value;
-            if (UpdatePortData(PortIndex, PortSize, Description, PortType, PressureRating, PressureLineFlow, ReturnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, "", "") == false)
+            if (UpdatePortData(PortIndex, PortSize, Description, PortType, PressureRating, PressureLineFlow, ReturnLineFlow, Mounting, NominalID, withOring, withThroughBoltHoles, unitType, CavityName, "") == false)
                 return false;
 
             return true;
@@ -2119,21 +2114,19 @@ namespace FenroVel
             {
                 this.DeleteDisplayPropertyInfo(PropertyID);
                 var fltr = "Delete From PortDisplayProperties where PropertyID = " + PropertyID;
-                this.TransactedCommandExicuteNonQuery(fltr);
+                return this.TransactedCommandExicuteNonQuery(fltr);
             }
             return false;
         }
         public bool DeleteDisplayPropertyInfo(int DisplayPropID, int PropertyIndex)
         {
             var fltr = "Delete From PortDisplayPropertyInfo where DisplayPropID = " + DisplayPropID + " and PropIndex =" + PropertyIndex;
-            this.TransactedCommandExicuteNonQuery(fltr);
-            return false;
+            return this.TransactedCommandExicuteNonQuery(fltr);
         }
         public bool DeleteDisplayPropertyInfo(int DisplayPropID)
         {
             var fltr = "Delete From PortDisplayPropertyInfo where DisplayPropID = " + DisplayPropID;
-            this.TransactedCommandExicuteNonQuery(fltr);
-            return false;
+            return this.TransactedCommandExicuteNonQuery(fltr);
         }
         /// <summary>
         /// ExecuteScalar returns the first column of the first row, so this is true when a matching
