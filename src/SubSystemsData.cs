@@ -1657,6 +1657,7 @@ namespace FenroVel
             if (Result != null)
             {
                 PopulateOptionalProperties(ref Result);
+                ChangeTableValuesToCurntUnit(ref Result, UnitType);
             }
             return Result;
 
@@ -1711,6 +1712,7 @@ namespace FenroVel
             if (Result != null)
             {
                 PopulateOptionalProperties(ref Result);
+                ChangeTableValuesToCurntUnit(ref Result, UnitType);
             }
             return Result;
 
@@ -2240,7 +2242,7 @@ namespace FenroVel
                         if (!(oProp.InternalName == "ModelCode" | oProp.InternalName == 
                             "Manufacturer" | oProp.InternalName == "Description" | oProp.InternalName == "Category"))
                         {
-                            UpdateOptionalProperty(oProp.InternalName, ID.ToString(), oProp.Value);
+                            UpdateOptionalProperty(oProp.InternalName, ID.ToString(), Conversions.ToString(this.ConvertValueFromCurntUnitToDataBaseUnit(oProp.InternalName, oProp.Value, UnitType)));
                         }
                     }
                     return true;
