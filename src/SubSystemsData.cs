@@ -1809,7 +1809,7 @@ namespace FenroVel
             string param1value2)
         {
             DataToFilter.AcceptChanges();
-            int SubSystemID = 0;
+            double SubSystemID = 0;
             if (!string.IsNullOrEmpty(param1value1) & !string.IsNullOrEmpty(param1value2))
             {
                 for (int intRow = DataToFilter.Rows.Count - 1; intRow >= 0; intRow += -1)
@@ -1817,7 +1817,7 @@ namespace FenroVel
                     SubSystemID = 0;
                     if (!(DataToFilter.Rows[intRow][param1] is System.DBNull))
                     {
-                        SubSystemID = int.Parse(DataToFilter.Rows[intRow][param1].ToString());
+                        SubSystemID = double.Parse(DataToFilter.Rows[intRow][param1].ToString());
                     }
                     if (!(SubSystemID >= Conversions.ToDouble(param1value1) & SubSystemID <= Conversions.ToDouble(param1value2)))
                     {
@@ -1840,11 +1840,11 @@ namespace FenroVel
                 {
                     if (param1value1.Trim().ToUpper() == "YES" | param1value1.Trim().ToUpper() == "TRUE")
                     {
-                        filterstring = param1 + " ='yes'";
+                        filterstring = param1 + " = true";
                     }
                     else if (param1value1.Trim().ToUpper() == "NO" | param1value1.Trim().ToUpper() == "FALSE")
                     {
-                        filterstring = param1 + " = 'No'";
+                        filterstring = param1 + " = false";
                     }
                     else
                     {
