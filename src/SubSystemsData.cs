@@ -2546,11 +2546,11 @@ namespace FenroVel
         }
 
         /// <summary>
-        /// Delete the given category from StackCategory table
+        /// Delete the given category from Category table
         /// </summary>
         public bool DeleteCategory(int CategoryID)
         {
-            var CommandText = "DELETE FROM StackCategory WHERE StackCategoryID =" + CategoryID.ToString();
+            var CommandText = "DELETE FROM Category WHERE CategoryID =" + CategoryID.ToString();
             if (TransactedCommandExicuteNonQuery(CommandText))
             {
                 return true;
