@@ -39,10 +39,6 @@ CREATE TABLE Properties (
     UsedWithElectrical BOOLEAN NOT NULL DEFAULT 0
 );
 
-CREATE TABLE StackCategory (
-    StackCategoryID INTEGER PRIMARY KEY AUTOINCREMENT
-);
-
 -- created: UpdateTablesToHyDrawDataForHyDrawCAD2018SubSystem (Number = Double)
 CREATE TABLE MenuData (
     NodeID          INTEGER PRIMARY KEY AUTOINCREMENT,
