@@ -1646,6 +1646,7 @@ namespace FenroVel
             if (Result != null)
             {
                 PopulateOptionalProperties(ref Result);
+                ChangeTableValuesToCurntUnit(ref Result, UnitType);
             }
             return Result;
 
@@ -1700,6 +1701,7 @@ namespace FenroVel
             if (Result != null)
             {
                 PopulateOptionalProperties(ref Result);
+                ChangeTableValuesToCurntUnit(ref Result, UnitType);
             }
             return Result;
 
@@ -1796,7 +1798,7 @@ namespace FenroVel
             string param1value2)
         {
             DataToFilter.AcceptChanges();
-            int SubSystemID = 0;
+            double SubSystemID = 0;
             if (!string.IsNullOrEmpty(param1value1) & !string.IsNullOrEmpty(param1value2))
             {
                 for (int intRow = DataToFilter.Rows.Count - 1; intRow >= 0; intRow += -1)
@@ -1804,7 +1806,7 @@ namespace FenroVel
                     SubSystemID = 0;
                     if (!(DataToFilter.Rows[intRow][param1] is System.DBNull))
                     {
-                        SubSystemID = int.Parse(DataToFilter.Rows[intRow][param1].ToString());
+                        SubSystemID = double.Parse(DataToFilter.Rows[intRow][param1].ToString());
                     }
                     if (!(SubSystemID >= Conversions.ToDouble(param1value1) & SubSystemID <= Conversions.ToDouble(param1value2)))
                     {
@@ -1827,11 +1829,11 @@ namespace FenroVel
                 {
                     if (param1value1.Trim().ToUpper() == "YES" | param1value1.Trim().ToUpper() == "TRUE")
                     {
-                        filterstring = param1 + " ='yes'";
+                        filterstring = param1 + " = true";
                     }
                     else if (param1value1.Trim().ToUpper() == "NO" | param1value1.Trim().ToUpper() == "FALSE")
                     {
-                        filterstring = param1 + " = 'No'";
+                        filterstring = param1 + " = false";
                     }
                     else
                     {
@@ -2229,7 +2231,7 @@ namespace FenroVel
                         if (!(oProp.InternalName == "ModelCode" | oProp.InternalName == 
                             "Manufacturer" | oProp.InternalName == "Description" | oProp.InternalName == "Category"))
                         {
-                            UpdateOptionalProperty(oProp.InternalName, ID.ToString(), oProp.Value);
+                            UpdateOptionalProperty(oProp.InternalName, ID.ToString(), Conversions.ToString(this.ConvertValueFromCurntUnitToDataBaseUnit(oProp.InternalName, oProp.Value, UnitType)));
                         }
                     }
                     return true;
@@ -2533,11 +2535,11 @@ namespace FenroVel
         }
 
         /// <summary>
-        /// Delete the given category from StackCategory table
+        /// Delete the given category from Category table
         /// </summary>
         public bool DeleteCategory(int CategoryID)
         {
-            var CommandText = "DELETE FROM StackCategory WHERE StackCategoryID =" + CategoryID.ToString();
+            var CommandText = "DELETE FROM Category WHERE CategoryID =" + CategoryID.ToString();
             if (TransactedCommandExicuteNonQuery(CommandText))
             {
                 return true;
