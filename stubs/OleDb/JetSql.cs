@@ -1,5 +1,6 @@
 // Stand-in for the Access database engine's OLE DB provider (see OleDbConnection.cs): brings the Jet
-// SQL the library sends to SQLite. TOP n, #date# and {guid} literals, bare Yes/No/True/False,
+// SQL the library sends to SQLite. TOP n, #date# and {guid} literals, a date written as text in
+// the current culture (Access reads it as a date; stored as ISO text), bare Yes/No/True/False,
 // DELETE <columns> FROM, a number run into a keyword ("=12and"), alias.Table.Column, Jet column
 // types in CREATE and ALTER TABLE (text compares ignoring case, a Text(n) refuses longer text,
 // COUNTER numbers rows), and the ALTER TABLE forms SQLite lacks (ALTER COLUMN, ADD/DROP
@@ -121,6 +122,8 @@ namespace System.Data.OleDb
             {
                 string token = tokens[i];
                 if (token.Length > 2 && token[0] == '#' && DateTime.TryParse(token.Trim('#'), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
+                    tokens[i] = "'" + IsoDate(date) + "'";
+                else if (token[0] == '\'' && DateTime.TryParseExact(token.Trim('\'').Trim(), "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
                     tokens[i] = "'" + IsoDate(date) + "'";
                 else if (token[0] == '{')
                     tokens[i] = "'" + token + "'";
