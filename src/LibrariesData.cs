@@ -752,6 +752,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Update_Info set Update_Date=#" + DateTime.Now.ToString(dateTimeFmt) + "# where Item_Name='Update_Client_Time'";
                 oledbCommand = new OleDbCommand(sqlCommand, oConn);
                 oledbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -788,6 +789,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Update_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dateTimeFmt) + "#)";
                     oledbCommand = new OleDbCommand(sqlCommand, oConn);
                     oledbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
@@ -817,6 +819,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Import_Info set Update_Date=#" + DateTime.Now.ToString(dteFormat) + "# where Item_Name='Update_Client_Time_DWG'";
                 oleDbCommand = new OleDbCommand(sqlCommand, oConn);
                 oleDbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -853,6 +856,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Import_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dteFormat) + "#)";
                     oleDbCommand = new OleDbCommand(sqlCommand, oConn);
                     oleDbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
@@ -880,6 +884,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Update_Info set Update_Date=#" + DateTime.Now.ToString(dateTimeFmt) + "# where Item_Name='Update_Client_Time_DWG'";
                 oledbCommand = new OleDbCommand(sqlCommand, oConn);
                 oledbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -916,6 +921,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Update_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dateTimeFmt) + "#)";
                     oledbCommand = new OleDbCommand(sqlCommand, oConn);
                     oledbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
