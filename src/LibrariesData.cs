@@ -1908,6 +1908,7 @@ namespace FenroVel
         {
             string strTitle = oResManager.GetString("UpdateDatabase");
             string strQuery = string.Empty;
+            bool updated = true;
 
             // Change Componentname to Componenttypeid and Symboltype to ApplicationID in GNPAGEDATA
             // In the Previous Versions of the Library , ComponentName is used to hold ComponentType. So it has to be renamed Properly
@@ -1918,24 +1919,28 @@ namespace FenroVel
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponentnameColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData drop Description ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteDescriptionColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData ADD ComponentTypeID " + GetDataType("long") + " ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToAddComponenttypeidColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData ADD ApplicationID " + GetDataType("long") + " ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponentnameColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             var dtbl = GetPageDataTable();
@@ -1964,15 +1969,17 @@ namespace FenroVel
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponenttypeColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData drop SymbolType ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteSymboltypeColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
-            return false;
+            return updated;
         }
         /// <summary>
         /// UpdateOldComTypeAndSymbolType - updates the componenttypeid and symboltype
