@@ -2400,8 +2400,10 @@ namespace FenroVel
         {
             try
             {
-                string query = "Update GN_PAGEDATA SET ModifiedBy=NULL";
+                string query = "Update GN_PAGEDATA SET ModifiedBy=NULL where DrawingName=?";
                 var oCommand = new OleDbCommand(query, oConn);
+                oCommand.Parameters.AddWithValue("@DrawingName", Dname);
+                oCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
