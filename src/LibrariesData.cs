@@ -2464,7 +2464,7 @@ namespace FenroVel
 
         public DataTable FetchDataTablebyDrawingNamesMod(Microsoft.VisualBasic.Collection DrawingNames)
         {
-            string strQuery = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select * FROM GN_PAGEDATA WHERE DrawingName=", DrawingNames[1]), ""));
+            string strQuery = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select * FROM GN_PAGEDATA WHERE DrawingName='", EscapeQuotes(Conversions.ToString(DrawingNames[1]))), "'"));
             return FillUsingAdapterAndReturnDataTable(strQuery, "tempTable");
         }
 
