@@ -723,12 +723,14 @@ namespace FenroVel
         public bool AddNewSymbolDataNewImport(string DrawingName, int NodeID, string path, int ApplicationID, int ComponentTypeId, bool IsStackable, DateTime dateCreated, DateTime dateModified, int SortOrder, DateTime VESTModified, string ModifiedBy, string StrPath)
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + StrPath;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
             oConn.Open();
             string strCmd = "Insert Into GN_PAGEDATA (DrawingName, NodeID, Path, ComponentTypeID, ApplicationID, isStackable,DateCreated,DateModified, DisplayOrder,VESTModified,ModifiedBy) Values(";
             strCmd = strCmd + AddQuotes(DrawingName) + "," + NodeID.ToString() + "," + AddQuotes(path) + "," + ComponentTypeId.ToString() + "," + ApplicationID.ToString() + "," + GetBooleanValue(IsStackable).ToString() + ",'" + GetDate(dateCreated) + "','" + GetDate(dateModified) + "'," + SortOrder.ToString() + " , '" + GetDate(VESTModified) + "' , " + AddQuotes(ModifiedBy) + ")";
             var BOTRes = TransactedCommandExicuteNonQuery(strCmd);
             oConn.Close();
+            oConn = ownConnection;
             return BOTRes;
         }
 
@@ -2162,6 +2164,7 @@ namespace FenroVel
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + StrPath;
             OleDbCommand oledbCommand = null;
+            OleDbConnection ownConnection = oConn;
             try
             {
                 oConn = new OleDbConnection(strConnection);
@@ -2177,6 +2180,7 @@ namespace FenroVel
             finally
             {
                 oConn.Close();
+                oConn = ownConnection;
 
                 if (oledbCommand is not null)
                 {
@@ -2500,6 +2504,7 @@ namespace FenroVel
         public bool AddMenuItemImport(int ParentNodeID, string NodeName, bool IsStackable, int SortOrder, string FolderID, string Path)
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + Path;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
             oConn.Open();
             ChangeFolderIDDataType();
@@ -2509,11 +2514,13 @@ namespace FenroVel
             if (TransactedCommandExicuteNonQuery(stCommand))
             {
                 oConn.Close();
+                oConn = ownConnection;
                 return true;
             }
             else
             {
                 oConn.Close();
+                oConn = ownConnection;
                 return false;
             }
         }
@@ -2535,10 +2542,11 @@ namespace FenroVel
         {
             var tb = new DataTable(TableName);
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + Path;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
-            oConn.Open();
             try
             {
+                oConn.Open();
                 {
                     using (var md = new OleDbDataAdapter(sqlselectCommand, oConn))
                         md.Fill(tb);
@@ -2549,6 +2557,11 @@ namespace FenroVel
             catch (OleDbException)
             {
                 return new DataTable();
+            }
+            finally
+            {
+                oConn.Close();
+                oConn = ownConnection;
             }
         }
 
