@@ -723,12 +723,14 @@ namespace FenroVel
         public bool AddNewSymbolDataNewImport(string DrawingName, int NodeID, string path, int ApplicationID, int ComponentTypeId, bool IsStackable, DateTime dateCreated, DateTime dateModified, int SortOrder, DateTime VESTModified, string ModifiedBy, string StrPath)
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + StrPath;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
             oConn.Open();
             string strCmd = "Insert Into GN_PAGEDATA (DrawingName, NodeID, Path, ComponentTypeID, ApplicationID, isStackable,DateCreated,DateModified, DisplayOrder,VESTModified,ModifiedBy) Values(";
             strCmd = strCmd + AddQuotes(DrawingName) + "," + NodeID.ToString() + "," + AddQuotes(path) + "," + ComponentTypeId.ToString() + "," + ApplicationID.ToString() + "," + GetBooleanValue(IsStackable).ToString() + ",'" + GetDate(dateCreated) + "','" + GetDate(dateModified) + "'," + SortOrder.ToString() + " , '" + GetDate(VESTModified) + "' , " + AddQuotes(ModifiedBy) + ")";
             var BOTRes = TransactedCommandExicuteNonQuery(strCmd);
             oConn.Close();
+            oConn = ownConnection;
             return BOTRes;
         }
 
@@ -752,6 +754,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Update_Info set Update_Date=#" + DateTime.Now.ToString(dateTimeFmt) + "# where Item_Name='Update_Client_Time'";
                 oledbCommand = new OleDbCommand(sqlCommand, oConn);
                 oledbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -788,6 +791,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Update_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dateTimeFmt) + "#)";
                     oledbCommand = new OleDbCommand(sqlCommand, oConn);
                     oledbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
@@ -817,6 +821,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Import_Info set Update_Date=#" + DateTime.Now.ToString(dteFormat) + "# where Item_Name='Update_Client_Time_DWG'";
                 oleDbCommand = new OleDbCommand(sqlCommand, oConn);
                 oleDbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -853,6 +858,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Import_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dteFormat) + "#)";
                     oleDbCommand = new OleDbCommand(sqlCommand, oConn);
                     oleDbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
@@ -880,6 +886,7 @@ namespace FenroVel
                     sqlCommand = "Update Last_Update_Info set Update_Date=#" + DateTime.Now.ToString(dateTimeFmt) + "# where Item_Name='Update_Client_Time_DWG'";
                 oledbCommand = new OleDbCommand(sqlCommand, oConn);
                 oledbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
@@ -916,6 +923,7 @@ namespace FenroVel
                         sqlCommand = "Insert into Last_Update_Info  (Item_Name, Update_Date) values('Update_Client_Time_DWG',#" + DateTime.Now.ToString(dateTimeFmt) + "#)";
                     oledbCommand = new OleDbCommand(sqlCommand, oConn);
                     oledbCommand.ExecuteNonQuery();
+                    return true;
                 }
                 catch (Exception)
                 {
@@ -1902,6 +1910,7 @@ namespace FenroVel
         {
             string strTitle = oResManager.GetString("UpdateDatabase");
             string strQuery = string.Empty;
+            bool updated = true;
 
             // Change Componentname to Componenttypeid and Symboltype to ApplicationID in GNPAGEDATA
             // In the Previous Versions of the Library , ComponentName is used to hold ComponentType. So it has to be renamed Properly
@@ -1912,24 +1921,28 @@ namespace FenroVel
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponentnameColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData drop Description ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteDescriptionColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData ADD ComponentTypeID " + GetDataType("long") + " ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToAddComponenttypeidColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData ADD ApplicationID " + GetDataType("long") + " ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponentnameColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             var dtbl = GetPageDataTable();
@@ -1958,15 +1971,17 @@ namespace FenroVel
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteComponenttypeColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
             strQuery = "ALTER table GN_PageData drop SymbolType ";
             if (!TransactedCommandExicuteNonQuery(strQuery))
             {
                 Interaction.MsgBox(oResManager.GetString("FailedToDeleteSymboltypeColumn"), MsgBoxStyle.ApplicationModal, strTitle);
+                updated = false;
             }
 
-            return false;
+            return updated;
         }
         /// <summary>
         /// UpdateOldComTypeAndSymbolType - updates the componenttypeid and symboltype
@@ -2149,6 +2164,7 @@ namespace FenroVel
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + StrPath;
             OleDbCommand oledbCommand = null;
+            OleDbConnection ownConnection = oConn;
             try
             {
                 oConn = new OleDbConnection(strConnection);
@@ -2164,6 +2180,7 @@ namespace FenroVel
             finally
             {
                 oConn.Close();
+                oConn = ownConnection;
 
                 if (oledbCommand is not null)
                 {
@@ -2387,8 +2404,10 @@ namespace FenroVel
         {
             try
             {
-                string query = "Update GN_PAGEDATA SET ModifiedBy=NULL";
+                string query = "Update GN_PAGEDATA SET ModifiedBy=NULL where DrawingName=?";
                 var oCommand = new OleDbCommand(query, oConn);
+                oCommand.Parameters.AddWithValue("@DrawingName", Dname);
+                oCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -2449,7 +2468,7 @@ namespace FenroVel
 
         public DataTable FetchDataTablebyDrawingNamesMod(Microsoft.VisualBasic.Collection DrawingNames)
         {
-            string strQuery = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select * FROM GN_PAGEDATA WHERE DrawingName=", DrawingNames[1]), ""));
+            string strQuery = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select * FROM GN_PAGEDATA WHERE DrawingName='", EscapeQuotes(Conversions.ToString(DrawingNames[1]))), "'"));
             return FillUsingAdapterAndReturnDataTable(strQuery, "tempTable");
         }
 
@@ -2485,6 +2504,7 @@ namespace FenroVel
         public bool AddMenuItemImport(int ParentNodeID, string NodeName, bool IsStackable, int SortOrder, string FolderID, string Path)
         {
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + Path;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
             oConn.Open();
             ChangeFolderIDDataType();
@@ -2494,11 +2514,13 @@ namespace FenroVel
             if (TransactedCommandExicuteNonQuery(stCommand))
             {
                 oConn.Close();
+                oConn = ownConnection;
                 return true;
             }
             else
             {
                 oConn.Close();
+                oConn = ownConnection;
                 return false;
             }
         }
@@ -2520,10 +2542,11 @@ namespace FenroVel
         {
             var tb = new DataTable(TableName);
             string strConnection = "Provider=" + outility.AccessProvider + ";Data Source=" + Path;
+            OleDbConnection ownConnection = oConn;
             oConn = new OleDbConnection(strConnection);
-            oConn.Open();
             try
             {
+                oConn.Open();
                 {
                     using (var md = new OleDbDataAdapter(sqlselectCommand, oConn))
                         md.Fill(tb);
@@ -2534,6 +2557,11 @@ namespace FenroVel
             catch (OleDbException)
             {
                 return new DataTable();
+            }
+            finally
+            {
+                oConn.Close();
+                oConn = ownConnection;
             }
         }
 
