@@ -28,7 +28,7 @@ namespace FenroVel
             string CompTableName = "Component" + MastTableName;
 
 			int propTypeID = mvarHyDrawGenData.GetPropDataTypeID(DataType);
-			int unitID = mvarHyDrawGenData.GetUnitID("");
+			int unitID = UnitCategoryID;
 
             //Since we now use a good list of default properites, the DataType variable passed are based on these properties. Since we do not coose the specific properity we need a method or common way to get the data type of the
             //Model properties. Certain data type must be converted to a data base type, example. Text would be converted to varchar or string. All these are implemented in the if condition below
