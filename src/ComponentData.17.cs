@@ -836,10 +836,11 @@ namespace FenroVel
         {
             // Quotes are doubled inline here. A null model code throws before any query is run.
             modelCode = modelCode.Replace("'", "''");
-            // The three tables are joined in the WHERE clause, so a model code whose type or
-            // application row is missing returns no rows.
-            string strCmd = " Select Components.ModelCodeID , Components.ModelCode  , ComponentTypes.ComponentType, Components.ApplicationID, Components.ComponentTypeID , Applications.Application  ";
-            strCmd = strCmd + " from Components ,ComponentTypes ,Applications ";
+            // The tables are joined in the WHERE clause, so a model code whose type row is
+            // missing returns no rows.
+            // Applications is a table of HyDrawData: only the SQL catalog is joined with it here.
+            string strCmd = " Select Components.ModelCodeID , Components.ModelCode  , ComponentTypes.ComponentType, Components.ApplicationID, Components.ComponentTypeID " + (MComponent.UseSQLLibrary ? ", Applications.Application  " : "");
+            strCmd = strCmd + " from Components ,ComponentTypes " + (MComponent.UseSQLLibrary ? ",Applications " : "");
             if (MComponent.UseSQLLibrary == true)
             {
                 strCmd = strCmd + " Where ModelCode =N'" + modelCode + "'  and ";
@@ -849,9 +850,14 @@ namespace FenroVel
                 strCmd = strCmd + " Where ModelCode = '" + modelCode + "'  and ";
             }
 
-            strCmd = strCmd + " ComponentTypes.ComponentTypeID = Components.ComponentTypeID  and ";
-            strCmd = strCmd + " Applications.ApplicationID = components.ApplicationID ";
-            return FillUsingAdapterAndReturnDataTable(strCmd, "ModelCodeInfo");
+            strCmd = strCmd + " ComponentTypes.ComponentTypeID = Components.ComponentTypeID ";
+            if (MComponent.UseSQLLibrary == true)
+                return FillUsingAdapterAndReturnDataTable(strCmd + " and  Applications.ApplicationID = components.ApplicationID ", "ModelCodeInfo");
+            DataTable modelCodeInfo = FillUsingAdapterAndReturnDataTable(strCmd, "ModelCodeInfo");
+            modelCodeInfo.Columns.Add("Application");
+            foreach (DataRow infoRow in modelCodeInfo.Rows)
+                infoRow["Application"] = mvarHyDrawGenData.GetApplicationName(Conversions.ToInteger(infoRow["ApplicationID"]));
+            return modelCodeInfo;
         }
     }
 }
