@@ -290,7 +290,7 @@ namespace FenroVel
 					// the upper-cased name, so any casing of the internal name matches.
 					if (propName != "MODELCODE" & propName != "MANUFACTURER" & propName != "DESCRIPTION" & propName != "BASEMODEL")
 					{
-						UpdatePropertyValue(pr.Item(i1).InternalName, ModelId, pr.Item(i1).Value);
+						UpdatePropertyValue(pr.Item(i1).InternalName, ModelId, Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(pr.Item(i1).InternalName, pr.Item(i1).Value, UnitType)));
 					}
 				}
 				return true;

@@ -33,7 +33,7 @@ namespace FenroVel
                             UpdateMandatoryProperty(oCompProperty.InternalName, IDModelCode.ToString(), oCompProperty.Value);
                         }
                         else
-                            UpdatePropertyValue(oCompProperty.InternalName, IDModelCode, oCompProperty.Value);
+                            UpdatePropertyValue(oCompProperty.InternalName, IDModelCode, Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oCompProperty.InternalName, oCompProperty.Value, UnitType)));
                     }
                 }
                 return true;
@@ -227,7 +227,7 @@ namespace FenroVel
                         var r = dtPropDetails.Select("InternalName ='" + oCompProperty.InternalName?.Replace("'", "''") + "'");
                         if (r.Length > 0)
                         {
-                            bool localUpdatePropertyValueNew() { string argDisplayName = oCompProperty.Name; var ret = UpdatePropertyValueNew(r, oCompProperty.InternalName, IDModelCode.ToString(), oCompProperty.Value, (int)oCompProperty.Datatype, ref argDisplayName); oCompProperty.Name = argDisplayName; return ret; }
+                            bool localUpdatePropertyValueNew() { string argDisplayName = oCompProperty.Name; var ret = UpdatePropertyValueNew(r, oCompProperty.InternalName, IDModelCode.ToString(), Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oCompProperty.InternalName, oCompProperty.Value, UnitType)), (int)oCompProperty.Datatype, ref argDisplayName); oCompProperty.Name = argDisplayName; return ret; }
 
                             if (localUpdatePropertyValueNew())
                                 continue;

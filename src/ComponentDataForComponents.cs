@@ -761,7 +761,7 @@ namespace FenroVel
 						DataRow[] r = dtModelPropAttr.Select(" InternalName='" + sPropName.Replace("'", "''") + "'");
 						if (r.Length != 0)
 						{
-							if (!UpdatePropertyValueNew(r, sPropName, modelCodeID, pr.Value, pr))
+							if (!UpdatePropertyValueNew(r, sPropName, modelCodeID, Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(pr.InternalName, pr.Value, UnitType)), pr))
 							{
 								return false;
 							}
