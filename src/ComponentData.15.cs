@@ -282,8 +282,7 @@ namespace FenroVel
                     RetTable.Rows.Add(RowVal);
                 }
            
-                // Values are always converted with ENGLISH, whatever UnitType is passed.
-                ChangeTableValuesToCurntUnit(ref RetTable, EnumUnitType.ENGLISH);
+                ChangeTableValuesToCurntUnit(ref RetTable, UnitType);
         
                 return RetTable;
             }
