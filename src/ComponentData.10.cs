@@ -102,7 +102,7 @@ namespace FenroVel
 			}
 			else if (ComponentTypeId.Length > 1)
 			{
-				osearchAppend = " and ComponentTypeId IN (" + ComponentTypeId[0].ToString();
+				osearchAppend = osearchAppend + " and ComponentTypeId IN (" + ComponentTypeId[0].ToString();
 				int loopTo3 = ComponentTypeId.Length - 1;
 				for (int i = 1; i <= loopTo3; i++)
 				{
