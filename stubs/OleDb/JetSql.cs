@@ -1,9 +1,10 @@
 // Stand-in for the Access database engine's OLE DB provider (see OleDbConnection.cs): brings the Jet
 // SQL the library sends to SQLite. TOP n, #date# and {guid} literals, bare Yes/No/True/False,
-// DELETE <columns> FROM, a number run into a keyword ("=12and"), alias.Table.Column, Jet column
-// types in CREATE and ALTER TABLE (text compares ignoring case, a Text(n) refuses longer text,
-// COUNTER numbers rows), and the ALTER TABLE forms SQLite lacks (ALTER COLUMN, ADD/DROP
-// CONSTRAINT, AUTOINCREMENT columns, several columns at once), done by rebuilding the table.
+// DELETE <columns> FROM, a number run into a keyword ("=12and"), alias.Table.Column, a derived
+// table's alias inside its parentheses, Jet column types in CREATE and ALTER TABLE (text compares
+// ignoring case, a Text(n) refuses longer text, COUNTER numbers rows), and the ALTER TABLE forms
+// SQLite lacks (ALTER COLUMN, ADD/DROP CONSTRAINT, AUTOINCREMENT columns, several columns at
+// once), done by rebuilding the table.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -110,6 +111,7 @@ namespace System.Data.OleDb
                 tokens.Insert(1, " ");
             }
             Top(tokens);
+            DerivedTables(tokens);
             return new List<string> { string.Concat(tokens) };
         }
 
@@ -163,6 +165,44 @@ namespace System.Data.OleDb
                         break;
                 }
                 tokens.Insert(end, limit);
+            }
+        }
+
+        /// <summary>The index of the next token that is not white space, or -1.</summary>
+        private static int Next(List<string> tokens, int i)
+        {
+            for (i++; i < tokens.Count; i++)
+                if (!IsSpace(tokens[i]))
+                    return i;
+            return -1;
+        }
+
+        /// <summary>
+        /// "((SELECT ...) As Alias)" becomes "(SELECT ...) As Alias": SQLite loses an alias written
+        /// inside parentheses on the right of a join, which Access takes.
+        /// </summary>
+        private static void DerivedTables(List<string> tokens)
+        {
+            for (int i = 0; i < tokens.Count; i++)
+            {
+                if (tokens[i] != "(")
+                    continue;
+                int inner = Next(tokens, i), select = inner < 0 ? -1 : Next(tokens, inner);
+                if (select < 0 || tokens[inner] != "(" || !IsWord(tokens[select], "SELECT"))
+                    continue;
+                int close = inner, depth = 0;
+                for (; close < tokens.Count; close++)
+                    if (tokens[close] == "(")
+                        depth++;
+                    else if (tokens[close] == ")" && --depth == 0)
+                        break;
+                int word = close < tokens.Count ? Next(tokens, close) : -1;
+                int alias = word < 0 ? -1 : Next(tokens, word);
+                int end = alias < 0 ? -1 : Next(tokens, alias);
+                if (end < 0 || !IsWord(tokens[word], "AS") || tokens[end] != ")")
+                    continue;
+                tokens.RemoveAt(end);
+                tokens.RemoveAt(i);
             }
         }
 

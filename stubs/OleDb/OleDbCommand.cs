@@ -107,7 +107,11 @@ namespace System.Data.OleDb
 
         internal int FieldCount => reader.FieldCount;
 
-        internal string GetName(int i) => reader.GetName(i);
+        /// <summary>
+        /// The column's name, without the ":n" SQLite adds to a name repeated inside a
+        /// parenthesized join: Access names the column as selected.
+        /// </summary>
+        internal string GetName(int i) => Regex.Replace(reader.GetName(i), @":\d+$", "");
 
         internal string DeclaredType(int i) => reader.GetDataTypeName(i);
 
@@ -130,7 +134,7 @@ namespace System.Data.OleDb
             get
             {
                 for (int i = 0; i < reader.FieldCount; i++)
-                    if (string.Equals(reader.GetName(i), name, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(GetName(i), name, StringComparison.OrdinalIgnoreCase))
                         return this[i];
                 throw new IndexOutOfRangeException(name);
             }
@@ -151,7 +155,7 @@ namespace System.Data.OleDb
             for (int i = 0; i < reader.FieldCount; i++)
             {
                 string declared = reader.GetDataTypeName(i);
-                schema.Rows.Add(reader.GetName(i), i, JetValues.ColumnSize(declared), JetValues.FieldType(declared));
+                schema.Rows.Add(GetName(i), i, JetValues.ColumnSize(declared), JetValues.FieldType(declared));
             }
             return schema;
         }
