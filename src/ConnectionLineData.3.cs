@@ -830,7 +830,7 @@ namespace FenroVel
             // count is then taken against that ID.
             string matType = GetPTMaterialID(Material).ToString();
             int lineType = GetLineTypeID(Linetype);
-            string oSql = "Select count (*) From PipesNTubes where LineTypeID =" + lineType +
+            string oSql = "Select count (*) From PipesNTubes inner join TableNameID on PipesNTubes.LineID = TableNameID.LineID where LineTypeID =" + lineType +
                 " and MaterialID =" + matType + " and NominalSize =" + MComponent.AddQuotes(NominalSize) +
                 " and ID =" + ID.ToString(System.Globalization.CultureInfo.CreateSpecificCulture("en-EN"));
 
@@ -849,7 +849,7 @@ namespace FenroVel
         {
             string matType = GetPTMaterialID(Material).ToString();
             int lineType = GetLineTypeID(Linetype);
-            string oSql = "Select LineID From PipesNTubes where LineTypeID =" + lineType +
+            string oSql = "Select PipesNTubes.LineID From PipesNTubes inner join TableNameID on PipesNTubes.LineID = TableNameID.LineID where LineTypeID =" + lineType +
                 " and MaterialID =" + matType + " and NominalSize =" + MComponent.AddQuotes(NominalSize) +
                 " and ID =" + ID.ToString(System.Globalization.CultureInfo.CreateSpecificCulture("en-EN"));
 
@@ -869,7 +869,7 @@ namespace FenroVel
             double ID, double pressure, EnumUnitType UnitType)
         {
 
-            string oSql = "Select Material,RatedPressure,NominalSize,ID,OD,WallThickness From PipesNTubes, ConnectionLineType,PipeNTubeMaterial";
+            string oSql = "Select Material,RatedPressure,NominalSize,ID,OD,WallThickness From ((PipesNTubes left Join TableNameID On PipesNTubes.LineID = TableNameID.LineID) left Join TableNameOD On PipesNTubes.LineID = TableNameOD.LineID) left Join TableNameWallThickness On PipesNTubes.LineID = TableNameWallThickness.LineID, ConnectionLineType,PipeNTubeMaterial";
             oSql = oSql + " where PipesNTubes.LineTypeID= ConnectionLineType.LineTypeID and ";
             oSql += " PipesNTubes.MaterialID = PipeNTubeMaterial.MaterialID";
             // An empty line type falls back to ID 1, the first type inserted when the table was
@@ -904,7 +904,7 @@ namespace FenroVel
                 }
                 // This is a minimum filter: every entry at or above the size is returned, smallest
                 // first, through the ordering by ID and pressure.
-                oSql = oSql + " and  PipesNTubes.ID >= " + ID;
+                oSql = oSql + " and  TableNameID.ID >= " + ID;
             }
 
             if (pressure > 0)
@@ -938,7 +938,7 @@ namespace FenroVel
         {
             // This is the same query as the unit-converting variant, but the limits are used
             // exactly as given. The caller has to pass them in database units.
-            string oSql = "Select Material,RatedPressure,NominalSize,ID,OD,WallThickness From PipesNTubes, ConnectionLineType,PipeNTubeMaterial";
+            string oSql = "Select Material,RatedPressure,NominalSize,ID,OD,WallThickness From ((PipesNTubes left Join TableNameID On PipesNTubes.LineID = TableNameID.LineID) left Join TableNameOD On PipesNTubes.LineID = TableNameOD.LineID) left Join TableNameWallThickness On PipesNTubes.LineID = TableNameWallThickness.LineID, ConnectionLineType,PipeNTubeMaterial";
             oSql = oSql + " where PipesNTubes.LineTypeID= ConnectionLineType.LineTypeID and ";
             oSql += " PipesNTubes.MaterialID = PipeNTubeMaterial.MaterialID";
             int LineTypeID = 1;
@@ -957,7 +957,7 @@ namespace FenroVel
 
             if (ID > 0)
             {
-                oSql = oSql + " and  PipesNTubes.ID >= " + ID;
+                oSql = oSql + " and  TableNameID.ID >= " + ID;
             }
 
             if (pressure > 0)
@@ -1007,15 +1007,23 @@ namespace FenroVel
                 }
             }
 
-            string oSql = " Insert into PipesNTubes (LineTypeID,MaterialID,RatedPressure,NominalSize,ID,OD,WallThickness) ";
-            // The numeric values go in as quoted strings formatted with the current culture, so
-            // Access must convert them to Double. Under a comma-decimal locale they arrive as, for
+            string oSql = " Insert into PipesNTubes (LineTypeID,MaterialID,RatedPressure,NominalSize) ";
+            // The pressure goes in as a quoted string formatted with the current culture, so
+            // Access must convert it to Double. Under a comma-decimal locale it arrives as, for
             // example, "12,5".
             oSql = oSql + " Values(" + LineTypeID + "," + MaterialID + "," + MComponent.AddQuotes(RatedPressure.ToString()) + "," +
-                        MComponent.AddQuotes(NominalSize) + "," + MComponent.AddQuotes(ID.ToString()) + "," + MComponent.AddQuotes(OD.ToString()) + "," +
-                        MComponent.AddQuotes(WallThickness.ToString()) + ")";
+                        MComponent.AddQuotes(NominalSize) + ")";
 
-            return Conversions.ToDouble(this.TransactedCommandExicuteNonQuery(oSql));
+            // ID, OD and WallThickness are kept in the TableName tables, under the new row's LineID.
+            bool added = this.TransactedCommandExicuteNonQuery(oSql);
+            if (added)
+            {
+                int LineID = GetIntegerValueUsingCommandExecuteScalar("Select Max(LineID) From PipesNTubes");
+                AddPipeOrTubeOtherProperties(LineID, ID.ToString(), "ID");
+                AddPipeOrTubeOtherProperties(LineID, OD.ToString(), "OD");
+                AddPipeOrTubeOtherProperties(LineID, WallThickness.ToString(), "WallThickness");
+            }
+            return Conversions.ToDouble(added);
         }
 
     }

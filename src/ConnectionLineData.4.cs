@@ -92,9 +92,13 @@ namespace FenroVel
                 }
             }
 
-            string SQL = " Update PipesNTubes set LineTypeID = " + LineTypeID + ",MaterialID = " + MaterialID + ",RatedPressure =" + AddQuotes(RatedPressure.ToString()) + ",NominalSize =" + AddQuotes(NominalSize) + ",ID =" + AddQuotes(ID.ToString()) + ",OD=" + AddQuotes(OD.ToString()) + ",WallThickness=" + AddQuotes(WallThickness.ToString());
+            string SQL = " Update PipesNTubes set LineTypeID = " + LineTypeID + ",MaterialID = " + MaterialID + ",RatedPressure =" + AddQuotes(RatedPressure.ToString()) + ",NominalSize =" + AddQuotes(NominalSize);
             SQL = SQL + " where LineID = " + LineID;
             var iRetVal = Conversions.ToDouble(this.TransactedCommandExicuteNonQuery(SQL));
+            // ID, OD and WallThickness are kept in the TableName tables.
+            this.UpdatePipeOrTubeOtherProperties(LineID, ID.ToString(), "ID");
+            this.UpdatePipeOrTubeOtherProperties(LineID, OD.ToString(), "OD");
+            this.UpdatePipeOrTubeOtherProperties(LineID, WallThickness.ToString(), "WallThickness");
             return iRetVal;
         }
 
