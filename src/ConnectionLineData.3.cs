@@ -904,7 +904,7 @@ namespace FenroVel
                 }
                 // This is a minimum filter: every entry at or above the size is returned, smallest
                 // first, through the ordering by ID and pressure.
-                oSql = oSql + " and  TableNameID.ID >= " + ID;
+                oSql = oSql + " and  TableNameID.ID >= " + ID.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (pressure > 0)
@@ -916,7 +916,7 @@ namespace FenroVel
                 }
                 // decPlace is filled again by this second lookup, so the pressure is rounded to
                 // its own precision rather than the one used for the ID.
-                oSql = oSql + " and  PipesNTubes.RatedPressure >= " + pressure;
+                oSql = oSql + " and  PipesNTubes.RatedPressure >= " + pressure.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             oSql += " order by ID,RatedPressure";
@@ -957,12 +957,12 @@ namespace FenroVel
 
             if (ID > 0)
             {
-                oSql = oSql + " and  TableNameID.ID >= " + ID;
+                oSql = oSql + " and  TableNameID.ID >= " + ID.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (pressure > 0)
             {
-                oSql = oSql + " and  PipesNTubes.RatedPressure >= " + pressure;
+                oSql = oSql + " and  PipesNTubes.RatedPressure >= " + pressure.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             oSql += " order by ID,RatedPressure";
