@@ -921,6 +921,8 @@ namespace FenroVel
 
             oSql += " order by ID,RatedPressure";
             DataTable oDataTbl = this.FillUsingAdapterAndReturnDataTable(oSql, "LineType");
+            // The rows come back in the unit system the limits were given in.
+            ChangeTableValuesToCurntUnit(ref oDataTbl, UnitType);
             return oDataTbl;
         }
 
