@@ -429,13 +429,15 @@ namespace FenroVel
 
         public bool InsertLinkedPhysicalConnectionModelProperty(int PropId, int LineTypeId)
         {
-            string SQL = "Insert Into LinkedPhysicalConnectionModelProperties(PropertyID,LineTypeID) Values(" + PropId + "," + LineTypeId + ")";
+            int SortKey = this.GetIntegerValueUsingCommandExecuteScalar("Select Max(SortKey) From LinkedPhysicalConnectionModelProperties Where LineTypeID = ?", LineTypeId) + 1;
+            string SQL = "Insert Into LinkedPhysicalConnectionModelProperties(PropertyID,LineTypeID,SortKey) Values(" + PropId + "," + LineTypeId + "," + SortKey + ")";
             return this.TransactedCommandExicuteNonQuery(SQL);
         }
 
         public bool InsertLinkedPhysicalConnectionDesignProperty(int PropId, int LineTypeId)
         {
-            string SQL = "Insert Into LinkedPhysicalConnectionDesignProperties(PropertyID,LineTypeID) Values(" + PropId + "," + LineTypeId + ")";
+            int SortKey = this.GetIntegerValueUsingCommandExecuteScalar("Select Max(SortKey) From LinkedPhysicalConnectionDesignProperties Where LineTypeID = ?", LineTypeId) + 1;
+            string SQL = "Insert Into LinkedPhysicalConnectionDesignProperties(PropertyID,LineTypeID,SortKey) Values(" + PropId + "," + LineTypeId + "," + SortKey + ")";
             return this.TransactedCommandExicuteNonQuery(SQL);
         }
 
