@@ -356,7 +356,7 @@ public partial class ConnectionLineData : IDisposable
 
     public bool InsertDesignProperty(string DisplayName, int dataType, int UnitcategoryID, bool isDisplay)
     {
-        var internalName = "DesignProperty" + Conversions.ToString(GetMaxPropertyID() + 1);
+        var internalName = "DesignProperty" + Conversions.ToString(GetMaxDesignPropertyID() + 1);
         var sqlcommandtext = "Insert Into ConnectionDesignProperty(InternalName,DisplayName,PropertydataType,UnitCategory,DisplayProperty) Values(" + MComponent.AddQuotes(internalName) + "," + MComponent.AddQuotes(DisplayName) + "," + Conversions.ToString(dataType) + "," + Conversions.ToString(UnitcategoryID) + "," + Conversions.ToString(MComponent.GetBooleanValue(isDisplay)) + ")";
         return TransactedCommandExicuteNonQuery(sqlcommandtext);
     }
