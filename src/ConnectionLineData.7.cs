@@ -347,10 +347,10 @@ namespace FenroVel
                         innerJoinTableNames = innerJoinTableNames + (closeBraces + ptoMiaQuerytable + " As " + finalTableNameParam + ")");
                         if (oProperties.Length > 15)
                         {
-                            // The ON clause joins the previous derived table to the current one on
-                            // LineID. One extra "(" is prepended to the whole FROM clause for each
-                            // ON added this way.
-                            if ((Math.Floor((decimal)j) / 15) > 1 | (j == (oProperties.Length - 1)))
+                            // From Table2 on, the ON clause joins the previous derived table to the
+                            // current one on LineID. One extra "(" is prepended to the whole FROM
+                            // clause for each ON added this way.
+                            if ((Math.Floor((decimal)j) / 15) > 1)
                             {
                                 joinTablesMiaQuery += "(";
                                 innerJoinTableNames = innerJoinTableNames + " On " + previousTableInJoin + ".PipesNTubes.LineID = " + finalTableNameParam + ".PipesNTubes.LineID) ";
@@ -479,7 +479,7 @@ namespace FenroVel
                         innerJoinTableNames = innerJoinTableNames + (closeBraces + ptoMiaQuerytable + " As " + finalTableNameParam + ")");
                         if (oProperties.Length > 15)
                         {
-                            if ((Math.Floor((decimal)j) / 15) > 1 | (j == (oProperties.Length - 1)))
+                            if ((Math.Floor((decimal)j) / 15) > 1)
                             {
                                 joinTablesMiaQuery += "(";
                                 innerJoinTableNames = innerJoinTableNames + " On " + previousTableInJoin + ".PipesNTubes.LineID = " + finalTableNameParam + ".PipesNTubes.LineID) ";
