@@ -92,9 +92,13 @@ namespace FenroVel
                 }
             }
 
-            string SQL = " Update PipesNTubes set LineTypeID = " + LineTypeID + ",MaterialID = " + MaterialID + ",RatedPressure =" + AddQuotes(RatedPressure.ToString()) + ",NominalSize =" + AddQuotes(NominalSize) + ",ID =" + AddQuotes(ID.ToString()) + ",OD=" + AddQuotes(OD.ToString()) + ",WallThickness=" + AddQuotes(WallThickness.ToString());
+            string SQL = " Update PipesNTubes set LineTypeID = " + LineTypeID + ",MaterialID = " + MaterialID + ",RatedPressure =" + AddQuotes(RatedPressure.ToString()) + ",NominalSize =" + AddQuotes(NominalSize);
             SQL = SQL + " where LineID = " + LineID;
             var iRetVal = Conversions.ToDouble(this.TransactedCommandExicuteNonQuery(SQL));
+            // ID, OD and WallThickness are kept in the TableName tables.
+            this.UpdatePipeOrTubeOtherProperties(LineID, ID.ToString(), "ID");
+            this.UpdatePipeOrTubeOtherProperties(LineID, OD.ToString(), "OD");
+            this.UpdatePipeOrTubeOtherProperties(LineID, WallThickness.ToString(), "WallThickness");
             return iRetVal;
         }
 
@@ -425,13 +429,15 @@ namespace FenroVel
 
         public bool InsertLinkedPhysicalConnectionModelProperty(int PropId, int LineTypeId)
         {
-            string SQL = "Insert Into LinkedPhysicalConnectionModelProperties(PropertyID,LineTypeID) Values(" + PropId + "," + LineTypeId + ")";
+            int SortKey = this.GetIntegerValueUsingCommandExecuteScalar("Select Max(SortKey) From LinkedPhysicalConnectionModelProperties Where LineTypeID = ?", LineTypeId) + 1;
+            string SQL = "Insert Into LinkedPhysicalConnectionModelProperties(PropertyID,LineTypeID,SortKey) Values(" + PropId + "," + LineTypeId + "," + SortKey + ")";
             return this.TransactedCommandExicuteNonQuery(SQL);
         }
 
         public bool InsertLinkedPhysicalConnectionDesignProperty(int PropId, int LineTypeId)
         {
-            string SQL = "Insert Into LinkedPhysicalConnectionDesignProperties(PropertyID,LineTypeID) Values(" + PropId + "," + LineTypeId + ")";
+            int SortKey = this.GetIntegerValueUsingCommandExecuteScalar("Select Max(SortKey) From LinkedPhysicalConnectionDesignProperties Where LineTypeID = ?", LineTypeId) + 1;
+            string SQL = "Insert Into LinkedPhysicalConnectionDesignProperties(PropertyID,LineTypeID,SortKey) Values(" + PropId + "," + LineTypeId + "," + SortKey + ")";
             return this.TransactedCommandExicuteNonQuery(SQL);
         }
 

@@ -158,7 +158,7 @@ namespace System.Data.OleDb
             for (int i = 0; i < reader.FieldCount; i++)
             {
                 string declared = reader.GetDataTypeName(i);
-                schema.Rows.Add(reader.GetName(i), i, JetValues.ColumnSize(declared), JetValues.FieldType(declared));
+                schema.Rows.Add(GetName(i), i, JetValues.ColumnSize(declared), JetValues.FieldType(declared));
             }
             return schema;
         }
