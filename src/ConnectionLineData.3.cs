@@ -689,13 +689,12 @@ namespace FenroVel
         {
             // The info rows are deleted before the parent display property so that no info row is
             // left pointing at a removed ID. An unknown name, with ID 0 or less, deletes nothing.
-            // The result is false in every case.
             int PropertyID = GetDisplayPropertyID(PropName);
             if (PropertyID > 0)
             {
                 DeleteDisplayPropertyInfo(PropertyID);
                 string oSql = "Delete From ConnectionDisplayProperties where PropertyID = " + PropertyID;
-                TransactedCommandExicuteNonQuery(oSql);
+                return TransactedCommandExicuteNonQuery(oSql);
             }
             return false;
         }
@@ -709,8 +708,7 @@ namespace FenroVel
         public bool DeleteDisplayPropertyInfo(int DisplayPropID, int PropertyIndex)
         {
             string oSql = "Delete From ConnectionDisplayPropertyInfo where DisplayPropID = " + DisplayPropID + " and PropIndex =" + PropertyIndex;
-            TransactedCommandExicuteNonQuery(oSql);
-            return false;
+            return TransactedCommandExicuteNonQuery(oSql);
         }
 
         /// <summary>
@@ -721,8 +719,7 @@ namespace FenroVel
         public bool DeleteDisplayPropertyInfo(int DisplayPropID)
         {
             string oSql = "Delete From ConnectionDisplayPropertyInfo where DisplayPropID = " + DisplayPropID;
-            TransactedCommandExicuteNonQuery(oSql);
-            return false;
+            return TransactedCommandExicuteNonQuery(oSql);
         }
 
         /// <summary>

@@ -236,7 +236,7 @@ public class ConnectionLineTests
 
             lines.DeleteDisplayPropertyConnectionTypelink(1, display);
             lines.DeleteLinkedPhysicalConnectionDisplayProperties(display);
-            lines.DeleteDisplayProperty("Size at pressure");
+            Assert.True(lines.DeleteDisplayProperty("Size at pressure"));
             Assert.Equal(0, lines.GetDisplayPropertyInfo(display).Rows.Count);
             Assert.Equal(0, lines.GetDisplayPropertyID("Size at pressure"));
         }
