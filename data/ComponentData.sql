@@ -304,7 +304,7 @@ INSERT INTO Properties (PropertyID, InternalName, DisplayName, PropertyDataType,
     (2, 'BaseModel',    'Model Family', 1, 0, 0,  0,  0, 'BaseModel',    'BaseModel',    -1, NULL,           0, 'Components',          0),
     (3, 'Manufacturer', 'Manufacturer', 1, 0, 0,  0,  0, 'Manufacturer', 'Manufacturer', -1, 'Manufacturer', 0, 'Components',          -1),
     (4, 'Description',  'Description',  1, 0, 0,  0,  0, 'Description',  'Description',  -1, NULL,           0, 'Components',          0),
-    (5, 'PartNumber',   'Part Number',  1, 0, -1, 0,  0, 'PartNumber',   'PartNumber',   0,  NULL,           0, 'ComponentPartNumber', 0);
+    (5, 'PartNumber',   'Part Number',  1, 0, -1, 0,  0, 'PartNumber',   'PartNumber',   0,  'PartNumber',   0, 'ComponentPartNumber', 0);
 
 -- Every component type carries the mandatory properties in InsertComponentType order, then
 -- PartNumber.
