@@ -359,7 +359,6 @@ namespace FenroVel
         public System.Data.DataTable GetLinkedAccessory(int ModelCodeID)
         {
             string Query = "Select ModelCode, ComponentTypeID , ComponentAccessories.Qty From Components, ComponentAccessories Where Components.ModelCodeID = ComponentAccessories.AccessoryModelCodeID And  ComponentAccessories.ModelCodeID =" + ModelCodeID + " ";
-            Query += "GROUP BY Components.ComponentTypeID Having Count(Components.ComponentTypeID) >1)";
             return FillUsingAdapterAndReturnDataTable(Query, "LinkedAccessory");
         }
         #endregion
