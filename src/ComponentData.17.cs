@@ -760,7 +760,7 @@ namespace FenroVel
             {
                 // The count is taken for the IDs of the cavity name and the property internal
                 // name, both resolved by separate lookups.
-                string strCmd = "SELECT Count(*) FROM InterfaceCavityPropertyValue_ WHERE InterfaceCavityID = " +
+                string strCmd = "SELECT Count(*) FROM InterfaceCavityPropertyValue WHERE InterfaceCavityID = " +
                                 GetInterfaceCavityID(CavityName) + " AND PropertyID =" +
                                 GetPropertyIDFromInternalName(PropInternalName);
                 int sData = GetIntegerValueUsingCommandExecuteScalar(strCmd);
