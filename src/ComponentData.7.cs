@@ -791,14 +791,14 @@ namespace FenroVel
             string LinkedTableName = string.Empty;
             string InternalFieldName = string.Empty;
             string TableName = GetTableName(internalName, ref LinkedTableName, ref InternalFieldName);
-            if (IsMasterPropertyValueExists(TableName, InternalFieldName, oldPropertyValue.Replace("'", "''")))
+            if (IsMasterPropertyValueExists(TableName, InternalFieldName, oldPropertyValue))
             {
                 string oSQL = "Update " + TableName + " Set " + InternalFieldName + " = '" + newPropertyValue.Replace("'", "''") + "' Where " + InternalFieldName + " = '" + oldPropertyValue.Replace("'", "''") + "'";
                 return TransactedCommandExicuteNonQuery(oSQL);
             }
             else
             {
-                return InsertMasterPropertyValue(internalName, newPropertyValue.Replace("'", "''"));
+                return InsertMasterPropertyValue(internalName, newPropertyValue);
             }
         }
     }
