@@ -327,7 +327,7 @@ namespace FenroVel
 		public string[] GetDocPath(int documentID)
 		{
 			string sqlCommandText = "Select FileName,DocumentSubFolders.FolderName,DocumentMainFolders.FolderPath  From Document,DocumentSubFolders,DocumentMainFolders";
-			sqlCommandText += " Where Document.SubFolderID = DocumentSubFolders.subFolderID And DocumentSubFolders.subFolderID = DocumentMainFolders.FolderID  and Document.DocumentID = " + documentID;
+			sqlCommandText += " Where Document.SubFolderID = DocumentSubFolders.subFolderID And DocumentSubFolders.FolderID = DocumentMainFolders.FolderID  and Document.DocumentID = " + documentID;
 			OleDbDataReader rs = GetDataReaderReader(sqlCommandText);
 			string[] strings = null;
 			string tempVal = string.Empty;

@@ -524,9 +524,7 @@ namespace FenroVel
 		/// <returns></returns>
 		public bool UpdateDocument(string oldFileName, string FileName, string description, string subFolder, string mainFolder, bool isWebFolder)
 		{
-			subFolder = subFolder.Replace("'", "''");
 			FileName = FileName.Replace("'", "''");
-			mainFolder = mainFolder.Replace("'", "''");
 			int descriptionID = InsertDocsDescription(description);
 			int mainFolderID = InsertDocsMainFolder(mainFolder, isWebFolder);
 			int subFolderID = InsertDocsSubFolder(subFolder, mainFolderID);

@@ -241,9 +241,7 @@ namespace FenroVel
 		public bool InsertDocuments(string FileName, string description, string subFolder, string mainFolder, bool isWebFolder)
         {
 
-			subFolder = subFolder.Replace("'", "''");
 			FileName = FileName.Replace("'", "''");
-			mainFolder = mainFolder.Replace("'", "''");
 
 			int descriptionID = InsertDocsDescription(description);
 			int mainFolderID = InsertDocsMainFolder(mainFolder, isWebFolder);
@@ -319,22 +317,22 @@ namespace FenroVel
         {
 
 			string sqlString = "Delete from DocumentMainFolders Where FolderID=" + FolderID;
-			return GetBooleanValueUsingCommandExecuteScalar(sqlString);
+			return TransactedCommandExicuteNonQuery(sqlString);
 		}
 
 		public bool DeleteDocsSubFolder(int ID)
         {
 
 			string sqlString = "Delete from DocumentSubFolders Where SubFolderID=" + ID;
-			return GetBooleanValueUsingCommandExecuteScalar(sqlString);
+			return TransactedCommandExicuteNonQuery(sqlString);
 		}
 
 		public bool DeleteDocsRootFolder(string mainFolderPath)
         {
 
 			int mainFolderID = GetDocsMainFolderID(mainFolderPath);
-			string sqlString = "Delete from FolderPath Where ID=" + mainFolderID;
-			return GetBooleanValueUsingCommandExecuteScalar(sqlString);
+			string sqlString = "Delete from DocumentMainFolders Where FolderID=" + mainFolderID;
+			return TransactedCommandExicuteNonQuery(sqlString);
 		}
 
 
@@ -349,7 +347,7 @@ namespace FenroVel
 
 			int docsMainFolderID = GetDocsMainFolderID(mainFolderPath);
 			if (docsMainFolderID == 0) {
-				string sqlString = "Insert into DocumentMainFolders(FolderPath,isWebFolder) Values('" + mainFolderPath + "'," + FenvoRa.MComponent.GetBooleanValue(isWebFolder) + ")";
+				string sqlString = "Insert into DocumentMainFolders(FolderPath,isWebFolder) Values('" + mainFolderPath?.Replace("'", "''") + "'," + FenvoRa.MComponent.GetBooleanValue(isWebFolder) + ")";
 				TransactedCommandExicuteNonQuery(sqlString);
 			}
 			docsMainFolderID = GetDocsMainFolderID(mainFolderPath);
@@ -389,7 +387,7 @@ namespace FenroVel
 
 			int docsSubFolderID = GetDocSubFolderID(SubFolder, mainFolderID);
 			if ((docsSubFolderID == 0)) {
-				string sqlString = "Insert into DocumentSubFolders(FolderName,FolderID) Values('" + SubFolder + "'," + mainFolderID + ")";
+				string sqlString = "Insert into DocumentSubFolders(FolderName,FolderID) Values('" + SubFolder?.Replace("'", "''") + "'," + mainFolderID + ")";
 				TransactedCommandExicuteNonQuery(sqlString);
 			}
 
