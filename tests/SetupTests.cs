@@ -42,12 +42,14 @@ public class SetupTests
             var components = new ComponentData(empty);
             var hyDraw = new HyDrawGenData(empty);
             var lines = new ConnectionLineData(empty);
+            var ports = new ExternalPortData(empty);
             var subsystems = new SubSystemsData(empty, empty);
             var library = new LibrariesData(Path.Combine(empty, "HydraulicGenericData.mdb"), empty);
 
             Assert.True(components.ErrorInDataConnection);
             Assert.Equal(ConnectionState.Closed, hyDraw.oConn.State);
             Assert.Equal(ConnectionState.Closed, lines.oConn.State);
+            Assert.Null(ports.GetPortType());
             Assert.Equal(ConnectionState.Closed, subsystems.oConn.State);
             Assert.Equal(ConnectionState.Closed, library.oConn.State);
         }
