@@ -39,12 +39,15 @@ namespace Microsoft.Office.Interop.Access.Dao
 
         public TableDefs TableDefs { get; }
 
-        /// <summary>The rows of a query on the file, read with a short-lived connection.</summary>
+        /// <summary>
+        /// The rows of a query on the file, read with a short-lived connection opened as the OleDb
+        /// stand-in opens it (a plain open would switch the journal mode and find the file locked
+        /// while the library's own connection is open).
+        /// </summary>
         internal bool Has(string sql, string name)
         {
-            using (var conn = new SqliteConnection("Data Source=" + path))
+            using (var conn = System.Data.OleDb.JetSql.Open(path))
             {
-                conn.Open();
                 using (var cmd = new SqliteCommand(sql, conn))
                 using (var reader = cmd.ExecuteReader())
                     while (reader.Read())
