@@ -96,7 +96,16 @@ namespace System.Data.OleDb
                 return reader.FieldCount > 0 && reader.Read() ? reader[0] : null;
         }
 
-        public OleDbDataReader ExecuteReader() => new OleDbDataReader(Run(command => command.ExecuteReader()));
+        /// <summary>
+        /// A table another connection has changed since this one last read shows its new columns,
+        /// as with Access: a read of sqlite_master first lets SQLite reload the schema (a "SELECT *"
+        /// prepared on the old schema would keep the old columns).
+        /// </summary>
+        public OleDbDataReader ExecuteReader() => new OleDbDataReader(Run(command =>
+        {
+            new SqliteCommand("SELECT 1 FROM sqlite_master LIMIT 1", command.Connection).ExecuteScalar();
+            return command.ExecuteReader();
+        }));
 
         public OleDbDataReader ExecuteReader(CommandBehavior behavior) => ExecuteReader();
     }
