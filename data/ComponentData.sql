@@ -126,6 +126,14 @@ CREATE TABLE ComponentDocuments (
     ID              INTEGER PRIMARY KEY AUTOINCREMENT
 );
 
+-- CAD-file links of models (FenvoRa.GeometryData). ModifyCompCADTable: old key dropped,
+-- SortOrder and ID added, key PK_DWGHeader(ID).
+CREATE TABLE DWGHeader (
+    ModelCodeID     INTEGER,
+    SortOrder       INTEGER,
+    ID              INTEGER PRIMARY KEY AUTOINCREMENT
+);
+
 CREATE TABLE ComponentPartNumber (          -- value table of the PartNumber property
     ModelCodeID     INTEGER,
     PartNumber      VARCHAR(255) COLLATE NOCASE CHECK(length(PartNumber) <= 255)
