@@ -1568,7 +1568,7 @@ namespace FenroVel
             {
                 if (Conversions.ToBoolean(Operators.ConditionalCompareObjectEqual(dtab.Rows[counter][3], EquivalentUnit, false)))
                 {
-                    strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Update Unit Set Description = '", dtab.Rows[counter][1]), "',  InternalName='"), dtab.Rows[counter][2]), "' Where Unit = '"), EscapeSqlText(Unit)), " '"));
+                    strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Update Unit Set Description = '", dtab.Rows[counter][1]), "',  InternalName='"), dtab.Rows[counter][2]), "' Where Unit = '"), EscapeSqlText(Unit)), "'"));
                     cmd = new System.Data.OleDb.OleDbCommand(strSql, oConn);
                     _ = cmd.ExecuteNonQuery();
                 }
@@ -1602,12 +1602,12 @@ namespace FenroVel
             var dtab = dview.ToTable(false, new[] { "UnitID", "Description", "InternalName", "Unit", "UnitPrecision" });
             for (int counter = 0, loopTo = dtab.Rows.Count - 1; counter <= loopTo; counter++)
             {
-                strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select Count (*) From Unit where Unit = '" + dtab.Rows[counter][3].ToString().ToUpper() + " ' OR Unit= '" + dtab.Rows[counter][3].ToString().ToLower() + "' OR InternalName= '", dtab.Rows[counter][2]), "'"));
+                strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("Select Count (*) From Unit where Unit = '" + dtab.Rows[counter][3].ToString().ToUpper() + "' OR Unit= '" + dtab.Rows[counter][3].ToString().ToLower() + "' OR InternalName= '", dtab.Rows[counter][2]), "'"));
                 cmd = new System.Data.OleDb.OleDbCommand(strSql, oConn);
                 count = Conversions.ToInteger(cmd.ExecuteScalar());
                 if (count == 0)
                 {
-                    strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Insert into Unit(Description,InternalName,Unit,UnitPrecision) Values('", dtab.Rows[counter][1]), "', '"), dtab.Rows[counter][2]), "',  '"), dtab.Rows[counter][3]), " ', '"), dtab.Rows[counter][4]), "') "));
+                    strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Insert into Unit(Description,InternalName,Unit,UnitPrecision) Values('", dtab.Rows[counter][1]), "', '"), dtab.Rows[counter][2]), "',  '"), dtab.Rows[counter][3]), "', '"), dtab.Rows[counter][4]), "') "));
                     cmd = new System.Data.OleDb.OleDbCommand(strSql, oConn);
                     _ = cmd.ExecuteNonQuery();
                 }
@@ -1618,7 +1618,7 @@ namespace FenroVel
                     count = Conversions.ToInteger(cmd.ExecuteScalar());
                     if (count == 0)
                     {
-                        strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Update Unit Set Description = '", dtab.Rows[counter][1]), "',  InternalName='"), dtab.Rows[counter][2]), "' Where Unit = '"), dtab.Rows[counter][3]), " ' OR InternalName= '"), dtab.Rows[counter][2]), "'"));
+                        strSql = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("Update Unit Set Description = '", dtab.Rows[counter][1]), "',  InternalName='"), dtab.Rows[counter][2]), "' Where Unit = '"), dtab.Rows[counter][3]), "' OR InternalName= '"), dtab.Rows[counter][2]), "'"));
                         cmd = new System.Data.OleDb.OleDbCommand(strSql, oConn);
                         _ = cmd.ExecuteNonQuery();
                     }
