@@ -2003,8 +2003,8 @@ namespace FenroVel
 
         /// <summary>
         /// Adds the Working connection type once: the count is read as a boolean, so any existing
-        /// row skips the insert. Every property is then linked to it with its row index as the sort
-        /// key.
+        /// row means the update has run, and nothing changes. Every property is then linked to it
+        /// with its row index as the sort key, and the other types get their ISO layers and names.
         /// </summary>
         public bool UpdateConnectionLineAsperISO(string oDataPath)
         {
@@ -2038,14 +2038,17 @@ namespace FenroVel
                     {
                     }
                 }
+                else
+                {
+                    return true;
+                }
 
                 strsql = "select * from  ConnectionType where internalname='Working'";
                 var Reader = GetDataReaderReader(strsql);
                 try
                 {
-                    Reader.Read();
-                    if (Reader[0].ToString() is object)
-                        return true;
+                    if (!Reader.Read())
+                        return false;
                 }
                 catch (System.Exception ex)
                 {
