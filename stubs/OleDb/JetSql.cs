@@ -135,9 +135,8 @@ namespace System.Data.OleDb
                 string token = tokens[i];
                 if (token.Length > 2 && token[0] == '#' && DateTime.TryParse(token.Trim('#'), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
                     tokens[i] = "'" + IsoDate(date) + "'";
-                // A {guid} literal as a GUID column holds it: text without the braces.
                 else if (token[0] == '{')
-                    tokens[i] = "'" + token.Trim('{', '}') + "'";
+                    tokens[i] = "'" + token.Trim('{', '}') + "'"; // as a GUID column holds it: text without braces
                 else if (char.IsDigit(token[0]) && i + 1 < tokens.Count && char.IsLetter(tokens[i + 1][0]))
                     tokens[i] = token + " ";
                 else if ((IsWord(token, "Yes") || IsWord(token, "True") || IsWord(token, "No") || IsWord(token, "False"))
