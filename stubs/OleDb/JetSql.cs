@@ -141,7 +141,7 @@ namespace System.Data.OleDb
                 else if (token[0] == '\'' && DateTime.TryParseExact(token.Trim('\'').Trim(), "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
                     tokens[i] = "'" + IsoDate(date) + "'";
                 else if (token[0] == '{')
-                    tokens[i] = "'" + token + "'";
+                    tokens[i] = "'" + token.Trim('{', '}') + "'"; // as a GUID column holds it: text without braces
                 else if (char.IsDigit(token[0]) && i + 1 < tokens.Count && char.IsLetter(tokens[i + 1][0]))
                     tokens[i] = token + " ";
                 else if ((IsWord(token, "Yes") || IsWord(token, "True") || IsWord(token, "No") || IsWord(token, "False"))
