@@ -8,9 +8,6 @@ using Xunit;
 
 public class ComponentTypeTests
 {
-    private static string[] Column(DataTable table, string column) =>
-        table.Rows.Cast<DataRow>().Select(r => System.Convert.ToString(r[column])).ToArray();
-
     [Fact]
     public void K1_AGroupAndATypeAreAddedRenamedAndDeleted()
     {
@@ -19,7 +16,7 @@ public class ComponentTypeTests
         {
             Assert.True(components.InsertComponentGroup("Filter", "Filter", true, false, false, false, false));
             int group = components.GetCompGroupId("Filter");
-            Assert.Contains("Filter", Column(components.GetComponentTypeGroup(1, false, false), "GroupDisplayName"));
+            Assert.Contains("Filter", TestData.Column(components.GetComponentTypeGroup(1, false, false), "GroupDisplayName"));
 
             Assert.True(components.InsertComponentType("Return Filter", group, "RF", true, 1, false));
             int type = components.GetCompTypeIDFromCompType("Return Filter", 1);
@@ -27,7 +24,7 @@ public class ComponentTypeTests
             Assert.Equal("Filter", components.GetComponentTypeGroupName("Return Filter"));
             Assert.Equal("RF", components.GetComponentCode(type));
             // The mandatory properties come with the type, in their fixed order.
-            Assert.Equal(new[] { "ModelCode", "BaseModel", "Manufacturer", "Description" }, Column(components.GetComponentModelProperties(type), "InternalName"));
+            Assert.Equal(new[] { "ModelCode", "BaseModel", "Manufacturer", "Description" }, TestData.Column(components.GetComponentModelProperties(type), "InternalName"));
 
             Assert.True(components.UpdateComponentType("Suction Filter", group, "Return Filter", "SF", true, 1, false));
             Assert.Equal("Suction Filter", components.GetCompTypeFromCompTypeID(type));
@@ -136,17 +133,17 @@ public class ComponentTypeTests
             int seal = components.GetPropertyIDByInternalName("SealMaterial");
             // Pump (2) has ModelCode 0, BaseModel 1, Manufacturer 2, Description 3, PartNumber 4.
             Assert.True(components.InsertModelPropertyLinktoComponentType(2, seal, components.GetPropertyIDByInternalName("BaseModel")));
-            Assert.Equal(new[] { "ModelCode", "BaseModel", "SealMaterial", "Manufacturer", "Description", "PartNumber" }, Column(components.GetComponentModelProperties(2), "InternalName"));
+            Assert.Equal(new[] { "ModelCode", "BaseModel", "SealMaterial", "Manufacturer", "Description", "PartNumber" }, TestData.Column(components.GetComponentModelProperties(2), "InternalName"));
             Assert.Equal(5, components.GetMaxSortKey(2));
             Assert.True(components.IsPropertyLinkedToComponentType("Pump", seal, 1));
-            Assert.Equal(new[] { "Pump" }, Column(components.GetComponentTypesLinkedToModelProperty(1, seal), "ComponentType"));
-            Assert.DoesNotContain("Pump", Column(components.GetComponentTypesNotLinkedToModelProperty(1, seal), "ComponentType"));
+            Assert.Equal(new[] { "Pump" }, TestData.Column(components.GetComponentTypesLinkedToModelProperty(1, seal), "ComponentType"));
+            Assert.DoesNotContain("Pump", TestData.Column(components.GetComponentTypesNotLinkedToModelProperty(1, seal), "ComponentType"));
 
             Assert.True(components.DeleteModelPropertyCompTypelink(2, seal));
             Assert.False(components.IsPropertyUsed(seal));
 
             components.AddPropertyToAllComponentTypes(1, "Seal Material");
-            Assert.Equal(new[] { "Cylinder", "Directional Valve", "Pump" }, Column(components.GetComponentTypesLinkedToModelProperty(1, seal), "ComponentType"));
+            Assert.Equal(new[] { "Cylinder", "Directional Valve", "Pump" }, TestData.Column(components.GetComponentTypesLinkedToModelProperty(1, seal), "ComponentType"));
             Assert.Equal(5, components.GetModelPropertySortKey(3, seal));
         }
     }
@@ -163,18 +160,18 @@ public class ComponentTypeTests
             components.UpdateDesignPropertyAttributes("DesignProperty1", "Design Flow", true, "Number", "Flow", "", "", 0, ref message);
             Assert.True(components.InsertDesignPropertyLinktoComponentType(2, 2, 0));
             Assert.True(components.InsertDesignPropertyLinktoComponentType(2, 1, 2));
-            Assert.Equal(new[] { "DesignProperty2", "DesignProperty1" }, Column(components.GetComponentDesignProperties("Pump", 1), "InternalName"));
+            Assert.Equal(new[] { "DesignProperty2", "DesignProperty1" }, TestData.Column(components.GetComponentDesignProperties("Pump", 1), "InternalName"));
             Assert.True(components.IsDesignPropertyLinkedToComponentType("Pump", 1, 1));
-            Assert.Equal(new[] { "Pump" }, Column(components.GetComponentTypesLinkedToDesignProperty(1, 1), "ComponentType"));
+            Assert.Equal(new[] { "Pump" }, TestData.Column(components.GetComponentTypesLinkedToDesignProperty(1, 1), "ComponentType"));
 
             // Only the displayable properties linked to the type, each once.
-            Assert.Equal(new[] { "DesignProperty1" }, Column(components.GetDisplayableDesignProperties(2), "InternalName"));
+            Assert.Equal(new[] { "DesignProperty1" }, TestData.Column(components.GetDisplayableDesignProperties(2), "InternalName"));
             Assert.Empty(components.GetDisplayableDesignProperties(3).Rows);
             components.InsertModelProperty("Number", 1, false, "Max Pressure");
             components.UpdateModelPropertyAttribute("MaxPressure", "Max Pressure", true, "MaxPressure", false, "Number", "Pressure", false);
             components.InsertModelPropertyLinktoComponentType(2, components.GetPropertyIDByInternalName("MaxPressure"), 0);
-            Assert.Equal(new[] { "MaxPressure", "ModelCode" }, Column(components.GetDisplayableModelProperties(2), "InternalName"));
-            Assert.Equal(new[] { "ModelCode" }, Column(components.GetDisplayableModelProperties(3), "InternalName"));
+            Assert.Equal(new[] { "MaxPressure", "ModelCode" }, TestData.Column(components.GetDisplayableModelProperties(2), "InternalName"));
+            Assert.Equal(new[] { "ModelCode" }, TestData.Column(components.GetDisplayableModelProperties(3), "InternalName"));
 
             Assert.True(components.DeleteDesignPropertyCompTypelink(2, 1));
             Assert.False(components.IsDesignPropertyLinkedToComponentType(2, 1));
@@ -195,25 +192,25 @@ public class ComponentTypeTests
             Assert.Equal(true, components.AddDisplayPropertyInfo(label, pressure, false, "P=", "", true, 2));
             Assert.Equal(true, components.LinkDisplayPropertyToComponent(label, 2, true));
 
-            Assert.Equal(new[] { "ModelCode", "PressureLabel" }, Column(components.GetComponentDisplayProperties("Pump", 1), "InternalName"));
+            Assert.Equal(new[] { "ModelCode", "PressureLabel" }, TestData.Column(components.GetComponentDisplayProperties("Pump", 1), "InternalName"));
             Assert.True(components.IsDisplayPropertyUsed(label));
             var ids = new DataTable();
             ids.Columns.Add("ID", typeof(int));
             ids.Rows.Add(label);
             DataTable details = components.GetDisplayPropertyInfoWithPropDetails(ids);
-            Assert.Equal(new[] { "ModelCode", "MaxPressure" }, Column(details, "InternalName"));
-            Assert.Equal(new[] { "1", pressure.ToString() }, Column(details, "PropertyID"));
+            Assert.Equal(new[] { "ModelCode", "MaxPressure" }, TestData.Column(details, "InternalName"));
+            Assert.Equal(new[] { "1", pressure.ToString() }, TestData.Column(details, "PropertyID"));
             Assert.Equal(new[] { "", "bar" }, components.GetDisplayProperty("0").Select("DisplayPropID = " + label, "PropIndex").Select(r => System.Convert.ToString(r["Unit"])));
 
             Assert.Equal(true, components.UpdateDisplayPropertyInfo(label, pressure, false, "Pmax=", "", true, 2));
-            Assert.Equal(new[] { "", "Pmax=" }, Column(components.GetDisplayPropertyInfo(label), "Prefix"));
+            Assert.Equal(new[] { "", "Pmax=" }, TestData.Column(components.GetDisplayPropertyInfo(label), "Prefix"));
             Assert.True(components.DeleteDisplayPropertyInfo(label, 1));
             Assert.False(components.DisplayPropertyInfoExist(label, 1));
 
             Assert.True(components.DeleteDisplayProperty("Pressure Label"));
             Assert.False(components.IsDisplayPropertyUsed(label));
             Assert.Empty(components.GetDisplayPropertyInfo(label).Rows);
-            Assert.Equal(new[] { "Model Code" }, Column(components.GetDisplayProperties(), "DisplayName"));
+            Assert.Equal(new[] { "Model Code" }, TestData.Column(components.GetDisplayProperties(), "DisplayName"));
             Assert.False(components.DeleteDisplayProperty("Pressure Label"));
         }
     }

@@ -15,8 +15,7 @@ public class LibraryTests
     private static LibrariesData Open(TestData data, string file = "HydraulicGenericData.mdb") =>
         new LibrariesData(Path.Combine(data.DataFolder, file), data.DataFolder);
 
-    private static string[] Names(DataTable table, string column = "DrawingName") =>
-        table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
+    private static string[] Names(DataTable table, string column = "DrawingName") => TestData.Column(table, column);
 
     private static Microsoft.VisualBasic.Collection Collection(params string[] names)
     {

@@ -27,9 +27,7 @@ public class ModelLinkTests
         return components.getModelCodeIDbyModelCode(model.Item("ModelCode").Value);
     }
 
-    static string[] Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
-
-    static string[] Sorted(DataTable table, string column) => Column(table, column).OrderBy(v => v).ToArray();
+    static string[] Sorted(DataTable table, string column) => TestData.Column(table, column).OrderBy(v => v).ToArray();
 
     [Fact]
     public void ModelsLinkToSymbolsPerLibrary()
@@ -46,18 +44,18 @@ public class ModelLinkTests
             Assert.True(components.LinkComponentToSymbol("Sym2", valveA, 1));
 
             Assert.Equal(new object[] { valveA, valveB }, components.GetLinkedModelCodeID("Sym1", 1).Cast<object>());
-            Assert.Equal(new[] { "AV-100", "AV-200" }, Column(components.GetModelDataLinkedToSymbol("Sym1", 1), "ModelCode"));
+            Assert.Equal(new[] { "AV-100", "AV-200" }, TestData.Column(components.GetModelDataLinkedToSymbol("Sym1", 1), "ModelCode"));
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolName(valveA), "SymbolName"));
-            Assert.Equal(new[] { "Sym1" }, Column(components.GetSymbolNamesFromPartNumber("PN-A2"), "SymbolName"));
+            Assert.Equal(new[] { "Sym1" }, TestData.Column(components.GetSymbolNamesFromPartNumber("PN-A2"), "SymbolName"));
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolsLinkedToManufacturer("Acme", 1), "SymbolName"));
             DataTable linked = components.GetLinkedCompData(1, "Acme", "", "Sym1", 1, EnumUnitType.Metric);
             Assert.Equal(new[] { "PN-A1", "PN-A2" }, Sorted(linked, "PartNumber"));
-            Assert.Equal(new[] { "AV-200" }, Column(components.GetLinkedCompDataByPartNumber(1, new[] { "Acme", "Bolt" }, "PN-A2", "Sym1", 1, EnumUnitType.Metric), "ModelCode"));
+            Assert.Equal(new[] { "AV-200" }, TestData.Column(components.GetLinkedCompDataByPartNumber(1, new[] { "Acme", "Bolt" }, "PN-A2", "Sym1", 1, EnumUnitType.Metric), "ModelCode"));
 
             Assert.True(components.DeleteModelCodeSymbolLink(valveA, "Sym2", 1));
             Assert.True(components.DeleteModelCodeSymbolLink("Sym1", 2));
-            Assert.Equal(new[] { "Sym1" }, Column(components.GetSymbolName(valveA), "SymbolName"));
-            Assert.Empty(Column(components.GetSymbolName(other), "SymbolName"));
+            Assert.Equal(new[] { "Sym1" }, TestData.Column(components.GetSymbolName(valveA), "SymbolName"));
+            Assert.Empty(TestData.Column(components.GetSymbolName(other), "SymbolName"));
             Assert.True(components.DeleteModelCodeSymbolLink(valveA));
             Assert.Equal(new object[] { valveB }, components.GetLinkedModelCodeID("Sym1").Cast<object>());
         }
@@ -120,18 +118,18 @@ public class ModelLinkTests
 
             Assert.True(components.InsertDocsLink(valve, sheet, 0, 2));
             Assert.True(components.InsertDocsLink(valve, drawing, 0, 1));
-            Assert.Equal(new[] { "av100.dwg", "av100.pdf" }, Column(components.GetLinkDocs(valve), "FileName"));
+            Assert.Equal(new[] { "av100.dwg", "av100.pdf" }, TestData.Column(components.GetLinkDocs(valve), "FileName"));
             // Linking the same document again moves it by its link row ID.
             int sheetLink = Convert.ToInt32(components.GetLinkDocs(valve).Select("FileName='av100.pdf'")[0]["ComponentDocFileID"]);
             Assert.False(components.InsertDocsLink(valve, sheet, sheetLink, 0));
-            Assert.Equal(new[] { "av100.pdf", "av100.dwg" }, Column(components.GetLinkDocs(valve), "FileName"));
+            Assert.Equal(new[] { "av100.pdf", "av100.dwg" }, TestData.Column(components.GetLinkDocs(valve), "FileName"));
             Assert.True(components.IsDocsDescriptionUsed("Drawing"));
 
             Assert.True(components.DeleteDocsLink(valve, drawing));
             Assert.True(components.DeleteDocument(drawing));
             Assert.True(components.DeleteDocument(components.GetDocumentID("page.html")));
             components.CleanRootFolders();
-            Assert.Equal(new[] { @"C:\O'Neil" }, Column(components.GetDocumentRootFolders(), "FolderPath"));
+            Assert.Equal(new[] { @"C:\O'Neil" }, TestData.Column(components.GetDocumentRootFolders(), "FolderPath"));
             Assert.NotEqual(0, components.InsertDocsMainFolder(@"D:\Unused", false));
             Assert.True(components.DeleteDocsRootFolder(@"D:\Unused"));
             Assert.Equal(0, components.GetDocsMainFolderID(@"D:\Unused"));
@@ -150,15 +148,15 @@ public class ModelLinkTests
 
             Assert.True(components.InsertManufacturer("Zeta"));
             Assert.True(components.UpdateManufacturer("Zeta", "Zeta Ltd"));
-            Assert.Equal(new[] { "Acme", "Generic", "O'Neil", "Zeta Ltd" }, Column(components.GetManufacturers(), "Manufacturer"));
+            Assert.Equal(new[] { "Acme", "Generic", "O'Neil", "Zeta Ltd" }, TestData.Column(components.GetManufacturers(), "Manufacturer"));
             Assert.True(components.DeleteManufacturer("Zeta Ltd"));
-            Assert.Equal(new[] { "Acme" }, Column(components.GetManufacturersbyCompType("Pump"), "Manufacturer"));
+            Assert.Equal(new[] { "Acme" }, TestData.Column(components.GetManufacturersbyCompType("Pump"), "Manufacturer"));
 
             Assert.True(components.InsertCavity("X-1", " "));
             Assert.Equal("Undefined", components.GetCavityCategory("X-1"));
             Assert.NotEqual(0, components.GetCavityID("C10-2", "ISO"));
             Assert.True(components.UpdateCavityName("C10-2", "C10-2S", "ISO"));
-            Assert.Equal(new[] { "C10-2S" }, Column(components.GetCavities("ISO"), "CavityName"));
+            Assert.Equal(new[] { "C10-2S" }, TestData.Column(components.GetCavities("ISO"), "CavityName"));
             Assert.True(components.DeleteCavity("X-1"));
             Assert.False(components.IsCavityExists("X-1"));
 
@@ -167,12 +165,12 @@ public class ModelLinkTests
             Assert.True(components.UpdateMasterPropertyValue("Voltage", "none", "O'Hm"));
             Assert.True(components.UpdateMasterPropertyValue("Voltage", "O'Hm", "Ohm"));
             Assert.Equal(new[] { "12 V", "230V", "24V", "Ohm" }, components.GetPropertySelectionList("Voltage", components.GetPropertyAttributes("Voltage")));
-            Assert.Equal(new[] { "24V" }, Column(components.GetMasterTableByModelFamily("AV", "Voltage"), "Voltage"));
+            Assert.Equal(new[] { "24V" }, TestData.Column(components.GetMasterTableByModelFamily("AV", "Voltage"), "Voltage"));
 
             Assert.True(components.DeletePropertyValueFromMaster("Voltage", "12 V"));
             // A value a model uses stays; the box that says so throws here (no display).
             Assert.ThrowsAny<Exception>(() => components.DeletePropertyValueFromMaster("Voltage", "24V"));
-            Assert.Equal(new[] { "230V", "24V", "Ohm" }, Column(components.GetModelPropertyValues("Voltage"), "Voltage"));
+            Assert.Equal(new[] { "230V", "24V", "Ohm" }, TestData.Column(components.GetModelPropertyValues("Voltage"), "Voltage"));
         }
     }
 
@@ -194,7 +192,7 @@ public class ModelLinkTests
             Assert.Equal("ISO", components.GetCavityCategory("R1.5"));
 
             short hydraulic = 1;
-            Assert.Equal(new[] { "ModelCode", "Description" }, Column(components.GetEmptyCavityProperties(ref hydraulic), "InternalName"));
+            Assert.Equal(new[] { "ModelCode", "Description" }, TestData.Column(components.GetEmptyCavityProperties(ref hydraulic), "InternalName"));
             string message = "";
             var values = new Properties();
             values.AddProperty(Prop("ModelCode", "R1.5"));
@@ -208,7 +206,7 @@ public class ModelLinkTests
                 "Select PropertyValue From InterfaceCavityPropertyValue Where InterfaceCavityID = " + components.GetInterfaceCavityID("R1.5") + " Order By PropertyID", components.oConn);
             var stored = new DataTable();
             read.Fill(stored);
-            Assert.Equal(new[] { "R1.5", "Flange R1.5" }, Column(stored, "PropertyValue"));
+            Assert.Equal(new[] { "R1.5", "Flange R1.5" }, TestData.Column(stored, "PropertyValue"));
         }
     }
 }

@@ -62,8 +62,6 @@ public class SubSystemTests
         }
     }
 
-    private static string[] Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
-
     [Fact]
     public void SubsystemsAreAddedReadUpdatedAndDeletedWithTheirDrawingFiles()
     {
@@ -79,14 +77,14 @@ public class SubSystemTests
             Assert.True(ss.IsModelCodeExist("ma-200"));
 
             DataTable all = ss.GetSubSystems("", "", "", 1, EnumUnitType.Metric);
-            Assert.Equal(new[] { "PU-100", "MA-200" }, Column(all, "ModelCode"));
-            Assert.Equal(new[] { "Power Unit", "Manifold" }, Column(all, "Category"));
+            Assert.Equal(new[] { "PU-100", "MA-200" }, TestData.Column(all, "ModelCode"));
+            Assert.Equal(new[] { "Power Unit", "Manifold" }, TestData.Column(all, "Category"));
             DataRow row = f.Row("MA-200");
             Assert.Equal("Bosch", row["Manufacturer"]);
             Assert.Equal(210d, row["Pressure"]);
             Assert.Equal(true, row["Coated"]);
             Assert.Equal("Blue", row["Color"]);
-            Assert.Equal(new[] { "MA-200" }, Column(ss.GetSubSystems("Manifold", "", "", 1, EnumUnitType.Metric), "ModelCode"));
+            Assert.Equal(new[] { "MA-200" }, TestData.Column(ss.GetSubSystems("Manifold", "", "", 1, EnumUnitType.Metric), "ModelCode"));
             Assert.Empty(ss.GetSubSystems("", "", "", 2, EnumUnitType.Metric).Rows);
             string id = ss.GetSubsystemID("MA-200");
             Assert.Equal("Blue", ss.GetSubSystemProperties(id).Rows[0]["Color"]);
@@ -111,7 +109,7 @@ public class SubSystemTests
             foreach (string file in files)
                 File.WriteAllText(file, "drawing");
             Assert.True(ss.DeleteSubSystem(int.Parse(id)));
-            Assert.Equal(new[] { "PU-100" }, Column(ss.GetSubSystems("", "", "", 1, EnumUnitType.Metric), "ModelCode"));
+            Assert.Equal(new[] { "PU-100" }, TestData.Column(ss.GetSubSystems("", "", "", 1, EnumUnitType.Metric), "ModelCode"));
             Assert.Empty(ss.GetModelPropertyValues("Pressure").Rows);
             Assert.Empty(ss.GetModelPropertyValues("Color").Rows);
             Assert.Equal(new[] { false, false, false, true }, files.Select(File.Exists).ToArray());
@@ -151,16 +149,16 @@ public class SubSystemTests
             Assert.True(ss.AddSubSystem(f.NewSubSystem("MA-200", "Bosch", "206.8", "Yes", "Blue", EnumUnitType.Metric), "MA200", "Hydraulic", "Manifold", EnumUnitType.Metric));
             Assert.True(ss.AddSubSystem(f.NewSubSystem("PU-100", "Generic", "350", "No", "Black", EnumUnitType.Metric), "PU100", "Hydraulic", "Power Unit", EnumUnitType.Metric));
             Func<string, string, string, string[]> search = (property, value1, value2) =>
-                Column(ss.SearchSubSystems("", "", "", 1, EnumUnitType.Metric, property, value1, value2, "", "", "", "", "", ""), "ModelCode");
+                TestData.Column(ss.SearchSubSystems("", "", "", 1, EnumUnitType.Metric, property, value1, value2, "", "", "", "", "", ""), "ModelCode");
 
-            Assert.Equal(new[] { "MA-200" }, Column(ss.GetSubSystemsforCAD("", "bosch", "MA", 1, EnumUnitType.Metric), "ModelCode"));
+            Assert.Equal(new[] { "MA-200" }, TestData.Column(ss.GetSubSystemsforCAD("", "bosch", "MA", 1, EnumUnitType.Metric), "ModelCode"));
             Assert.Empty(ss.GetSubSystemsforCAD("Power Unit", "Bosch", "", 1, EnumUnitType.Metric).Rows);
             Assert.Equal(new[] { "MA-200" }, search("Pressure", "200", "250"));
             Assert.Equal(new[] { "PU-100" }, search("Pressure", "300", ""));
             Assert.Equal(new[] { "MA-200", "PU-100" }, search("Color", "bl", ""));
             Assert.Equal(new[] { "MA-200" }, search("Coated", "Yes", ""));
             Assert.Equal(new[] { "PU-100" }, search("Coated", "No", ""));
-            Assert.Equal(new[] { "MA-200" }, Column(ss.SearchSubSystemsForCAD("Manifold", "", "", 1, EnumUnitType.Metric, "Coated", "True", "", "Color", "Blue", "", "", "", ""), "ModelCode"));
+            Assert.Equal(new[] { "MA-200" }, TestData.Column(ss.SearchSubSystemsForCAD("Manifold", "", "", 1, EnumUnitType.Metric, "Coated", "True", "", "Color", "Blue", "", "", "", ""), "ModelCode"));
         }
     }
 
@@ -172,14 +170,14 @@ public class SubSystemTests
             var ss = f.SubSystems;
             Assert.True(ss.AddSubSystem("PU100", "Power Unit", "PU-100", "Power unit", "Generic", "Pneumatic"));
             string id = ss.GetSubsystemID("PU-100");
-            Assert.Equal(new[] { "PU-100" }, Column(ss.GetSubSystems("", "", "", 2, EnumUnitType.Metric), "ModelCode"));
+            Assert.Equal(new[] { "PU-100" }, TestData.Column(ss.GetSubSystems("", "", "", 2, EnumUnitType.Metric), "ModelCode"));
 
             // A manufacturer or category not yet in its master list is added to it.
             Assert.True(ss.UpdateMandatoryProperty("Manufacturer", id, "Rexroth"));
             Assert.True(ss.UpdateMandatoryProperty("Category", id, "Pump Set"));
             Assert.True(ss.UpdateMandatoryProperty("ModelCode", id, "PU-101"));
             Assert.Equal(new[] { "Pump Set", "Rexroth" }, new[] { ss.GetCustPropDataBySubSystemID(id, "Category"), ss.GetCustPropDataBySubSystemID(id, "Manufacturer") });
-            Assert.Contains("Pump Set", Column(ss.GetCategory(), "Category"));
+            Assert.Contains("Pump Set", TestData.Column(ss.GetCategory(), "Category"));
             Assert.Equal("PU-101", ss.GetSubSystemProperties(id).Rows[0]["ModelCode"]);
 
             // An optional value is inserted once, then updated; an empty or too long value is refused.
@@ -188,7 +186,7 @@ public class SubSystemTests
             Assert.False(ss.UpdateOptionalProperty("Color", id, ""));
             Assert.False(ss.UpdateOptionalProperty("Color", id, new string('x', 51)));
             Assert.True(ss.UpdateOptionalProperty("Coated", id, "Yes"));
-            Assert.Equal(new[] { "Yellow" }, Column(ss.GetModelPropertyValues("Color"), "Color"));
+            Assert.Equal(new[] { "Yellow" }, TestData.Column(ss.GetModelPropertyValues("Color"), "Color"));
             Assert.Equal("True", ss.GetCustPropDataBySubSystemID(id, "Coated"));
             Assert.True(ss.DeleteOptionalProperty("Color", id));
             Assert.Equal("", ss.GetCustPropDataBySubSystemID(id, "Color"));
@@ -217,12 +215,12 @@ public class SubSystemTests
             Assert.True(ss.IsCategoryExist("valve stack"));
             Assert.True(ss.UpdateCategory(ss.GetCategoryID("Valve Stack"), "Stack"));
             Assert.True(ss.UpdateCategory("Stack", "Valve Stacks"));
-            Assert.Equal(new[] { "Power Unit", "Valve Stacks" }, Column(ss.GetCategory(), "Category"));
+            Assert.Equal(new[] { "Power Unit", "Valve Stacks" }, TestData.Column(ss.GetCategory(), "Category"));
             Assert.True(ss.IsCategoryUsed("Power Unit"));
             Assert.False(ss.IsCategoryUsed("Valve Stacks"));
 
             Assert.True(ss.DeleteCategory(ss.GetCategoryID("Valve Stacks")));
-            Assert.Equal(new[] { "Power Unit" }, Column(ss.GetCategory(), "Category"));
+            Assert.Equal(new[] { "Power Unit" }, TestData.Column(ss.GetCategory(), "Category"));
             Assert.False(ss.IsCategoryExist("Valve Stacks"));
         }
     }
@@ -240,7 +238,7 @@ public class SubSystemTests
             Assert.True(ss.UpdateSortKey("Pressure", 9));
             Assert.True(ss.IsPropertyUsed("Color", 3));
             Assert.Equal("Colour", ss.GetPropertyDisplayName("Color"));
-            Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Color" }, Column(ss.GetProperties("Electrical"), "InternalName"));
+            Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Color" }, TestData.Column(ss.GetProperties("Electrical"), "InternalName"));
             var typeProperties = new Properties();
             Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Coated", "Color", "Pressure" },
                 ss.GetHyDrawSubSystemProperties("Hydraulic", ref typeProperties, EnumUnitType.Metric).Cast<PropertySpec>().Select(p => p.InternalName).ToArray());
@@ -266,12 +264,12 @@ public class SubSystemTests
             var ss = f.SubSystems;
             Assert.True(ss.InsertMasterPropertyValue("Manufacturer", "Eaton"));
             Assert.True(ss.InsertMasterPropertyValue("Manufacturer", "EATON"));
-            Assert.Equal(new[] { "Generic", "Eaton" }, Column(ss.GetManufacturers(), "Manufacturer"));
+            Assert.Equal(new[] { "Generic", "Eaton" }, TestData.Column(ss.GetManufacturers(), "Manufacturer"));
             Assert.True(ss.IsMasterPropertyValueExists("Manufacturer", "Manufacturer", "eaton"));
 
             Assert.True(ss.UpdateMasterPropertyValue("Manufacturer", "Eaton", "Eaton Hydraulics"));
             Assert.True(ss.UpdateMasterPropertyValue("Manufacturer", "Unknown", "Danfoss"));
-            Assert.Equal(new[] { "Generic", "Eaton Hydraulics", "Danfoss" }, Column(ss.GetManufacturers(), "Manufacturer"));
+            Assert.Equal(new[] { "Generic", "Eaton Hydraulics", "Danfoss" }, TestData.Column(ss.GetManufacturers(), "Manufacturer"));
 
             Assert.True(ss.AddSubSystem("PU100", "Power Unit", "PU-100", "Power unit", "Danfoss", "Hydraulic"));
             Assert.True(ss.IsMasterPropValueUsed("Manufacturer", "Danfoss"));
@@ -280,7 +278,7 @@ public class SubSystemTests
 
             Assert.True(ss.DeletePropertyValueFromMaster("Manufacturer", "Eaton Hydraulics"));
             Assert.False(ss.IsMasterPropertyValueExists("Manufacturer", "Manufacturer", "Eaton Hydraulics"));
-            Assert.Equal(new[] { "Generic", "Danfoss" }, Column(ss.GetManufacturers(), "Manufacturer"));
+            Assert.Equal(new[] { "Generic", "Danfoss" }, TestData.Column(ss.GetManufacturers(), "Manufacturer"));
         }
     }
 }

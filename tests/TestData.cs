@@ -1,8 +1,10 @@
 // Test helper: lays out a fresh data folder from data/ with the installer's stand-in
 // (stubs/make-data.sh), and points the library's shared settings at it.
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using FenvoRa;
 using Xunit;
 
@@ -26,6 +28,9 @@ public sealed class TestData : IDisposable
         MComponent.SetDataFodlerPath(DataFolder);
         MComponent.SubSystemFodlerPath = SubSystemFolder;
     }
+
+    /// <summary>The values of one column of a table, as text.</summary>
+    public static string[] Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
 
     private static string FindRoot(string folder)
     {
