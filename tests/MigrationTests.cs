@@ -71,11 +71,34 @@ public class MigrationTests
         }
     }
 
-    /// <summary>The setting CheckPKForDocNCAD saves (My.Settings is internal to the library).</summary>
-    private static bool SortOrderCheckForDocNCAD()
+    /// <summary>
+    /// Public_Module.CheckPKForDocNCAD as at a start of the program on this data folder (the module
+    /// opens its ComponentData once, when it is first used; here once per application domain).
+    /// Gives back what it returns and the setting SortOrderCheckForDocNCAD it saves.
+    /// </summary>
+    private static bool[] CheckPKForDocNCAD(TestData data)
     {
+        AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.SetData("DataFolder", data.DataFolder);
+            domain.DoCallBack(CheckPKForDocNCADAtStart);
+            return (bool[])domain.GetData("Result");
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    private static void CheckPKForDocNCADAtStart()
+    {
+        MComponent.ConnErrorMsgShown = true;
+        MComponent.SetDataFodlerPath((string)AppDomain.CurrentDomain.GetData("DataFolder"));
+        bool result = Public_Module.CheckPKForDocNCAD();
+        // My.Settings is internal to the library.
         Type settings = typeof(ComponentData).Assembly.GetType("FenroVel.My.MySettings");
-        return (bool)settings.GetProperty("SortOrderCheckForDocNCAD").GetValue(settings.GetProperty("Default").GetValue(null));
+        AppDomain.CurrentDomain.SetData("Result", new[] { result, (bool)settings.GetProperty("SortOrderCheckForDocNCAD").GetValue(settings.GetProperty("Default").GetValue(null)) });
     }
 
     [Fact]
@@ -261,8 +284,7 @@ public class MigrationTests
                 Assert.True(components.isDataAlreadyMigrated);
                 Assert.True(components.isDataAlreadyMigratedIn700());
             }
-            Assert.False(Public_Module.CheckPKForDocNCAD());
-            Assert.False(SortOrderCheckForDocNCAD());
+            Assert.Equal(new[] { false, false }, CheckPKForDocNCAD(data));
 
             string[] tables = { "DisplayProperties", "DisplayPropertyInfo", "ComponentDisplayProperties", "ComponentTypeGroup", "ComponentTypes", "ComponentAccessories", "ComponentDocuments", "DWGHeader" };
             Assert.Equal(Layout(shipped, tables), Layout(file, tables));
@@ -401,8 +423,7 @@ public class MigrationTests
 
             // A table without the old key cannot be upgraded: nothing changes, and the check stays on.
             Sql(file, "DROP TABLE DWGHeader", "CREATE TABLE DWGHeader (ModelCodeID INTEGER)", "INSERT INTO DWGHeader VALUES (2)");
-            Assert.False(Public_Module.CheckPKForDocNCAD());
-            Assert.True(SortOrderCheckForDocNCAD());
+            Assert.Equal(new[] { false, true }, CheckPKForDocNCAD(data));
             Assert.Equal(new[] { "DWGHeader.ModelCodeID INTEGER" }, Layout(file, "DWGHeader"));
             Assert.Equal(new[] { "2" }, Rows(file, "SELECT * FROM DWGHeader"));
         }
