@@ -253,7 +253,7 @@ namespace FenroVel
         }
 
         /// <summary>
-        /// The filters run in memory on the table for the type, first on pressure and then on flow.
+        /// The filters run in memory on the table for the type, in the asked unit system, first on pressure and then on flow.
         /// When nothing matches, the table is cleared but not replaced, so callers get an empty
         /// table with the same columns rather than null. Any exception returns null.
         /// </summary>
@@ -266,6 +266,7 @@ namespace FenroVel
             DataTable oTempTable = this.GetPortSizeData(PortType);
             try
             {
+                ChangeTableValuesToCurntUnit(ref oTempTable, UnitType);
                 //maxpressure check
                 if (!string.IsNullOrEmpty(maxPressure))
                 {
@@ -961,6 +962,12 @@ namespace FenroVel
             }
             else
                 cavityId = 0;
+            if (units != mvarHyDrawGenData.GetCurrentDataUnitType())
+            {
+                pressureRating = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Pressure"), pressureRating, units));
+                pressureLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), pressureLineFlow, units));
+                returnLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), returnLineFlow, units));
+            }
             string cmdText = string.Empty;
             // On SQL Server, a comma-decimal culture sends numbers as quoted text with dots.
             // ReplaceCommaWithDot drops the group dots first, so "1.234,5" becomes "1234.5".
@@ -1101,6 +1108,12 @@ namespace FenroVel
                 returnLineFlow = 0.ToString();
             if (string.IsNullOrEmpty(NominalID))
                 NominalID = 0.ToString();
+            if (units != mvarHyDrawGenData.GetCurrentDataUnitType())
+            {
+                pressureRating = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Pressure"), pressureRating, units));
+                pressureLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), pressureLineFlow, units));
+                returnLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), returnLineFlow, units));
+            }
             // These are the same three culture branches as in UpdatePortData, and they must stay
             // in step with it so that inserted and updated rows hold numbers in the same form.
             if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," & MComponent.UseSQLLibrary)

@@ -45,6 +45,14 @@ public class PortTests
             Assert.Equal("C-10", ports.GetCavityByID(ports.GetCavityID("C-10", "NPT")));
             Assert.Equal(row["PortSizeID"].ToString(), ports.GetPortIDFromSizeNType("1/2-14", "NPT"));
             Assert.Equal("NPT", ports.GetPortTypeFromSize("1/2-14"));
+
+            // Saved (and saved again unchanged) in imperial: stored in bar and l/min; both sizes read back in the asked unit, which the filters compare in.
+            Assert.True(ports.SavePortDataToLibrary(Model(Port("NPT", "3/4-14", "NPT 3/4", "4000", "8", "20", "C-20")), EnumUnitType.Imperial));
+            Func<EnumUnitType, string, string, object[]> read = (u, p, f) => ports.GetPortSizeData(true, "NPT", p, f, u).Rows.Cast<DataRow>().OrderBy(r => r["PortSize"]).SelectMany(r => new[] { r["RatedPressure"], r["PressureLineMaxFlow"], r["ReturnLineMaxFlow"] }).ToArray();
+            Assert.Equal(new object[] { 5084.0, 10.57, 15.85, 4000.0, 8.0, 20.0 }, read(EnumUnitType.Imperial, "3900", "7.9"));
+            Assert.Equal(new object[] { 350.5, 40.0, 60.0, 275.8, 30.3, 75.7 }, read(EnumUnitType.Metric, "", ""));
+            Assert.True(ports.UpdatePortDataWCF(Port("NPT", "3/4-14", "NPT 3/4", "4000", "8", "20", "C-20"), EnumUnitType.Imperial));
+            Assert.Equal(new object[] { 350.5, 40.0, 60.0, 275.8, 30.3, 75.7 }, read(EnumUnitType.Metric, "", ""));
         }
     }
 
