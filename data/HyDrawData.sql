@@ -274,7 +274,7 @@ INSERT INTO LinkConnectionDisplayProperty (ConnectionTypeId, PropertyID, isVisib
     SELECT ConnectionTypeID, 1, -1 FROM ConnectionType ORDER BY ConnectionTypeID;
 
 INSERT INTO ConnectionLineType (LineTypeID, LineType, LineTypeInternalName) VALUES
-    (1, 'Pipe', 'Pipe'), (2, 'Tube', 'Tube'), (3, 'Hose', 'Hose'), (4, 'DrillHole', 'DrillHole'), (5, 'Wire', 'Wire');
+    (1, 'Pipe', 'Pipe'), (2, 'Tube', 'Tube'), (3, 'Hose', 'Hose'), (4, 'Drill Hole', 'DrillHole'), (5, 'Wire', 'Wire');
 
 INSERT INTO LinkedConnectionLineWithLineType (ConnectionTypeID, LineTypeID)
     SELECT c.ConnectionTypeID, l.LineTypeID FROM ConnectionType c, ConnectionLineType l

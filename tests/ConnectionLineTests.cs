@@ -38,6 +38,9 @@ public class ConnectionLineTests
             lines.InsertIntoLinkedConnectionLineWithLineType(id, lines.GetLineTypeID("Hose"));
             Assert.Equal(new[] { 1, 3 }, Rows(lines.GetLineTypesIDFromLinkedConnectionLineWithLineType(id)).Select(r => (int)r["LineTypeID"]).OrderBy(i => i));
             Assert.False((bool)lines.IsConnTypeLinkedToPhysicalConnectionType(id.ToString(), lines.GetLineTypeID("Tube")));
+            // The line type list hides the drill hole (and the wire).
+            using (var hyDraw = new HyDrawGenData(data.DataFolder))
+                Assert.Equal(new[] { "Pipe", "Tube", "Hose" }, TestData.Column((DataTable)hyDraw.GetConnectionLineType(), "LineType"));
 
             Assert.True(lines.UpdateLineWeightForAll(0.35));
             Assert.All(Rows(lines.GetConnectionTypes()), r => Assert.Equal(0.35, (double)r["LineWeight"]));

@@ -204,6 +204,7 @@ public class MigrationTests
                 hyDraw.UpdateLibraryDetailsForHyDrawCAD2018();
                 Assert.True(hyDraw.CheckIfTableExists("LinkedPhysicalConnectionModelProperties", data.DataFolder));
                 Assert.True(hyDraw.CheckIfColumnExists("LibraryDetails", "IsSubSystem"));
+                Assert.Equal(new[] { "Pipe", "Tube", "Hose" }, TestData.Column((DataTable)hyDraw.GetConnectionLineType(), "LineType"));
             }
             using (var portData = new ExternalPortData(data.DataFolder))
             {
