@@ -1,7 +1,8 @@
 -- ComponentData.mdb (ComponentData, ExternalPortData), as an SQLite file: schema and seed rows
 -- of a fully migrated, current installation. Type conventions: see HyDrawData.sql.
 -- Tables whose names come from Properties rows (Component<Name> value tables, master lists
--- such as Pumpmount) are created by the code when a property is added; none ship here.
+-- such as Pumpmount) are created by the code when a property is added; only those of the
+-- properties seeded below ship here.
 
 -- Mandatory model properties are columns here (Properties.MandatoryItem = -1).
 CREATE TABLE Components (
@@ -137,6 +138,11 @@ CREATE TABLE DWGHeader (
 CREATE TABLE ComponentPartNumber (          -- value table of the PartNumber property
     ModelCodeID     INTEGER,
     PartNumber      VARCHAR(255) COLLATE NOCASE CHECK(length(PartNumber) <= 255)
+);
+
+CREATE TABLE ComponentCavityName (          -- linked table of the CavityName property (master list CavityName)
+    ModelCodeID     INTEGER,
+    CavityNameID    INTEGER
 );
 
 CREATE TABLE SymbolComponentLink (
@@ -321,6 +327,10 @@ INSERT INTO ComponentProperties (ComponentTypeID, PropertyID, SortKey, IsVisible
            CASE p.InternalName WHEN 'ModelCode' THEN 0 WHEN 'BaseModel' THEN 1 WHEN 'Manufacturer' THEN 2
                                WHEN 'Description' THEN 3 ELSE 4 END, -1
     FROM ComponentTypes t, Properties p ORDER BY t.ComponentTypeID, p.PropertyID;
+
+-- A model's cavity (master list CavityName; DeleteCavity counts its links), on no component type.
+INSERT INTO Properties (PropertyID, InternalName, DisplayName, PropertyDataType, UnitCategory, AllowEdit, DisplayProperty, UserData, InternalFieldName, ExternalFieldName, MandatoryItem, TableName, DesignProperty, LinkedTableName, UseMasterList) VALUES
+    (6, 'CavityName',   'Cavity',       1, 0, -1, 0,  0, 'CavityName',   'CavityName',   0,  'CavityName',   0, 'ComponentCavityName', -1);
 
 -- Display properties (UpdateDatabaseForDisplayProperties): one per displayable property.
 INSERT INTO DisplayProperties (PropertyID, InternalName, DisplayName) VALUES (1, 'ModelCode', 'Model Code');

@@ -159,6 +159,14 @@ public class ModelLinkTests
             Assert.Equal(new[] { "C10-2S" }, TestData.Column(components.GetCavities("ISO"), "CavityName"));
             Assert.True(components.DeleteCavity("X-1"));
             Assert.False(components.IsCavityExists("X-1"));
+            // A model's cavity; DeleteCavity refuses with a box while this in-use count of it holds.
+            int cartridge = Store(components, Model("CV-1", "Acme", "Cartridge", "CV", Prop("CavityName", "R1")), 1);
+            Assert.Equal("R1", components.GetCustPropDataByModelCodeID(cartridge.ToString(), "CavityName"));
+            DataRow cavity = components.GetPropertyAttributes("CavityName").Rows[0];
+            dynamic inUse = Activator.CreateInstance(typeof(ComponentData).Assembly.GetType("System.Data.OleDb.OleDbCommand"),
+                "Select Count( *) From " + cavity["LinkedTableName"] + " Where " + cavity["TableName"] + "ID = ?", components.oConn);
+            inUse.Parameters.AddWithValue("id", components.GetCavityID("R1", ""));
+            Assert.Equal(1, Convert.ToInt32(inUse.ExecuteScalar()));
 
             Assert.True(components.InsertMasterPropertyValue("Voltage", "12V"));
             Assert.True(components.UpdateMasterPropertyValue("Voltage", "12V", "12 V"));
