@@ -181,6 +181,7 @@ namespace FenroVel
             {
                 PopulateOptionalProperties(ref _TempCompDataTable, compTypeId, false);
                 PopulateDataSheet(ref _TempCompDataTable);
+                ChangeTableValuesToCurntUnit(ref _TempCompDataTable, UnitType);
             }
 
             return _TempCompDataTable;
@@ -290,6 +291,7 @@ namespace FenroVel
             {
                 PopulateOptionalProperties(ref _TempCompDataTable, compTypeId, false);
                 PopulateDataSheet(ref _TempCompDataTable);
+                ChangeTableValuesToCurntUnit(ref _TempCompDataTable, UnitType);
             }
 
             return _TempCompDataTable;

@@ -35,7 +35,9 @@ public class ModelLinkTests
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
         {
-            int valveA = Store(components, Model("AV-100", "Acme", "Valve A", "AV", Prop("PartNumber", "PN-A1")), 1);
+            components.InsertModelProperty("Number", 1, false, "Max Pressure");
+            Assert.True(components.LinkPropertytoComponentType(1, components.GetPropertyIDByInternalName("MaxPressure"), 5));
+            int valveA = Store(components, Model("AV-100", "Acme", "Valve A", "AV", Prop("PartNumber", "PN-A1"), Prop("MaxPressure", "315")), 1);
             int valveB = Store(components, Model("AV-200", "Acme", "Valve B", "AV", Prop("PartNumber", "PN-A2")), 1);
             int other = Store(components, Model("BX-1", "Bolt", "Other", "BX"), 1);
             Assert.True(components.LinkComponentToSymbol("Sym1", valveA, 1));
@@ -48,8 +50,11 @@ public class ModelLinkTests
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolName(valveA), "SymbolName"));
             Assert.Equal(new[] { "Sym1" }, TestData.Column(components.GetSymbolNamesFromPartNumber("PN-A2"), "SymbolName"));
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolsLinkedToManufacturer("Acme", 1), "SymbolName"));
-            DataTable linked = components.GetLinkedCompData(1, "Acme", "", "Sym1", 1, EnumUnitType.Metric);
+            DataTable linked = components.GetLinkedCompData(1, "Acme", "", "Sym1", 1, EnumUnitType.Imperial);
             Assert.Equal(new[] { "PN-A1", "PN-A2" }, Sorted(linked, "PartNumber"));
+            // 315 bar given in psi.
+            Assert.Equal(new[] { "", "4569" }, Sorted(linked, "MaxPressure"));
+            Assert.Equal(new[] { "", "4569" }, Sorted(components.GetLinkedCompDataForApplication(1, new[] { "Acme" }, "", "Sym1", 1, EnumUnitType.Imperial), "MaxPressure"));
             Assert.Equal(new[] { "AV-200" }, TestData.Column(components.GetLinkedCompDataByPartNumber(1, new[] { "Acme", "Bolt" }, "PN-A2", "Sym1", 1, EnumUnitType.Metric), "ModelCode"));
 
             Assert.True(components.DeleteModelCodeSymbolLink(valveA, "Sym2", 1));
