@@ -163,6 +163,8 @@ namespace FenroVel
 				else
 				{
 					string tmp = GetCustPropDataByModelCodeID(ComponentModelCodeID.ToString(), prp.InternalName);
+					if (prp.Datatype == PropertySpec.EnumDataType.eNumeric)
+						tmp = Conversions.ToString(ConvertValueFromDBUnitToCurrentUnit(mvarHyDrawGenData, prp.InternalName, tmp, unitType));
 					prp.Value = tmp;
 				}
 				// InitalValue keeps the loaded value so that later edits can be compared against

@@ -71,6 +71,11 @@ public class ModelTests
             Assert.Equal("Tandem", components.GetCustPropDataByModelCodeID(a.ToString(), "SpoolType"));
             Assert.Equal("No", components.GetCustPropDataByModelCodeID(a.ToString(), "HasDrain"));
             Assert.Equal("Valve A2", components.GetMandatoryModelData("DV-A").Rows[0]["Description"]);
+            // Read and saved unchanged in psi through the service, the value stays.
+            PropertySpec[] psi = components.GetModelPropertiesWCF("DV-A", EnumUnitType.Imperial);
+            Assert.Equal("4000", psi.First(p => p.InternalName == "MaxPressure").Value);
+            Assert.True(components.UpdateComponentDataWCF(psi, a, ref message, EnumUnitType.Imperial));
+            Assert.Equal("275.8", components.GetCustPropDataByModelCodeID(a.ToString(), "MaxPressure"));
 
             PropertySpec[] wcf = components.GetModelPropertiesWCF("DV-B", EnumUnitType.Metric);
             wcf.First(p => p.InternalName == "MaxPressure").Value = "100";
