@@ -610,8 +610,8 @@ namespace FenroVel
 					for (int i = 0, loopTo2 = SearchCriteria.Length - 1; i <= loopTo2; i += 3)
 					{
 						propertyName = SearchCriteria[i];
-						propertyValueMin = SearchCriteria[i + 1];
-						propertyValueMax = SearchCriteria[i + 2];
+						propertyValueMin = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(propertyName, SearchCriteria[i + 1], UnitType));
+						propertyValueMax = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(propertyName, SearchCriteria[i + 2], UnitType));
 						double dblvalue = 0;
 						string SearchString;
 						if (!string.IsNullOrEmpty(propertyValueMin) & !string.IsNullOrEmpty(propertyValueMax))
@@ -701,6 +701,7 @@ namespace FenroVel
 						}
 					}
 				}
+				ChangeTableValuesToCurntUnit(ref tempTable, UnitType);
 			}
 			catch (Exception ex)
 			{

@@ -258,6 +258,9 @@ public class ModelTests
             string searchBy = "ModelCode";
             Assert.Equal("FamB", components.GetSearchDataBaseModel(new[] { 1 }, new[] { "" }, "FamB", ref searchBy, 1, EnumUnitType.Metric, None, None, ref severalFamilies).Rows.Cast<DataRow>().Single()["BaseModel"]);
             Assert.Equal("Base", searchBy);
+            // A range in psi finds DV-B (206.8 bar) and shows it in psi.
+            DataRow inRange = components.GetSearchDataBaseModel(1, "", "DV", new[] { "MaxPressure", "2990", "3010" }, "ModelCode", 1, EnumUnitType.Imperial, None, ref severalFamilies).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "DV-B", 2999.0 }, new[] { inRange["ModelCode"], inRange["MaxPressure"] });
 
             // Only the models of the family that are linked to a symbol, also over several types.
             Assert.True(AddModel(components, EnumUnitType.Metric, "DV-A2", "FamA", "Acme", "Valve A2", "", "", "", "", ""));
