@@ -389,8 +389,7 @@ namespace FenroVel
             }
             if (!string.IsNullOrEmpty(PartNumber))
             {
-                PartNumber = ProcessModelCode(PartNumber, true);
-                query = query + " and PartNumber Like '" + PartNumber + "%'";
+                query = AddSearchByInQuery(PartNumber, "PartNumber", query, true, false);
             }
 
             DataTable thisDataTable = this.FillUsingAdapterAndReturnDataTable(query, "ComponentData");
@@ -409,7 +408,7 @@ namespace FenroVel
                 }
                 if (!string.IsNullOrEmpty(PartNumber))
                 {
-                    query = query + " and PartNumber Like '" + PartNumber + "%'";
+                    query = AddSearchByInQuery(PartNumber, "PartNumber", query, true, false);
                 }
                 thisDataTable = this.FillUsingAdapterAndReturnDataTable(query, "ComponentData");
             }

@@ -280,6 +280,11 @@ public class ModelTests
             Assert.True(components.IsPartNumberExists("PN-B"));
             Assert.False(components.IsPartNumberExists("PN-X"));
 
+            // A part number is found typed with or without its dash.
+            Assert.True(AddModel(components, EnumUnitType.Metric, "DV-R", "", "Acme", "Valve R", "R-60", "", "", "", ""));
+            foreach (string typed in new[] { "R-6", "R6" })
+                Assert.Equal("DV-R", components.GetModelListWithPartNumber(1, 1, "", "", true, false, "", typed).Rows.Cast<DataRow>().Single()["ModelCode"]);
+
             DataRow orifice = components.SelectOrificeData(1, 1, EnumUnitType.Metric).Rows.Cast<DataRow>().Single(r => (string)r["ModelCode"] == "DV-B");
             Assert.Equal(206.8, orifice["MaxPressure"]);
         }
