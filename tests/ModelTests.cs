@@ -71,6 +71,11 @@ public class ModelTests
             Assert.Equal("Tandem", components.GetCustPropDataByModelCodeID(a.ToString(), "SpoolType"));
             Assert.Equal("No", components.GetCustPropDataByModelCodeID(a.ToString(), "HasDrain"));
             Assert.Equal("Valve A2", components.GetMandatoryModelData("DV-A").Rows[0]["Description"]);
+            // Read and saved unchanged in psi through the service, the value stays.
+            PropertySpec[] psi = components.GetModelPropertiesWCF("DV-A", EnumUnitType.Imperial);
+            Assert.Equal("4000", psi.First(p => p.InternalName == "MaxPressure").Value);
+            Assert.True(components.UpdateComponentDataWCF(psi, a, ref message, EnumUnitType.Imperial));
+            Assert.Equal("275.8", components.GetCustPropDataByModelCodeID(a.ToString(), "MaxPressure"));
 
             PropertySpec[] wcf = components.GetModelPropertiesWCF("DV-B", EnumUnitType.Metric);
             wcf.First(p => p.InternalName == "MaxPressure").Value = "100";
@@ -253,6 +258,9 @@ public class ModelTests
             string searchBy = "ModelCode";
             Assert.Equal("FamB", components.GetSearchDataBaseModel(new[] { 1 }, new[] { "" }, "FamB", ref searchBy, 1, EnumUnitType.Metric, None, None, ref severalFamilies).Rows.Cast<DataRow>().Single()["BaseModel"]);
             Assert.Equal("Base", searchBy);
+            // A range in psi finds DV-B (206.8 bar) and shows it in psi.
+            DataRow inRange = components.GetSearchDataBaseModel(1, "", "DV", new[] { "MaxPressure", "2990", "3010" }, "ModelCode", 1, EnumUnitType.Imperial, None, ref severalFamilies).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "DV-B", 2999.0 }, new[] { inRange["ModelCode"], inRange["MaxPressure"] });
 
             // Only the models of the family that are linked to a symbol, also over several types.
             Assert.True(AddModel(components, EnumUnitType.Metric, "DV-A2", "FamA", "Acme", "Valve A2", "", "", "", "", ""));
@@ -271,6 +279,11 @@ public class ModelTests
             Assert.False(components.IsModelCodeExists("DV-X"));
             Assert.True(components.IsPartNumberExists("PN-B"));
             Assert.False(components.IsPartNumberExists("PN-X"));
+
+            // A part number is found typed with or without its dash.
+            Assert.True(AddModel(components, EnumUnitType.Metric, "DV-R", "", "Acme", "Valve R", "R-60", "", "", "", ""));
+            foreach (string typed in new[] { "R-6", "R6" })
+                Assert.Equal("DV-R", components.GetModelListWithPartNumber(1, 1, "", "", true, false, "", typed).Rows.Cast<DataRow>().Single()["ModelCode"]);
 
             DataRow orifice = components.SelectOrificeData(1, 1, EnumUnitType.Metric).Rows.Cast<DataRow>().Single(r => (string)r["ModelCode"] == "DV-B");
             Assert.Equal(206.8, orifice["MaxPressure"]);
