@@ -1,7 +1,7 @@
 -- SubSystemData.mdb (SubSystemsData; <SubSystemFolder>\MenuData\SubSystemData.mdb), as an SQLite
 -- file: schema and seed rows of a fully migrated, current installation.
--- Type conventions: see HyDrawData.sql. Value tables of optional properties
--- (Properties.LinkedTableName) are created when such a property is added; none ship here.
+-- Type conventions: see HyDrawData.sql. Each optional property has its value table
+-- (Properties.LinkedTableName): SubsystemID and a column named as the property.
 
 -- Column order matters: InsertExistingSubSystems reads rows by position [0]..[6].
 CREATE TABLE SubSystems (
@@ -39,6 +39,12 @@ CREATE TABLE Properties (
     UsedWithElectrical BOOLEAN NOT NULL DEFAULT 0
 );
 
+-- Value tables of the optional properties (Properties rows below).
+CREATE TABLE SubSystemPressure (SubsystemID INTEGER, Pressure DOUBLE);
+CREATE TABLE SubSystemFlow     (SubsystemID INTEGER, Flow DOUBLE);
+CREATE TABLE SubSystemCoated   (SubsystemID INTEGER, Coated BOOLEAN);
+CREATE TABLE SubSystemColor    (SubsystemID INTEGER, Color VARCHAR(50) COLLATE NOCASE CHECK(length(Color) <= 50));
+
 -- created: UpdateTablesToHyDrawDataForHyDrawCAD2018SubSystem (Number = Double)
 CREATE TABLE MenuData (
     NodeID          INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -70,7 +76,11 @@ INSERT INTO Properties (PropertyID, InternalName, DisplayName, PropertyDataType,
     (1, 'ModelCode',    'Model Code',   1, 0, -1, 0, NULL, -1, -1, -1),
     (2, 'Description',  'Description',  1, 0, -1, 1, NULL, -1, -1, -1),
     (3, 'Manufacturer', 'Manufacturer', 1, 0, -1, 2, NULL, -1, -1, -1),
-    (4, 'Category',     'Category',     1, 0, -1, 3, NULL, -1, -1, -1);
+    (4, 'Category',     'Category',     1, 0, -1, 3, NULL, -1, -1, -1),
+    (5, 'Pressure',     'Max Pressure', 2, 1, 0,  4, 'SubSystemPressure', -1, 0, 0),   -- unit category 1 Pressure
+    (6, 'Flow',         'Max Flow',     2, 2, 0,  5, 'SubSystemFlow',     -1, 0, 0),   -- unit category 2 Flow
+    (7, 'Coated',       'Coated',       4, 0, 0,  6, 'SubSystemCoated',   -1, 0, 0),
+    (8, 'Color',        'Color',        1, 0, 0,  7, 'SubSystemColor',    -1, -1, 0);
 
 INSERT INTO Category (CategoryID, Category) VALUES (1, 'Power Unit');
 INSERT INTO Manufacturer (ManufacturerID, Manufacturer) VALUES (1, 'Generic');

@@ -1459,7 +1459,8 @@ namespace FenroVel
                 sqlCommandText = "Select " + PropName;
                 sqlCommandText = sqlCommandText + " From " + tableName;
                 sqlCommandText = sqlCommandText + " Where " + tableName + ".subsystemID = " + SqlInteger(subsystemID);
-                return GetStringValueUsingCommandExecuteScalar(sqlCommandText);
+                string ret = GetStringValueUsingCommandExecuteScalar(sqlCommandText);
+                return IsYesNoProperty(PropName) && ret != "" ? oResManager.GetString(ret == "True" ? "Yes" : "No") : ret;
             }
         }
 

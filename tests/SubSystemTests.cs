@@ -1,7 +1,6 @@
 // Jobs SS1 (subsystems) and SS2 (their categories, properties and pick-list values), through
-// SubSystemsData on a laid-out data folder. The library has no call that adds an optional
-// subsystem property, so the fixture writes three into SubSystemData.mdb, each with its value
-// table: Pressure (Number, unit category Pressure: bar / psi), Coated (Yes/No), Color (Text(50)).
+// SubSystemsData on a laid-out data folder, with the optional properties that ship: Pressure
+// (Number, unit category Pressure: bar / psi), Flow (Number, Flow), Coated (Yes/No), Color (Text(50)).
 using System;
 using System.Data;
 using System.IO;
@@ -9,7 +8,6 @@ using System.Linq;
 using FenroVel;
 using HyDrawSystem;
 using HyDrawSystem.Utilities;
-using Mono.Data.Sqlite;
 using Xunit;
 
 public class SubSystemTests
@@ -21,19 +19,6 @@ public class SubSystemTests
 
         public Fixture()
         {
-            using (var db = new SqliteConnection("Data Source=" + Path.Combine(Data.SubSystemFolder, "MenuData", "SubSystemData.mdb")))
-            {
-                db.Open();
-                foreach (string sql in new[]
-                {
-                    "INSERT INTO Properties (InternalName, DisplayName, PropertyDataType, UnitCategory, MandatoryItem, SortKey, LinkedTableName, UsedWithHydraulic, UsedWithPneumatic, UsedWithElectrical) VALUES " +
-                    "('Pressure', 'Max Pressure', 2, 1, 0, 4, 'SubSystemPressure', -1, 0, 0), ('Coated', 'Coated', 4, 0, 0, 5, 'SubSystemCoated', -1, 0, 0), ('Color', 'Color', 1, 0, 0, 6, 'SubSystemColor', -1, -1, 0)",
-                    "CREATE TABLE SubSystemPressure (SubsystemID INTEGER, Pressure DOUBLE)",
-                    "CREATE TABLE SubSystemCoated (SubsystemID INTEGER, Coated BOOLEAN)",
-                    "CREATE TABLE SubSystemColor (SubsystemID INTEGER, Color VARCHAR(50) COLLATE NOCASE CHECK(length(Color) <= 50))",
-                })
-                    new SqliteCommand(sql, db).ExecuteNonQuery();
-            }
             SubSystems = new SubSystemsData(Data.SubSystemFolder, Data.DataFolder);
         }
 
@@ -94,6 +79,7 @@ public class SubSystemTests
             Assert.Equal("Manifold", read.Item("Category").Value);
             Assert.Equal("Bosch", read.Item("Manufacturer").Value);
             Assert.Equal("210", read.Item("Pressure").Value);
+            Assert.Equal("Yes", read.Item("Coated").Value);
             Assert.Equal("Hydraulic", typeProperties.Item("Application").Value);
             Assert.Equal("Manifold", typeProperties.Item("Category").Value);
 
@@ -102,7 +88,7 @@ public class SubSystemTests
             read.Item("Color").Value = "Red";
             Assert.True(ss.UpdatesubSystem(read, int.Parse(id), "Power Unit", EnumUnitType.Metric));
             row = f.Row("MA-200");
-            Assert.Equal(new object[] { "Manifold block", "Power Unit", "Parker", 210d, "Red" }, new[] { row["Description"], row["Category"], row["Manufacturer"], row["Pressure"], row["Color"] });
+            Assert.Equal(new object[] { "Manifold block", "Power Unit", "Parker", 210d, "Red", true }, new[] { row["Description"], row["Category"], row["Manufacturer"], row["Pressure"], row["Color"], row["Coated"] });
 
             string symbols = Path.Combine(f.Data.SubSystemFolder, "Symbols");
             string[] files = { Path.Combine(symbols, "dwg", "MA200.dwg"), Path.Combine(symbols, "gif", "MA200.gif"), Path.Combine(symbols, "vss", "MA200.vss"), Path.Combine(symbols, "dwg", "PU100.dwg") };
@@ -136,6 +122,7 @@ public class SubSystemTests
             Assert.Equal(100d, f.Row("IM-1")["Pressure"]);
             Assert.Equal("psi", ss.GetPropertyUnits("Pressure", EnumUnitType.Imperial));
             Assert.Equal("bar", ss.GetPropertyUnits("Pressure", EnumUnitType.Metric));
+            Assert.Equal("gpm", ss.GetPropertyUnits("Flow", EnumUnitType.Imperial));
             Assert.Equal("", ss.GetPropertyUnits("Color", EnumUnitType.Metric));
         }
     }
@@ -187,10 +174,10 @@ public class SubSystemTests
             Assert.False(ss.UpdateOptionalProperty("Color", id, new string('x', 51)));
             Assert.True(ss.UpdateOptionalProperty("Coated", id, "Yes"));
             Assert.Equal(new[] { "Yellow" }, TestData.Column(ss.GetModelPropertyValues("Color"), "Color"));
-            Assert.Equal("True", ss.GetCustPropDataBySubSystemID(id, "Coated"));
+            Assert.Equal("Yes", ss.GetCustPropDataBySubSystemID(id, "Coated"));
             Assert.True(ss.DeleteOptionalProperty("Color", id));
             Assert.Equal("", ss.GetCustPropDataBySubSystemID(id, "Color"));
-            Assert.Equal("True", ss.GetCustPropDataBySubSystemID(id, "Coated"));
+            Assert.Equal("Yes", ss.GetCustPropDataBySubSystemID(id, "Coated"));
 
             string missing = "";
             Properties incomplete = f.NewSubSystem("X-1", "", "", "", "", EnumUnitType.Metric);
@@ -240,7 +227,7 @@ public class SubSystemTests
             Assert.Equal("Colour", ss.GetPropertyDisplayName("Color"));
             Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Color" }, TestData.Column(ss.GetProperties("Electrical"), "InternalName"));
             var typeProperties = new Properties();
-            Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Coated", "Color", "Pressure" },
+            Assert.Equal(new[] { "ModelCode", "Description", "Manufacturer", "Category", "Flow", "Coated", "Color", "Pressure" },
                 ss.GetHyDrawSubSystemProperties("Hydraulic", ref typeProperties, EnumUnitType.Metric).Cast<PropertySpec>().Select(p => p.InternalName).ToArray());
 
             // Yes/No offers Yes and No; a master list offers all values, an optional value list the last five.
