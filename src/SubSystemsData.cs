@@ -457,7 +457,7 @@ namespace FenroVel
                     {
                         foreach (var item in prop)
                         {
-                            oDataLog.UpdatePropertyValue(item.Key, ComponentID, item.Value);
+                            oDataLog.UpdatePropertyValue(item.Key, ComponentID, this.GetCustPropDataBySubSystemID(SubsystemID.ToString(), item.Key));
                         }
                     }
 
@@ -519,6 +519,8 @@ namespace FenroVel
                         arrayValues.Add(strInternalName, 
                             Conversions.ToString(tempTable.Rows[0][1]));
                     }
+                    else
+                        arrayValues.Add(strInternalName, string.Empty);
 
                     int ModelPropertyID;
                     if (oCompData.IsModelPropertyExists(strInternalName))
@@ -531,6 +533,7 @@ namespace FenroVel
                         oCompData.InsertModelProperty(strInternalName,
                             strPropDisplayName, propdatatype, unitcategory,
                             strInternalName, "Component" + strInternalName, Conversions.ToString(false));
+                        oCompData.CreateModelPropTables(mvarHyDrawGenData.GetPropertyTypeByID(propdatatype), false, strInternalName);
                         ModelPropertyID = oCompData.GetPropertyIDByInternalName( 
                             strInternalName);
                     }

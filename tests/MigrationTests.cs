@@ -312,10 +312,12 @@ public class MigrationTests
             string dataPath = data.Root + "\\Data", subSystemPath = data.Root + "\\Subsystems";
             string file = Path.Combine(data.SubSystemFolder, "MenuData", "SubSystemData.mdb"), components = Path.Combine(data.DataFolder, "ComponentData.mdb");
             string symbols = Path.Combine(data.SubSystemFolder, "Symbols");
-            // An old subsystem, its drawing and picture in Symbols\dwg and \gif; no menu tree yet,
-            // and no Power Unit type or group in ComponentData.
+            // Two old subsystems of one category with their own optional values, the first one's drawing
+            // and picture in Symbols\dwg and \gif; no menu tree yet, and no Power Unit type or group in ComponentData.
             Sql(file, "DROP TABLE MenuData", "DROP TABLE GN_PAGEDATA", "INSERT INTO Manufacturer VALUES (2, 'Acme')",
-                "INSERT INTO SubSystems VALUES (1, 1, 'PU-100', 'Power unit 100', 2, 'PU100', 1)");
+                "INSERT INTO SubSystems VALUES (1, 1, 'PU-100', 'Power unit 100', 2, 'PU100', 1), (2, 1, 'PU-250', 'Power unit 250', 2, 'PU250', 1)",
+                "INSERT INTO SubSystemPressure VALUES (1, 100), (2, 250)", "INSERT INTO SubSystemCoated VALUES (1, -1), (2, 0)",
+                "INSERT INTO SubSystemColor VALUES (2, 'Red')");
             Sql(components, "DELETE FROM ComponentTypes WHERE ComponentTypeID = 8", "DELETE FROM ComponentTypeGroup WHERE ID = 8", "DELETE FROM ComponentProperties WHERE ComponentTypeID = 8");
             File.WriteAllText(Path.Combine(symbols, "dwg", "PU100.dwg"), "drawing");
             File.WriteAllText(Path.Combine(symbols, "gif", "PU100.gif"), "picture");
@@ -336,7 +338,7 @@ public class MigrationTests
             string shipped = Path.Combine(current.SubSystemFolder, "MenuData", "SubSystemData.mdb");
             Assert.Equal(Layout(shipped, "MenuData"), Layout(file, "MenuData"));
             Assert.Equal(Rows(shipped, "SELECT NodeID, NodeName, ParentID FROM MenuData"), Rows(file, "SELECT NodeID, NodeName, ParentID FROM MenuData"));
-            Assert.Equal(new[] { "1|1|PU-100|Power unit 100|2|PU100|1" }, Rows(file, "SELECT * FROM SubSystems"));
+            Assert.Equal(new[] { "1|1|PU-100|Power unit 100|2|PU100|1", "2|1|PU-250|Power unit 250|2|PU250|1" }, Rows(file, "SELECT * FROM SubSystems"));
             // The subsystem is a model of a new subsystem type and group, linked to its drawing in the
             // SubSystems library; its page sits in a folder of the menu tree; the files are copied.
             string library = Rows(Path.Combine(data.DataFolder, "HyDrawData.mdb"), "SELECT ID FROM LibraryDetails WHERE LibraryName = 'SubSystems'").Single();
@@ -345,7 +347,11 @@ public class MigrationTests
                 + " FROM Components c JOIN Manufacturer m ON m.ManufacturerID = c.ManufacturerID JOIN ComponentTypes t ON t.ComponentTypeID = c.ComponentTypeID"
                 + " JOIN ComponentTypeGroup g ON g.ID = t.ComponentTypeGroupID JOIN SymbolComponentLink l ON l.ModelCodeID = c.ModelCodeID"
                 + " WHERE c.ModelCode = 'PU-100'"));
-            Assert.Equal(new[] { "PU100|001|9|1" }, Rows(file, "SELECT p.DrawingName, p.Path, p.ComponentTypeID, p.ApplicationID FROM GN_PAGEDATA p JOIN MenuData m ON m.NodeID = p.NodeID"));
+            Assert.Equal(new[] { "PU100|001|9|1", "PU250|001|9|1" }, Rows(file, "SELECT p.DrawingName, p.Path, p.ComponentTypeID, p.ApplicationID FROM GN_PAGEDATA p JOIN MenuData m ON m.NodeID = p.NodeID"));
+            // Each model reads back its own optional values.
+            using (var models = new ComponentData(data.DataFolder))
+                Assert.Equal(new[] { "100 Yes ", "250 No Red" }, new[] { "PU-100", "PU-250" }.Select(m => models.getModelCodeIDbyModelCode(m).ToString())
+                    .Select(id => string.Join(" ", new[] { "Pressure", "Coated", "Color" }.Select(p => models.GetCustPropDataByModelCodeID(id, p)))));
             Assert.Equal("drawing", File.ReadAllText(Path.Combine(symbols, "001", "001dwg", "PU100.dwg")));
             Assert.Equal("picture", File.ReadAllText(Path.Combine(symbols, "001", "001gif", "PU100.gif")));
         }
