@@ -65,6 +65,12 @@ public class LibraryTests
             library.DeleteNodeRecursively(1);
             Assert.Equal(new[] { "Pumps", "Check Valves" }, Names(library.FetchMenuData(), "NodeName"));
             Assert.Equal(new[] { 3 }, library.GetParentNodes().Rows.Cast<DataRow>().Select(r => (int)r["NodeID"]));
+
+            // A new folder never takes a deleted folder's number (nor the symbols left with it).
+            Assert.True(library.DeleteMenuItem(4));
+            Assert.True(library.AddMenuItem(3, "Relief Valves"));
+            Assert.Equal(6, library.GetMenuItemID(3, "Relief Valves"));
+            Assert.Empty(library.GetSymbolListForNodeID(6).Rows);
         }
     }
 

@@ -334,16 +334,20 @@ namespace System.Data.OleDb
             }
         }
 
-        /// <summary>Rebuilds the table with new definitions, keeping the rows of the columns that stay.</summary>
+        /// <summary>Rebuilds the table with new definitions, keeping the rows of the columns that stay and the AutoNumber counter.</summary>
         internal static List<string> Rebuild(string table, List<string> oldDefinitions, List<string> definitions, string schema = "main")
         {
             var kept = definitions.Where(d => !IsConstraint(d)).Select(ColumnName)
                 .Where(c => oldDefinitions.Any(d => !IsConstraint(d) && string.Equals(ColumnName(d), c, StringComparison.OrdinalIgnoreCase)))
                 .Select(c => "[" + c + "]").ToList();
             string columns = string.Join(", ", kept);
+            string counter = definitions.Any(d => Regex.IsMatch(d, @"\bAUTOINCREMENT\b", RegexOptions.IgnoreCase))
+                ? "INSERT INTO [" + schema + "].sqlite_sequence (name, seq) SELECT name || '__rebuild', seq FROM [" + schema + "].sqlite_sequence WHERE name = '" + table.Replace("'", "''") + "'"
+                : "SELECT 0";
             return new List<string>
             {
                 "CREATE TABLE [" + schema + "].[" + table + "__rebuild] (" + string.Join(", ", definitions) + ")",
+                counter,
                 "INSERT INTO [" + schema + "].[" + table + "__rebuild] (" + columns + ") SELECT " + columns + " FROM [" + schema + "].[" + table + "]",
                 "DROP TABLE [" + schema + "].[" + table + "]",
                 "ALTER TABLE [" + schema + "].[" + table + "__rebuild] RENAME TO [" + table + "]",
