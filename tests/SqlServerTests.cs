@@ -17,10 +17,7 @@ public sealed class SqlServerTests : IDisposable
 
     public SqlServerTests()
     {
-        server = Path.Combine(data.Root, "Server");
-        Directory.CreateDirectory(server);
-        foreach (string catalog in new[] { "HyDrawData", "ComponentData", "HydraulicGenericData" })
-            File.Copy(Path.Combine(data.DataFolder, catalog + ".mdb"), Path.Combine(server, catalog + ".mdf"));
+        server = Path.Combine(data.Root, "Server"); // the catalogs make-data.sh lays out
         Settings(("UseSQLLibrary", "true"), ("SQLServerName", "localhost"), ("SQLUserName", Encrypt("sa")), ("SQLPassword", Encrypt("secret")), ("SQLServerStandInFolder", server));
         MComponent.UseSQLLibrary = true;
         MComponent.SQLServerName = "localhost";
@@ -65,6 +62,8 @@ public sealed class SqlServerTests : IDisposable
         Assert.False(Public_Module.CheckDBExistence("NoSuchLibrary", "sa", "secret"));
         var missing = new LibrariesData("NoSuchLibrary.mdb", data.DataFolder, null, 1);
         Assert.Equal(ConnectionState.Closed, missing.oConn.State);
+        using (var hyDraw = new HyDrawGenData())
+            Assert.Equal("Hydraulic Generic", hyDraw.GetDefaultLibrary());
     }
 
     [Fact]
