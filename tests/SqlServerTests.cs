@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using FenroVel;
 using FenvoRa;
+using Mono.Data.Sqlite;
 using Xunit;
 
 public sealed class SqlServerTests : IDisposable
@@ -71,22 +72,29 @@ public sealed class SqlServerTests : IDisposable
     {
         using (var hyDraw = new HyDrawGenData())
         {
-            Assert.True(hyDraw.CreateNewSQLDatabase("NewLibrary"));
-            hyDraw.CopyParentSchema("NewLibrary", "HydraulicGenericData.mdb");
-            hyDraw.RenameDatabase("NewLibrary", "UserLibrary");
-            Assert.True(File.Exists(Path.Combine(server, "UserLibrary.mdf")));
+            Assert.True(hyDraw.CreateNewSQLDatabase("Pump Library"));
+            hyDraw.CopyParentSchema("Pump Library", "HydraulicGenericData.mdb");
             Assert.Equal("ComponentData", hyDraw.GetDataBaseName());
         }
-        using (var library = new LibrariesData("UserLibrary.mdb", data.DataFolder))
+        using (var file = new SqliteConnection("Data Source=" + Path.Combine(server, "Pump Library.mdf")))
+        {
+            file.Open();
+            Assert.Equal("0", new SqliteCommand("SELECT dflt_value FROM pragma_table_info('MenuData') WHERE name = 'SortOrder'", file).ExecuteScalar());
+        }
+        using (var library = new LibrariesData("Pump Library.mdb", data.DataFolder))
         {
             Assert.Equal(0, library.FetchMenuData().Rows.Count);
             Assert.True(library.AddMenuItem(0, "Valves", false, 1, Guid.NewGuid().ToString()));
-            int node = library.GetMenuItemID(0, "Valves");
-            Assert.True(library.AddNewSymbolData("DV-10", node, "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
-            Assert.Equal("DV-10", library.GetSymbolListForNodeID(node).Rows[0]["DrawingName"]);
+            Assert.True(library.AddNewSymbolData("DV-10", library.GetMenuItemID(0, "Valves"), "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
+            // Renamed while a connection is still open on it (here the library's): the rows go along.
+            using (var hyDraw = new HyDrawGenData())
+                hyDraw.RenameDatabase("Pump Library", "Pump Library 2");
         }
+        Assert.True(File.Exists(Path.Combine(server, "Pump Library 2.mdf")));
+        using (var library = new LibrariesData("Pump Library 2.mdb", data.DataFolder))
+            Assert.Equal(new[] { "DV-10" }, TestData.Column(library.GetSymbolListForNodeID(library.GetMenuItemID(0, "Valves")), "DrawingName"));
         using (var hyDraw = new HyDrawGenData())
-            Assert.True(hyDraw.DeleteDatabase("UserLibrary"));
-        Assert.False(File.Exists(Path.Combine(server, "UserLibrary.mdf")));
+            Assert.True(hyDraw.DeleteDatabase("Pump Library 2"));
+        Assert.False(File.Exists(Path.Combine(server, "Pump Library 2.mdf")));
     }
 }

@@ -106,13 +106,13 @@ namespace System.Data.OleDb
                     File.Delete(FilePath(name));
                     break;
                 case "ALTER":
-                    Match rename = Regex.Match(string.Join(" ", words), @"MODIFY NAME = (\S+)$", RegexOptions.IgnoreCase);
+                    Match rename = Regex.Match(string.Join(" ", words), @"MODIFY NAME = (.+)$", RegexOptions.IgnoreCase);
                     if (!exists)
                         throw Error("Database '" + name + "' does not exist.");
                     if (rename.Success)
                     {
-                        if (attached)
-                            new SqliteCommand("DETACH DATABASE [" + name + "]", connection).ExecuteNonQuery();
+                        if (attached) // the rows still in the -wal file go into the .mdf before it is moved
+                            new SqliteCommand("PRAGMA [" + name + "].wal_checkpoint(TRUNCATE); DETACH DATABASE [" + name + "]", connection).ExecuteNonQuery();
                         File.Move(FilePath(name), FilePath(Unbracket(rename.Groups[1].Value)));
                         Attach(connection, Unbracket(rename.Groups[1].Value));
                     }
@@ -132,7 +132,7 @@ namespace System.Data.OleDb
 
         private static string[] Table(string qualified)
         {
-            string[] parts = qualified.Replace(" ", "").Split('.');
+            string[] parts = qualified.Split('.').Select(p => p.Trim()).ToArray();
             return parts.Length == 2 ? new[] { Unbracket(parts[0]), Unbracket(parts[1]) } : new[] { "main", Unbracket(parts[0]) };
         }
 
