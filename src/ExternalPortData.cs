@@ -962,12 +962,7 @@ namespace FenroVel
             }
             else
                 cavityId = 0;
-            if (units != mvarHyDrawGenData.GetCurrentDataUnitType())
-            {
-                pressureRating = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Pressure"), pressureRating, units));
-                pressureLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), pressureLineFlow, units));
-                returnLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), returnLineFlow, units));
-            }
+            ConvertPortSizeToDataBaseUnit(ref pressureRating, ref pressureLineFlow, ref returnLineFlow, units);
             string cmdText = string.Empty;
             // On SQL Server, a comma-decimal culture sends numbers as quoted text with dots.
             // ReplaceCommaWithDot drops the group dots first, so "1.234,5" becomes "1234.5".
@@ -1108,12 +1103,7 @@ namespace FenroVel
                 returnLineFlow = 0.ToString();
             if (string.IsNullOrEmpty(NominalID))
                 NominalID = 0.ToString();
-            if (units != mvarHyDrawGenData.GetCurrentDataUnitType())
-            {
-                pressureRating = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Pressure"), pressureRating, units));
-                pressureLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), pressureLineFlow, units));
-                returnLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), returnLineFlow, units));
-            }
+            ConvertPortSizeToDataBaseUnit(ref pressureRating, ref pressureLineFlow, ref returnLineFlow, units);
             // These are the same three culture branches as in UpdatePortData, and they must stay
             // in step with it so that inserted and updated rows hold numbers in the same form.
             if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," & MComponent.UseSQLLibrary)
@@ -1760,6 +1750,16 @@ namespace FenroVel
             if (double.TryParse(Value, out tempDbl))
                 return Math.Round(Conversions.ToDouble(Value) * factor, Precision);
             return 0;
+        }
+        /// <summary>Pressure and flows of a port size typed in another unit system go to the database unit.</summary>
+        private void ConvertPortSizeToDataBaseUnit(ref string pressureRating, ref string pressureLineFlow, ref string returnLineFlow, EnumUnitType units)
+        {
+            if (units != mvarHyDrawGenData.GetCurrentDataUnitType())
+            {
+                pressureRating = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Pressure"), pressureRating, units));
+                pressureLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), pressureLineFlow, units));
+                returnLineFlow = Conversions.ToString(ConvertValueFromCurntUnitToDataBaseUnit(oResManager.GetString("Flow"), returnLineFlow, units));
+            }
         }
         private double ConvertValueFromCurntUnitToDataBaseUnit(string UnitCategory, string Value, EnumUnitType UnitType)
         {
