@@ -70,26 +70,30 @@ public sealed class SqlServerTests : IDisposable
     [Fact]
     public void ANewLibraryDatabaseTakesItsParentsSchemaAndHoldsFoldersAndSymbols()
     {
+        // One HyDrawGenData kept open for the session, as a library manager keeps it.
         using (var hyDraw = new HyDrawGenData())
         {
             Assert.True(hyDraw.CreateNewSQLDatabase("Pump Library"));
             hyDraw.CopyParentSchema("Pump Library", "HydraulicGenericData.mdb");
             Assert.Equal("ComponentData", hyDraw.GetDataBaseName());
+            using (var file = new SqliteConnection("Data Source=" + Path.Combine(server, "Pump Library.mdf")))
+            {
+                file.Open();
+                Assert.Equal("0", new SqliteCommand("SELECT dflt_value FROM pragma_table_info('MenuData') WHERE name = 'SortOrder'", file).ExecuteScalar());
+            }
+            var open = new LibrariesData("Pump Library.mdb", data.DataFolder); // a session the front end keeps
+            using (var library = new LibrariesData("Pump Library.mdb", data.DataFolder))
+            {
+                Assert.Equal(0, library.FetchMenuData().Rows.Count);
+                Assert.True(library.AddMenuItem(0, "Valves", false, 1, Guid.NewGuid().ToString()));
+            }
+            Assert.True(open.AddNewSymbolData("DV-10", open.GetMenuItemID(0, "Valves"), "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
+            // The rows other connections wrote, closed or still open, go along with the rename, and no
+            // file keeps the old name; a session still in the catalog is ended, as SINGLE_USER does.
+            hyDraw.RenameDatabase("Pump Library", "Pump Library 2");
+            Assert.Equal(ConnectionState.Closed, open.oConn.State);
         }
-        using (var file = new SqliteConnection("Data Source=" + Path.Combine(server, "Pump Library.mdf")))
-        {
-            file.Open();
-            Assert.Equal("0", new SqliteCommand("SELECT dflt_value FROM pragma_table_info('MenuData') WHERE name = 'SortOrder'", file).ExecuteScalar());
-        }
-        using (var library = new LibrariesData("Pump Library.mdb", data.DataFolder))
-        {
-            Assert.Equal(0, library.FetchMenuData().Rows.Count);
-            Assert.True(library.AddMenuItem(0, "Valves", false, 1, Guid.NewGuid().ToString()));
-            Assert.True(library.AddNewSymbolData("DV-10", library.GetMenuItemID(0, "Valves"), "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
-            // Renamed while a connection is still open on it (here the library's): the rows go along.
-            using (var hyDraw = new HyDrawGenData())
-                hyDraw.RenameDatabase("Pump Library", "Pump Library 2");
-        }
+        Assert.Empty(Directory.GetFiles(server, "Pump Library.mdf*"));
         Assert.True(File.Exists(Path.Combine(server, "Pump Library 2.mdf")));
         using (var library = new LibrariesData("Pump Library 2.mdb", data.DataFolder))
             Assert.Equal(new[] { "DV-10" }, TestData.Column(library.GetSymbolListForNodeID(library.GetMenuItemID(0, "Valves")), "DrawingName"));

@@ -47,6 +47,7 @@ namespace System.Data.OleDb
             if (Server)
             {
                 sqlite = TSql.Open(Setting("Initial Catalog"));
+                TSql.Register(this);
                 return;
             }
             string source = Setting("Data Source") ?? "";
@@ -76,8 +77,14 @@ namespace System.Data.OleDb
             return pending;
         }
 
+        /// <summary>
+        /// Closed connections let go of their files: a closed SQLite connection holds its file (and
+        /// its -wal) until the commands run on it are finalized, as a pooled connection does.
+        /// </summary>
         public static void ReleaseObjectPool()
         {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         public DataTable GetSchema(string collectionName) => GetSchema(collectionName, null);

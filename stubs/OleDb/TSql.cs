@@ -27,6 +27,21 @@ namespace System.Data.OleDb
 
         private static List<string> Catalogs() => Directory.GetFiles(Folder, "*.mdf").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToList();
 
+        /// <summary>The sessions open in this process, so that a rename can end their hold on the catalog.</summary>
+        private static readonly List<WeakReference<OleDbConnection>> sessions = new List<WeakReference<OleDbConnection>>();
+
+        private static List<OleDbConnection> Sessions()
+        {
+            sessions.RemoveAll(s => !s.TryGetTarget(out OleDbConnection session) || session.sqlite == null);
+            return sessions.Select(s => s.TryGetTarget(out OleDbConnection session) ? session : null).Where(s => s != null).ToList();
+        }
+
+        internal static void Register(OleDbConnection session)
+        {
+            Sessions();
+            sessions.Add(new WeakReference<OleDbConnection>(session));
+        }
+
         private static bool IsMaster(string catalog) => string.IsNullOrEmpty(catalog) || string.Equals(catalog, "master", StringComparison.OrdinalIgnoreCase);
 
         internal static SqliteConnection Open(string catalog)
@@ -74,7 +89,7 @@ namespace System.Data.OleDb
             }
             List<string> words = tokens.Where(t => !char.IsWhiteSpace(t[0])).ToList();
             if (words.Count > 2 && JetSql.IsWord(words[1], "DATABASE"))
-                return Database(words, connection.sqlite);
+                return Database(words, connection);
             int into = words.FindIndex(w => JetSql.IsWord(w, "INTO"));
             if (into > 1 && JetSql.IsWord(words[0], "SELECT"))
                 return SelectInto(words, into, connection.sqlite);
@@ -85,8 +100,9 @@ namespace System.Data.OleDb
         }
 
         /// <summary>CREATE, DROP and ALTER DATABASE: the catalog's file is made, removed or renamed.</summary>
-        private static List<string> Database(List<string> words, SqliteConnection connection)
+        private static List<string> Database(List<string> words, OleDbConnection session)
         {
+            SqliteConnection connection = session.sqlite;
             string name = Unbracket(words[2]);
             bool exists = File.Exists(FilePath(name));
             bool attached = Attached(connection).Contains(name, StringComparer.OrdinalIgnoreCase);
@@ -111,15 +127,32 @@ namespace System.Data.OleDb
                         throw Error("Database '" + name + "' does not exist.");
                     if (rename.Success)
                     {
-                        if (attached) // the rows still in the -wal file go into the .mdf before it is moved
-                            new SqliteCommand("PRAGMA [" + name + "].wal_checkpoint(TRUNCATE); DETACH DATABASE [" + name + "]", connection).ExecuteNonQuery();
-                        File.Move(FilePath(name), FilePath(Unbracket(rename.Groups[1].Value)));
-                        Attach(connection, Unbracket(rename.Groups[1].Value));
+                        string newName = Unbracket(rename.Groups[1].Value);
+                        // As SINGLE_USER WITH ROLLBACK IMMEDIATE: the sessions in the catalog are ended,
+                        // closed ones let go of its file, the others find it under its new name.
+                        var staying = new List<SqliteConnection> { connection };
+                        foreach (OleDbConnection other in Sessions().Where(s => s != session))
+                            if (string.Equals(other.Setting("Initial Catalog"), name, StringComparison.OrdinalIgnoreCase))
+                                other.Close();
+                            else if (Attached(other.sqlite).Contains(name, StringComparer.OrdinalIgnoreCase))
+                            {
+                                Detach(other.sqlite, name);
+                                staying.Add(other.sqlite);
+                            }
+                        OleDbConnection.ReleaseObjectPool();
+                        if (attached)
+                            Detach(connection, name);
+                        File.Move(FilePath(name), FilePath(newName));
+                        staying.ForEach(c => Attach(c, newName));
                     }
                     break;
             }
             return new List<string> { "SELECT 0" };
         }
+
+        /// <summary>Lets go of an attached catalog; the rows still in its -wal file go into the .mdf first.</summary>
+        private static void Detach(SqliteConnection connection, string name) =>
+            new SqliteCommand("PRAGMA [" + name + "].wal_checkpoint(TRUNCATE); DETACH DATABASE [" + name + "]", connection).ExecuteNonQuery();
 
         private static List<string> Attached(SqliteConnection connection)
         {
