@@ -878,9 +878,9 @@ namespace FenroVel
                 }
                 else
                 {
-                    // This update is keyed only on the root folder, so it moves all remaining
-                    // subfolders of the old root in one statement, not just the current one.
-                    string strSQL = "Update DocumentSubFolders set FolderID=" + newFolderId.ToString() + " Where FolderID=" + oldFolderId.ToString();
+                    // This update is keyed on the root folder and the subfolder name, so it moves
+                    // only the current subfolder of the old root.
+                    string strSQL = "Update DocumentSubFolders set FolderID=" + newFolderId.ToString() + " Where FolderID=" + oldFolderId.ToString() + " And FolderName = " + MComponent.AddQuotes(subfolder);
                     TransactedCommandExicuteNonQuery(strSQL, "", 0, 0);
                 }
             }
