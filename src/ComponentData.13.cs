@@ -559,6 +559,10 @@ namespace FenroVel
                 }
             }
 
+            if (ModelCodes.Rows.Count == 0)
+            {
+                subCom += "NULL";
+            }
             subCom += ")";
 
             // A single manufacturer that is blank or whitespace adds no filter, so models from
