@@ -101,6 +101,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -116,6 +117,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -131,6 +133,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -146,6 +149,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         // The column is checked again inside the same transaction before
@@ -252,6 +256,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -265,6 +270,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -280,6 +286,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
 
                         try
@@ -293,6 +300,7 @@ namespace FenroVel
                             oTrn.Rollback();
                             oTrn.Dispose();
                             IsExceptionOccured = true;
+                            return;
                         }
                     }
 
@@ -459,8 +467,13 @@ namespace FenroVel
             dtProperties.Columns.Add("Unit", dtCategroy.Columns["Unit"].DataType);
             foreach (DataRow drProperty in dtProperties.Rows)
             {
-                // A null UnitCategoryID makes Field<int> throw. An ID with no category row leaves
-                // both new columns empty.
+                // A null UnitCategoryID, like an ID with no category row, leaves both new columns
+                // empty.
+                if (drProperty.IsNull("UnitCategoryID"))
+                {
+                    continue;
+                }
+
                 var iCategory = drProperty.Field<int>("UnitCategoryID");
                 if (dicCategory.ContainsKey(iCategory))
                 {
