@@ -175,7 +175,7 @@ namespace FenroVel
 							// One query per batch of up to 15 properties keeps each statement's
 							// join count bounded. All batches share the same ComponentTypeID
 							// filter and the same ModelCodeID list.
-							query = query + selectClause + fromClause + joinClause + " " + whereClause;
+							query = query + selectClause + fromClause + ((joinClause == string.Empty) ? "Components " : joinClause) + " " + whereClause;
 							query += modelCodeFilter;
 							DataTable batchTable = FillUsingAdapterAndReturnDataTable(query, "ComponentData");
 							DataColumn[] batchKey = new DataColumn[2];
@@ -254,7 +254,7 @@ namespace FenroVel
 									}
 								}
 							}
-							query = query + selectClause + fromClause + joinClause + " " + whereClause;
+							query = query + selectClause + fromClause + ((joinClause == string.Empty) ? "Components " : joinClause) + " " + whereClause;
 							query += modelCodeFilter;
 							DataTable batchTable = FillUsingAdapterAndReturnDataTable(query, "ComponentData");
 							DataColumn[] batchKey = new DataColumn[2];
