@@ -85,7 +85,7 @@ namespace FenroVel
                                 QueryString = QueryString + "table" + i.ToString() + "." + DynamicPropColumnName;
                                 QueryString2 = QueryString2 + "(select * from components where components.componenttypeid in (" + CompTypeIdstr + ")) as finaltable " + "left join(" + "select " + DynamicPropTableName + "." + DynamicPropIDColumnName + " As " + DynamicPropColumnName + "," + Row[0].ItemArray[13].ToString() + ".ModelCodeId from " + DynamicPropTableName + " left join " + Row[0].ItemArray[13].ToString();
                                 QueryString2 = QueryString2 + " on " + DynamicPropTableName + "." + DynamicPropIDColumnName + "Id = " + Row[0].ItemArray[13].ToString() + "." + DynamicPropIDColumnName + "Id) As table" + i.ToString();
-                                QuertString3 = QuertString3 + " on table" + i.ToString() + "." + Row[0].ItemArray[13].ToString() + ".ModelCodeID =finaltable.ModelCodeID)";
+                                QuertString3 = QuertString3 + " on table" + i.ToString() + ".ModelCodeID =finaltable.ModelCodeID)";
                                 SubQueryString2 = "";
                             }
                             else
@@ -217,7 +217,7 @@ namespace FenroVel
                                 QueryString = QueryString + "table" + i.ToString() + "." + DynamicPropColumnName;
                                 QueryString2 = QueryString2 + "(select * from components where components.componenttypeid in (" + CompTypeIdstr + ")) as finaltable " + "left join(" + "select " + DynamicPropTableName + "." + DynamicPropIDColumnName + " As " + DynamicPropColumnName + "," + Row[0].ItemArray[13].ToString() + ".ModelCodeId from " + DynamicPropTableName + " left join " + Row[0].ItemArray[13].ToString();
                                 QueryString2 = QueryString2 + " on " + DynamicPropTableName + "." + DynamicPropIDColumnName + "Id = " + Row[0].ItemArray[13].ToString() + "." + DynamicPropIDColumnName + "Id) As table" + i.ToString();
-                                QuertString3 = QuertString3 + " on table" + i.ToString() + "." + Row[0].ItemArray[13].ToString() + ".ModelCodeID =finaltable.ModelCodeID)";
+                                QuertString3 = QuertString3 + " on table" + i.ToString() + ".ModelCodeID =finaltable.ModelCodeID)";
                                 SubQueryString2 = "";
                             }
                             else
