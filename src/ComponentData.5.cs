@@ -267,14 +267,14 @@ namespace FenroVel
             }
 
             DataTable _TempCompDataTable = FillUsingAdapterAndReturnDataTable(strsql, "ComponentData");
-            if (_TempCompDataTable is null)
+            if (_TempCompDataTable.Rows.Count == 0)
             {
                 strsql = testsql;
                 if (!string.IsNullOrEmpty(modelCode))
                 {
                     if (FenvoRa.MComponent.UseSQLLibrary)
                     {
-                        strsql += " and ModelCode Like N' %" + modelCode.Replace("'", "''") + "%'";
+                        strsql += " and ModelCode Like N'%" + modelCode.Replace("'", "''") + "%'";
                     }
                     else
                     {
