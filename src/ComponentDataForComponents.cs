@@ -124,7 +124,7 @@ namespace FenroVel
 						{
 							oValue = oValue.Replace(".", "");
 							oValue = oValue.Replace(",", ".");
-							str = "Update " + tableName + " Set [" + masterTableName + "] = " + oValue + " Where ModelCodeID = " + modelCodeID;
+							str = "Update " + tableName + " Set [" + masterTableName + "] = '" + oValue + "' Where ModelCodeID = " + modelCodeID;
 						}
 						else if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
 						{
@@ -136,7 +136,7 @@ namespace FenroVel
 						}
 						else
 						{
-							str = "Update " + tableName + " Set [" + masterTableName + "] = " + oValue + " Where ModelCodeID = " + modelCodeID;
+							str = "Update " + tableName + " Set [" + masterTableName + "] = '" + oValue + "' Where ModelCodeID = " + modelCodeID;
 						}
 					}
 					else if (IsPropertyCurencyType(propertyDataType))
@@ -145,7 +145,7 @@ namespace FenroVel
 						{
 							oValue = oValue.Replace(".", "");
 							oValue = oValue.Replace(",", ".");
-							str = "Update " + tableName + " Set [" + masterTableName + "] = " + oValue + " Where ModelCodeID = " + modelCodeID;
+							str = "Update " + tableName + " Set [" + masterTableName + "] = '" + oValue + "' Where ModelCodeID = " + modelCodeID;
 						}
 						else if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
 						{
@@ -157,7 +157,7 @@ namespace FenroVel
 						}
 						else
 						{
-							str = "Update " + tableName + " Set [" + masterTableName + "] = " + oValue + " Where ModelCodeID = " + modelCodeID;
+							str = "Update " + tableName + " Set [" + masterTableName + "] = '" + oValue + "' Where ModelCodeID = " + modelCodeID;
 						}
 					}
 					else if (MComponent.UseSQLLibrary)
@@ -195,7 +195,7 @@ namespace FenroVel
 					{
 						oValue = oValue.Replace(".", "");
 						oValue = oValue.Replace(",", ".");
-						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + "," + oValue + ")";
+						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + ",'" + oValue + "')";
 					}
 					else if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
 					{
@@ -207,7 +207,7 @@ namespace FenroVel
 					}
 					else
 					{
-						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + "," + oValue + ")";
+						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + ",'" + oValue + "')";
 					}
 				}
 				else if (IsPropertyCurencyType(propertyDataType))
@@ -216,7 +216,7 @@ namespace FenroVel
 					{
 						oValue = oValue.Replace(".", "");
 						oValue = oValue.Replace(",", ".");
-						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + "," + oValue + ")";
+						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + ",'" + oValue + "')";
 					}
 					else if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
 					{
@@ -228,7 +228,7 @@ namespace FenroVel
 					}
 					else
 					{
-						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + "," + oValue + ")";
+						str = "Insert into " + tableName + "(ModelCodeID,[" + masterTableName + "]) Values(" + modelCodeID + ",'" + oValue + "')";
 					}
 				}
 				else if (MComponent.UseSQLLibrary)
@@ -377,7 +377,7 @@ namespace FenroVel
 				int PropertyID = GetPropertyID(ModelProperty);
 				strSql = strSql + " ModelPropertyID = " + PropertyID.ToString() + " ,";
 			}
-			strSql = strSql + " SearchLimit = " + searchLimit.ToString() + " ,";
+			strSql = strSql + " SearchLimit = " + searchLimit.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ,";
 			strSql = strSql + " SearchOperator = '" + SearchOperator.Replace("'", "''") + "' ,";
 			strSql = strSql + " UnitCategory = " + unitCategoryID.ToString() + " ,";
 			strSql = strSql + " PropertyDataType = " + datatypeID.ToString();
@@ -737,7 +737,10 @@ namespace FenroVel
 					}
 				}
 
-				TransactedCommandExicuteNonQuery(strSql, "", 0, 0);
+				if (!TransactedCommandExicuteNonQuery(strSql, "", 0, 0))
+				{
+					return false;
+				}
 				int modelCodeID = getModelCodeIDbyModelCode(modelCode);
 				for (int i = 0; i <= oCompData.PropertyCount - 1; i++)
 				{
