@@ -382,7 +382,7 @@ namespace FenroVel
                 return (short)GetConnectionTypeID(strIntName);
             }
 
-            return Conversions.ToShort(string.Empty);
+            return 0;
         }
 
         /// <summary>
