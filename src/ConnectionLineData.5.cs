@@ -18,7 +18,7 @@ namespace FenroVel
             if ((System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",") && (MComponent.UseSQLLibrary == true))
             {
                 RatedPressure = RatedPressure.Replace(",", ".");
-                cStr = "Insert into PipesNTubes(LineTypeID,MaterialID,RatedPressure,NominalSize) values (" + LineTypeId.ToString() + "," + MaterialId + "," + Conversions.ToDouble(RatedPressure).ToString() + "," + MComponent.AddQuotes(NominalSize) + ")";
+                cStr = "Insert into PipesNTubes(LineTypeID,MaterialID,RatedPressure,NominalSize) values (" + LineTypeId.ToString() + "," + MaterialId + "," + SqlNumber(RatedPressure) + "," + MComponent.AddQuotes(NominalSize) + ")";
             }
             else if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
 			{
@@ -34,7 +34,7 @@ namespace FenroVel
 			}
 			else if ((System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ".") && (RatedPressure.Contains(",")))
 			{
-				cStr = "Insert into PipesNTubes(LineTypeID,MaterialID,RatedPressure,NominalSize) values (" + LineTypeId.ToString() + "," + MaterialId + "," + Conversions.ToDouble(RatedPressure).ToString() + "," + MComponent.AddQuotes(NominalSize) + ")";
+				cStr = "Insert into PipesNTubes(LineTypeID,MaterialID,RatedPressure,NominalSize) values (" + LineTypeId.ToString() + "," + MaterialId + ",'" + EscapeSqlText(RatedPressure) + "'," + MComponent.AddQuotes(NominalSize) + ")";
 			}
 			else
 			{
