@@ -67,7 +67,7 @@ namespace FenroVel
             FenvoRa.GeometryData geometryData = new FenvoRa.GeometryData("", null, 0);
             {
                 var withBlock = mvarComponentData;
-                string query = "SELECT COUNT(1)  FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS WHERE TABLE_NAME = 'DWGHeader' AND COLUMN_NAME = 'ID' AND CONSTRAINT_NAME = (SELECT name FROM sysobjects WHERE xtype = 'PK' AND parent_obj=(SELECT id FROM sysobjects WHERE NAME ='DWGHeader'))";
+                string query = "SELECT COUNT(1)  FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE TABLE_NAME = 'DWGHeader' AND COLUMN_NAME = 'ID' AND CONSTRAINT_NAME = (SELECT name FROM sysobjects WHERE xtype = 'PK' AND parent_obj=(SELECT id FROM sysobjects WHERE NAME ='DWGHeader'))";
                 withBlock.ModifyCompDocTable(query, null);
                 // The settings flag is set to the opposite of the CAD table result, and it is
                 // saved in either case.
