@@ -1,7 +1,9 @@
 // Jobs K1 (component types and groups), K2 (property catalogue), K3 (which properties a type
 // has) and D (display formats of components), through ComponentData on a laid-out data folder.
 using System.Data;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using FenroVel;
 using HyDrawSystem.Utilities;
 using Xunit;
@@ -118,6 +120,18 @@ public class ComponentTypeTests
             string message = "";
             Assert.True(components.UpdateDesignPropertyAttributes("DesignProperty1", "Design Flow", true, "Number", "Flow", "Stroke", ">=", 10, ref message));
             Assert.Equal(components.GetPropertyIDByInternalName("Property3"), components.GetDesignPropLinkedModelPropertyID("DesignProperty1"));
+            // A fractional search limit is stored under a decimal-comma culture as well.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(components.UpdateDesignPropertyAttributes("DesignProperty1", "Design Flow", true, "Number", "Flow", "Stroke", ">=", 2.5, ref message));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(2.5, components.GetDesignPropSearchDeviation("DesignProperty1"));
             Assert.True(components.DeleteDesignProperty("Design Flow", ref message));
             Assert.Empty(components.GetDesignProperties().Rows);
         }

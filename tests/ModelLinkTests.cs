@@ -54,6 +54,8 @@ public class ModelLinkTests
             Assert.Equal(new[] { "PN-A1", "PN-A2" }, Sorted(linked, "PartNumber"));
             // 315 bar given in psi.
             Assert.Equal(new[] { "", "4569" }, Sorted(linked, "MaxPressure"));
+            // A model code that no stored code starts with is looked for inside the codes.
+            Assert.Equal(new[] { "AV-200" }, TestData.Column(components.GetLinkedCompData(1, "Acme", "200", "Sym1", 1, EnumUnitType.Metric), "ModelCode"));
             Assert.Equal(new[] { "", "4569" }, Sorted(components.GetLinkedCompDataForApplication(1, new[] { "Acme" }, "", "Sym1", 1, EnumUnitType.Imperial), "MaxPressure"));
             Assert.Equal(new[] { "AV-200" }, TestData.Column(components.GetLinkedCompDataByPartNumber(1, new[] { "Acme", "Bolt" }, "PN-A2", "Sym1", 1, EnumUnitType.Metric), "ModelCode"));
 
@@ -138,6 +140,14 @@ public class ModelLinkTests
             Assert.NotEqual(0, components.InsertDocsMainFolder(@"D:\Unused", false));
             Assert.True(components.DeleteDocsRootFolder(@"D:\Unused"));
             Assert.Equal(0, components.GetDocsMainFolderID(@"D:\Unused"));
+
+            // Moving a root's sub folders merges the one that the new root already has.
+            Assert.True(components.InsertDocuments("a.pdf", "Data Sheet", "a", @"C:\Old", false));
+            Assert.True(components.InsertDocuments("b.pdf", "Data Sheet", "b", @"C:\Old", false));
+            Assert.True(components.InsertDocuments("b.dwg", "Drawing", "b", @"C:\New", false));
+            Assert.True(components.ChangeRootFolder(@"C:\Old", @"C:\New"));
+            DataRow[] moved = components.GetDocumentSubFolders().Select("FolderID=" + components.GetDocsMainFolderID(@"C:\New"));
+            Assert.Equal(new[] { "a", "b" }, moved.Select(r => (string)r["FolderName"]).OrderBy(n => n));
         }
     }
 
