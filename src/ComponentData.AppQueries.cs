@@ -3,7 +3,6 @@ namespace FenroVel
 
     public partial class ComponentData : System.IDisposable
     {
-        // Ticket#12002
         public HyDrawSystem.Properties GetModelPropertiesNew(int modelCodeID, int compTypeID, string CompleteModelcode, 
                                                              HyDrawSystem.Utilities.EnumUnitType unitType)
         {
@@ -20,7 +19,6 @@ namespace FenroVel
             {
                 return arrProps;
             }
-            // Ticket#12002
             System.Data.DataTable dtModelData = GetModelDataForApp(compTypeID, CompleteModelcode, 
                                                                    unitType);
             System.Data.DataTable dtComponentModelProperties = GetComponentModelProperties(compTypeID);
@@ -66,7 +64,6 @@ namespace FenroVel
                 {
                     // Only the first row of the model data is read.
                     string sValue = System.Convert.ToString(dtModelData.Rows[0][newProp.InternalName]);
-                    // Ticket#12002
                     if (newProp.Datatype == HyDrawSystem.PropertySpec.EnumDataType.eNumeric)
                     {
                         // Numeric values are converted from the database unit to the requested
@@ -183,8 +180,7 @@ namespace FenroVel
             }
             return FillUsingAdapterAndReturnDataTable(oSql, "SymbolNames");
         }
-        // Ticket#12002
-        // Ticket#12018 - optional properties for each component data
+        // optional properties for each component data
         public System.Data.DataTable GetModelDataForAppNew(string modelCode, HyDrawSystem.Utilities.EnumUnitType UnitType, 
                                                            bool IsAccessory = false)
         {
@@ -224,9 +220,9 @@ namespace FenroVel
                 // modelCode is already quote-doubled, which is also how DataTable.Select escapes
                 // quotes, so the filter matches the stored code.
                 var rows = dt.Select("ModelCode ='" + modelCode + "'");
-                // to get optional properties - ticket #12018
+                // to get optional properties
                 int compTypeId = System.Convert.ToInt32(rows[0]["ComponentTypeID"]);
-                // Modified to prevent optional properties from showing in UOM ELEC ticket #12021
+                // Modified to prevent optional properties from showing in UOM ELEC
                 if (compTypeId > 0)
                     PopulateOptionalProperties(ref dt, compTypeId, IsAccessory);
             }
@@ -251,14 +247,13 @@ namespace FenroVel
             }
             return dt; // Return empty dt if not found
         }
-        // Ticket#12002
         public System.Data.DataTable GetComponentModelPropertiesNew(int comTypeId, string unitType)
         { 
             string sSql;
             System.Data.DataTable ComponentPropNew;
             try
             {
-                // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+                // Logistics of this query OR logic of new Sql Query both same
                 if (FenvoRa.MComponent.UseSQLLibrary)
                 {
                     // table2 is not limited to comTypeId, so a property used by several component
@@ -270,7 +265,6 @@ namespace FenroVel
                     // UnitPrecision are null.
                     sSql = sSql + " LEFT JOIN ";
                     sSql = sSql + " (SELECT ComponentProperties.PropertyID as temp , Unit.Unit ,Unit.UnitPrecision FROM Unit,  Unitcategory , ComponentProperties ,Properties  ";
-                    // Ticket#12002
                     if (System.Convert.ToDouble(unitType) == 1)
                     {
                         sSql = sSql + " Where Unit.UnitId = Unitcategory.UnitIDImperial and ";
@@ -286,14 +280,14 @@ namespace FenroVel
                 }
                 else
                 {
-                    // Ticket#06337- Some values in datatable are getting null due to left outer join
+                    // Some values in datatable are getting null due to left outer join
                     sSql = "Select ComponentProperties.PropertyID, properties.InternalName,properties.DisplayName,DisplayProperty,UseMasterList, PropertyDataType,  UnitCategory, ComponentProperties.SortKey,ComponentProperties.IsVisible,MandatoryItem,TableName,LinkedTableName,InternalFieldName  ";
                     sSql = sSql + " FROM Properties, ComponentProperties   Where ComponentProperties.ComponentTypeId=" + comTypeId.ToString() + "  And ComponentProperties.PropertyId=Properties.PropertyId order by ComponentProperties.sortkey";
                     System.Data.DataTable ComponentPropOld = FillUsingAdapterAndReturnDataTable(sSql, "ComponentModelProperties");
                     //Adding PropertyDisplayName 
                     AddPropertyDisplayNameToDataTable(ComponentPropOld, "PropertyType");
                     //Adding Unit and UnitPrecision columns with orginal unit from imp-to-met 
-                    HyDrawSystem.Utilities.EnumUnitType eUnitType; // Ticket#12002
+                    HyDrawSystem.Utilities.EnumUnitType eUnitType;
                     // Enum.TryParse accepts a name or numeric text. On failure eUnitType keeps the
                     // enum's zero value.
                     System.Enum.TryParse(unitType, out eUnitType);
@@ -314,7 +308,7 @@ namespace FenroVel
         public System.Data.DataTable GetModelComponentTypeAndApplication(int ModelCodeID)
         {
             string selSql;
-            // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+            // Logistics of this query OR logic of new Sql Query both same
             if (FenvoRa.MComponent.UseSQLLibrary)
             {
                 selSql = "Select Components.ComponentTypeID,Application,ComponentType,Applications.ApplicationID From Components ,ComponentTypes, Applications Where ";
@@ -345,7 +339,7 @@ namespace FenroVel
 
         public System.Data.DataTable GetDisplayPropertyWithUnitCategory()
         {
-            // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+            // Logistics of this query OR logic of new Sql Query both same
             string oSql = " Select table1.DisplayPropID ,table1.PropertyID,table1.DisplayName ,table1.InternalName ,isDesignProperty, Prefix , Suffix, ShowUnit ,PropIndex ,table2.PropertyDisplayName ,table2.PropertyInternalName ,UnitCategory  from ";
             // DisplayProperties.PropertyID links to DisplayPropertyInfo.DisplayPropID, not to
             // Properties.PropertyID.
@@ -371,7 +365,7 @@ namespace FenroVel
         public System.Data.DataTable GetDisplayProperty(string unittype)
         {
             string oSql;
-            // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+            // Logistics of this query OR logic of new Sql Query both same
             if (FenvoRa.MComponent.UseSQLLibrary)
             {
                 oSql = "SELECT table1.*, table2.unit FROM ";
@@ -413,10 +407,9 @@ namespace FenroVel
                 return displayPropInfo;
             }
         }
-        // Ticket#12002
         public System.Data.DataTable GetDesignPropertyNew(string unittype)
         {
-            // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+            // Logistics of this query OR logic of new Sql Query both same
             string oSql;
             if (FenvoRa.MComponent.UseSQLLibrary)
             {
@@ -427,7 +420,6 @@ namespace FenroVel
                 oSql = oSql + " Left  Join ";
                 oSql = oSql + " (SELECT DesignProperties.PropertyID , Unit.Unit  , UnitCategory.UnitCategory  ";
                 oSql = oSql + " FROM Unit,  Unitcategory ,DesignProperties ";
-                // Ticket#12002
                 if (System.Convert.ToDouble(unittype) == 1)
                 {
                     oSql = oSql + " Where Unit.UnitId = Unitcategory.UnitIDImperial and ";
@@ -450,7 +442,7 @@ namespace FenroVel
                 // The Access branch adds PropertyDisplayName, Unit and UnitCategory afterwards to
                 // mirror the joins of the SQL branch.
                 AddPropertyDisplayNameToDataTable(designPropInfo, "PropertyDisplayName");
-                HyDrawSystem.Utilities.EnumUnitType eUnitType; // Ticket#12002
+                HyDrawSystem.Utilities.EnumUnitType eUnitType;
                 System.Enum.TryParse(unittype, out eUnitType);
                 AddUnitCatergoryAndUnitToDataTable(designPropInfo, eUnitType);
                 return designPropInfo;
@@ -523,7 +515,7 @@ namespace FenroVel
             System.Data.OleDb.OleDbCommand iObject = new System.Data.OleDb.OleDbCommand("SELECT TOP 1 SortOrder FROM ComponentDocuments", oConn);
             try
             {
-                // Ticket#06337- Logistics of this query OR logic of new Sql Query both same
+                // Logistics of this query OR logic of new Sql Query both same
                 iObject.Transaction = trans;
                 // ExecuteNonQuery still runs the SELECT, so the column check happens without
                 // reading rows.
