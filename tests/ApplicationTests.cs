@@ -1,5 +1,5 @@
-// Job A: applications and property data types, through HyDrawGenData and the MComponent helpers.
-// Job L1: the library register (LibraryDetails in HyDrawData.mdb), through HyDrawGenData and
+// Applications and property data types, through HyDrawGenData and the MComponent helpers.
+// The library register (LibraryDetails in HyDrawData.mdb), through HyDrawGenData and
 // SubSystemsData.
 using System.Data;
 using System.Linq;

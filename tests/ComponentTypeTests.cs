@@ -1,5 +1,5 @@
-// Jobs K1 (component types and groups), K2 (property catalogue), K3 (which properties a type
-// has) and D (display formats of components), through ComponentData on a laid-out data folder.
+// Component types and groups, the property catalogue, which properties a type has and the
+// display formats of components, through ComponentData on a laid-out data folder.
 using System.Data;
 using System.Globalization;
 using System.Linq;
@@ -11,7 +11,7 @@ using Xunit;
 public class ComponentTypeTests
 {
     [Fact]
-    public void K1_AGroupAndATypeAreAddedRenamedAndDeleted()
+    public void AGroupAndATypeAreAddedRenamedAndDeleted()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
@@ -40,7 +40,7 @@ public class ComponentTypeTests
     }
 
     [Fact]
-    public void K1_TypeLookUpsAndTheRuleThatAUsedTypeStays()
+    public void TypeLookUpsAndTheRuleThatAUsedTypeStays()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
@@ -64,7 +64,7 @@ public class ComponentTypeTests
     }
 
     [Fact]
-    public void K2_AModelPropertyIsDefinedWithItsTablesAndDeletedWithThem()
+    public void AModelPropertyIsDefinedWithItsTablesAndDeletedWithThem()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
@@ -92,7 +92,7 @@ public class ComponentTypeTests
     }
 
     [Fact]
-    public void K2_DataTypesAttributesAndDesignProperties()
+    public void DataTypesAttributesAndDesignProperties()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
@@ -138,7 +138,7 @@ public class ComponentTypeTests
     }
 
     [Fact]
-    public void K3_APropertyIsLinkedBelowAnotherAndUnlinked()
+    public void APropertyIsLinkedBelowAnotherAndUnlinked()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))
@@ -163,7 +163,7 @@ public class ComponentTypeTests
     }
 
     [Fact]
-    public void K3_DesignLinksAndTheDisplayablePropertiesOfAType()
+    public void DesignLinksAndTheDisplayablePropertiesOfAType()
     {
         using (var data = new TestData())
         using (var components = new ComponentData(data.DataFolder))

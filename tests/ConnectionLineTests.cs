@@ -1,4 +1,4 @@
-// Jobs C1-C4 and D for lines (ConnectionLineData on HyDrawData.mdb): connection types and their
+// Lines (ConnectionLineData on HyDrawData.mdb): connection types and their
 // physical line types, the line property catalogue, pipes, tubes and hoses with their materials,
 // a line's property set for a drawing, and line display formats.
 using System;

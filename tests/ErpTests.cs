@@ -1,4 +1,4 @@
-// Job ERP: ERP data read from a two-sheet Excel workbook.
+// ERP data read from a two-sheet Excel workbook.
 using System;
 using System.Data;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs L4, L5, L6 and M3: a symbol library's folder tree (MenuData), its symbols (GN_PAGEDATA),
+// A symbol library's folder tree (MenuData), its symbols (GN_PAGEDATA),
 // update dates and imports into another library file, and upgrading a library in the old layout.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// Jobs M1, M2 and M4: data of an older version brought to the current layout by the checks and
+// Data of an older version brought to the current layout by the checks and
 // updates the front end runs (the CAD2018 and CAD2019 steps are the ones the dialog FUpdateData
 // runs; the dialog itself needs a display and is not started here). An older folder is a laid-out
 // data folder with what the steps add taken out again; the result is compared with a freshly laid
@@ -252,7 +252,7 @@ public class MigrationTests
             InstallMigrationFiles(data);
             string file = Path.Combine(data.DataFolder, "ComponentData.mdb"), shipped = Path.Combine(current.DataFolder, "ComponentData.mdb");
             // Before display formats, type groups (7.0), accessory IDs, CAD2018, CAD2019 and the
-            // document and CAD-drawing keys; the Power Unit subsystem type comes with job M4.
+            // document and CAD-drawing keys; the Power Unit subsystem type comes with the subsystem move below.
             Sql(file, "DROP TABLE DisplayProperties", "DROP TABLE DisplayPropertyInfo", "DROP TABLE ComponentDisplayProperties", "DROP TABLE ComponentTypeGroup",
                 "DELETE FROM ComponentTypes WHERE ComponentTypeID = 8", "DELETE FROM ComponentProperties WHERE ComponentTypeID = 8",
                 "ALTER TABLE ComponentTypes DROP COLUMN ComponentTypeGroupID", "ALTER TABLE ComponentTypes DROP COLUMN IsSubSystems",

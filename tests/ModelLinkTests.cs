@@ -1,5 +1,5 @@
-// Jobs K5 (model–symbol links), K6 (accessories), K7 (documents), K8 (master value lists) and
-// E (empty cavities): models are stored through InsertCompData, then linked and read back.
+// Model–symbol links, accessories, documents, master value lists and empty cavities: models
+// are stored through InsertCompData, then linked and read back.
 using System;
 using System.Data;
 using System.Linq;

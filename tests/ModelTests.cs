@@ -1,4 +1,4 @@
-// Jobs K4, K9, K10, K11: store component models with their property values, give a model's
+// Store component models with their property values, give a model's
 // property set for a symbol, import a model from another ComponentData.mdb, search and list models.
 // The database unit is metric (UnitSetting); Max Pressure is in category Pressure (bar / psi).
 using System.Data;

@@ -1,4 +1,4 @@
-// Jobs P1 (port types, sizes, cavities), P2 (port properties) and D for ports (display formats),
+// Port types, sizes and cavities, port properties and the display formats of ports,
 // through ExternalPortData on a laid-out ComponentData.mdb.
 using System;
 using System.Data;
@@ -31,7 +31,7 @@ public class PortTests
     private static DataRow Size(ExternalPortData ports, string type, string size) => ports.GetPortDataFromPortSizeNType(type, size).Rows.Cast<DataRow>().Single();
 
     [Fact]
-    public void P1_APortSavedFromADrawingReadsBackFromTheCatalogue()
+    public void APortSavedFromADrawingReadsBackFromTheCatalogue()
     {
         using (var data = new TestData())
         using (var ports = new ExternalPortData(data.DataFolder))
@@ -57,7 +57,7 @@ public class PortTests
     }
 
     [Fact]
-    public void P1_UpdatesFindTheSizeAndChangeItsValuesAndCavity()
+    public void UpdatesFindTheSizeAndChangeItsValuesAndCavity()
     {
         using (var data = new TestData())
         using (var ports = new ExternalPortData(data.DataFolder))
@@ -83,7 +83,7 @@ public class PortTests
     }
 
     [Fact]
-    public void P1_InsertRulesAndSizeFilters()
+    public void InsertRulesAndSizeFilters()
     {
         using (var data = new TestData())
         using (var ports = new ExternalPortData(data.DataFolder))
@@ -115,7 +115,7 @@ public class PortTests
     }
 
     [Fact]
-    public void P1_TheConstructorWidensANarrowPortTypeColumn()
+    public void TheConstructorWidensANarrowPortTypeColumn()
     {
         using (var data = new TestData())
         {
@@ -135,7 +135,7 @@ public class PortTests
     }
 
     [Fact]
-    public void P2_NewPortPropertiesComeWithThePlacedPortInTheRequestedUnits()
+    public void NewPortPropertiesComeWithThePlacedPortInTheRequestedUnits()
     {
         using (var data = new TestData())
         using (var ports = new ExternalPortData(data.DataFolder))
@@ -159,7 +159,7 @@ public class PortTests
     }
 
     [Fact]
-    public void P2_PortPropertiesAreUniqueRenamedSortedAndDeleted()
+    public void PortPropertiesAreUniqueRenamedSortedAndDeleted()
     {
         using (var data = new TestData())
         using (var ports = new ExternalPortData(data.DataFolder))

@@ -1,4 +1,4 @@
-// Job S: each data class opens its database on a laid-out data folder, and reports a folder
+// Each data class opens its database on a laid-out data folder, and reports a folder
 // without databases instead of opening it.
 using System.Data;
 using System.Linq;

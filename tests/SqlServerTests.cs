@@ -1,4 +1,4 @@
-// Jobs DBX and L2: the SQL Server mode, set up as a user sets it up (CUtility's settings in the
+// The SQL Server mode, set up as a user sets it up (CUtility's settings in the
 // program's configuration, the user name and password encrypted), on the SQL Server stand-in.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// Jobs SS1 (subsystems) and SS2 (their categories, properties and pick-list values), through
+// Subsystems, their categories, properties and pick-list values, through
 // SubSystemsData on a laid-out data folder, with the optional properties that ship: Pressure
 // (Number, unit category Pressure: bar / psi), Flow (Number, Flow), Coated (Yes/No), Color (Text(50)).
 using System;

@@ -1,4 +1,4 @@
-// Job U: units of measure in HyDrawData.mdb: a user category with a metric and an imperial unit
+// Units of measure in HyDrawData.mdb: a user category with a metric and an imperial unit
 // and factors both ways, its default units, and the current unit system as HyDrawGenData,
 // ComponentData and SubSystemsData set and read it.
 using System.Data;
