@@ -325,7 +325,7 @@ namespace FenroVel
             string propName = string.Empty;
             for (int k = 0, loopTo = oCompData.PropertyCount - 1; k <= loopTo; k++)
             {
-                propName = oCompData.get_Item(k).InternalName.ToUpper().ToString();
+                propName = oCompData.get_Item(k).InternalName.ToUpper();
                 if (propName.ToUpper() != "MODELCODE" & propName.ToUpper() != "MANUFACTURER" & propName.ToUpper() != "DESCRIPTION" & propName.ToUpper() != "BASEMODEL") // Mandatory Properties were not deleteable
                 {
                     DeletePropertyLink(propName, modelCodeID);

@@ -710,7 +710,7 @@ namespace FenroVel
 					{
 						var withBlock = oCompData;
 						pr = withBlock.Item(i);
-						sPropName = withBlock.Item(i).InternalName.ToUpper().ToString();
+						sPropName = withBlock.Item(i).InternalName.ToUpper();
 					}
 
 					int maxLength;

@@ -60,17 +60,17 @@ namespace FenroVel
                 if (!string.IsNullOrEmpty(sqlReadExcel))
                 {
                     Data = new DataTable("ModelProperties");
-                    OleDbDataAdapter ODa = new OleDbDataAdapter(sqlReadExcel, (OleDbConnection)ODbConnection);
+                    OleDbDataAdapter ODa = new OleDbDataAdapter(sqlReadExcel, ODbConnection);
                     try
                     {
-                        (ODa).Fill(Data);
+                        ODa.Fill(Data);
                     }
                     catch (Exception Ex)
                     {
                     }
                     finally
                     {
-                        (ODa).Dispose();
+                        ODa.Dispose();
                         ODa = null;
                     }
                  }
