@@ -104,6 +104,10 @@ namespace FenroVel
                         Query = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(Query + ModelCodeCol[I]);
                     }
                 }
+                else
+                {
+                    Query += "NULL";
+                }
                 Query += ")";
             }
 
@@ -377,7 +381,7 @@ namespace FenroVel
                 // The first component type's property list seeds the result. Each later type
                 // removes from it any PropertyID it lacks, so the result ends up as the
                 // intersection across all the given types.
-                if (BackUpTableForIteration.Rows.Count == 0)
+                if (BackUpTableForIteration.Columns.Count == 0)
                 {
                     // The first query's table itself becomes the running result, and rows are then
                     // deleted from it in place.

@@ -32,9 +32,9 @@ namespace FenroVel
                         {
                             if (check == true)
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", row["GroupInternalName"]), "H','"), row["GroupDisplayName"]), "',"), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'H')"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "H','"), EscapeSqlText(Conversions.ToString(row["GroupDisplayName"]))), "',"), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'H')"));
                                 TransactedCommandExicuteNonQuery(sqlString);
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", row["GroupInternalName"]), "H'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "H'"));
                                 int CmptGroupId;
                                 CmptGroupId = Conversions.ToInteger(GetValueUsingCommandExecuteScalar(sqlString));
                                 sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypes SET ComponentTypeGroupID=" + CmptGroupId + " WHERE ComponentTypeGroupID=", row["ID"]), " AND ApplicationID= 1"));
@@ -42,7 +42,7 @@ namespace FenroVel
                             }
                             else
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='H', IsPneumatic=" + MComponent.GetBooleanValue(false) + ", IsElectrical=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", row["GroupInternalName"]), "'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='H', IsPneumatic=" + MComponent.GetBooleanValue(false) + ", IsElectrical=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "'"));
                                 TransactedCommandExicuteNonQuery(sqlString);
                                 check = true;
                             }
@@ -54,9 +54,9 @@ namespace FenroVel
                         {
                             if (check == true)
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", row["GroupInternalName"]), "P','"), row["GroupDisplayName"]), "',"), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'P')"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "P','"), EscapeSqlText(Conversions.ToString(row["GroupDisplayName"]))), "',"), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'P')"));
                                 TransactedCommandExicuteNonQuery(sqlString);
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", row["GroupInternalName"]), "P'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "P'"));
                                 int CmptGroupId;
                                 CmptGroupId = Conversions.ToInteger(GetValueUsingCommandExecuteScalar(sqlString));
                                 sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypes SET ComponentTypeGroupID=" + CmptGroupId + " WHERE ComponentTypeGroupID=", row["ID"]), " AND ApplicationID= 2"));
@@ -64,7 +64,7 @@ namespace FenroVel
                             }
                             else
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='P', IsHydraulic=" + MComponent.GetBooleanValue(false) + ", IsElectrical=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", row["GroupInternalName"]), "'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='P', IsHydraulic=" + MComponent.GetBooleanValue(false) + ", IsElectrical=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "'"));
                                 TransactedCommandExicuteNonQuery(sqlString);
                                 check = true;
                             }
@@ -76,9 +76,9 @@ namespace FenroVel
                         {
                             if (check == true)
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", row["GroupInternalName"]), "E','"), row["GroupDisplayName"]), "',"), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'E')"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("INSERT INTO ComponentTypeGroup (GroupInternalName,GroupDisplayName,IsHydraulic,IsPneumatic,IsElectrical,IsAccessory,IsSubSystems,MediumCode) VALUES('", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "E','"), EscapeSqlText(Conversions.ToString(row["GroupDisplayName"]))), "',"), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(false)), ","), MComponent.GetBooleanValue(true)), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsAccessory"]))), ","), MComponent.GetBooleanValue(Conversions.ToBoolean(row["IsSubSystems"]))), ",'E')"));
                                 TransactedCommandExicuteNonQuery(sqlString);
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", row["GroupInternalName"]), "E'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("SELECT ID FROM ComponentTypeGroup WHERE GroupInternalName ='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "E'"));
                                 int CmptGroupId;
                                 CmptGroupId = Conversions.ToInteger(GetValueUsingCommandExecuteScalar(sqlString));
                                 sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypes SET ComponentTypeGroupID=" + CmptGroupId + " WHERE ComponentTypeGroupID=", row["ID"]), " AND ApplicationID= 3"));
@@ -86,7 +86,7 @@ namespace FenroVel
                             }
                             else
                             {
-                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='E', IsHydraulic=" + MComponent.GetBooleanValue(false) + ", IsPneumatic=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", row["GroupInternalName"]), "'"));
+                                sqlString = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("UPDATE ComponentTypeGroup Set MediumCode='E', IsHydraulic=" + MComponent.GetBooleanValue(false) + ", IsPneumatic=" + MComponent.GetBooleanValue(false) + " WHERE GroupInternalName='", EscapeSqlText(Conversions.ToString(row["GroupInternalName"]))), "'"));
                                 TransactedCommandExicuteNonQuery(sqlString);
                                 check = true;
                             }
@@ -251,6 +251,7 @@ namespace FenroVel
         {
             string oConnectionstring;
             oConnectionstring = "Provider=" + MComponent.outility.AccessProvider + ";Data Source=" + Path;
+            oConn.Close();
             oConn = new OleDbConnection(oConnectionstring);
             oConn.Open();
 
@@ -530,6 +531,7 @@ namespace FenroVel
             }
             catch (Exception e)
             {
+                return new DataTable();
             }
 
             try

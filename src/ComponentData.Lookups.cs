@@ -196,6 +196,8 @@ namespace FenroVel
 				{
 					if (oDataTable.Rows[j][param1Name] is not DBNull)
 						double.TryParse(oDataTable.Rows[j][param1Name].ToString(), out TempValue);
+					else
+						TempValue = 0d;
 					if (!(TempValue >= Conversions.ToDouble(param1value1)))
 					{
 						try
@@ -336,7 +338,7 @@ namespace FenroVel
 				int cnt = 1;
 				while (rs.Read())
 				{
-					Array.Resize(ref strings, cnt + 1);
+					Array.Resize(ref strings, cnt);
 					tempVal = rs["FolderPath"].ToString();
 					tempVal = tempVal + @"\" + rs["FolderName"].ToString();
 					tempVal = tempVal + @"\" + rs["FileName"].ToString();
@@ -377,6 +379,7 @@ namespace FenroVel
 			}
 			catch (Exception ex)
 			{
+				rs?.Close();
 				return string.Empty;
 			}
 		}

@@ -166,12 +166,8 @@ namespace FenroVel
 				{
 					objCollection.Add(0, Conversions.ToString(objRow["BaseModel"]), null, null);
 				}
-				else
-				{
-					return true;
-				}
 			}
-			return false;
+			return objCollection.Count > 1;
 		}
 
 		public DataTable GetSearchDataBaseModel(int ComponentTypeId, string manufacturer, string modelCode, string[] SearchCriteria, string SearchBy, int ApplicationID, HyDrawSystem.Utilities.EnumUnitType UnitType, string[] SeachCondition, ref bool IsMultipleModelFamily)
@@ -397,7 +393,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by finaltable.BaseModel";
+						osql = osql.Remove(osql.Length - 5) + " order by finaltable.BaseModel";
 					}
 				}
 				else if (!SearchBy.Contains("Part"))
@@ -412,7 +408,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by finaltable.ModelCode";
+						osql = osql.Remove(osql.Length - 5) + " order by finaltable.ModelCode";
 					}
 				}
 				else if (SearchBy.Contains("Part"))
@@ -427,7 +423,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by ComponentPartNumber.PartNumber";
+						osql = osql.Remove(osql.Length - 5) + " order by ComponentPartNumber.PartNumber";
 					}
 				}
 			}
@@ -451,7 +447,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by finaltable.BaseModel";
+						osql = osql.Remove(osql.Length - 5) + " order by finaltable.BaseModel";
 					}
 				}
 				else if (!SearchBy.Contains("Part"))
@@ -466,7 +462,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by finaltable.ModelCode";
+						osql = osql.Remove(osql.Length - 5) + " order by finaltable.ModelCode";
 					}
 				}
 				else if (SearchBy.Contains("Part"))
@@ -481,7 +477,7 @@ namespace FenroVel
 					}
 					if (OrderBy)
 					{
-						osql += " order by ComponentPartNumber.PartNumber";
+						osql = osql.Remove(osql.Length - 5) + " order by ComponentPartNumber.PartNumber";
 					}
 				}
 			}
@@ -705,6 +701,7 @@ namespace FenroVel
 			}
 			catch (Exception ex)
 			{
+				throw;
 			}
 		}
 	}

@@ -287,7 +287,7 @@ namespace FenroVel
             var CommonResult = new DataTable();
             // The reader stays open on oConn while each type's properties are filled below, so the
             // connection has to allow another command while a reader is active. The reader is
-            // never closed in this method.
+            // closed after the last type.
             qry = "Select ComponentTypeID From ComponentTypes where ApplicationID = " + AppID + " And HasSymbol = " + MComponent.GetBooleanValue(true) + " order by ComponentTypeID ";
             var CmdResult = new OleDbCommand(qry, this.oConn);
             OleDbDataReader dr_Result = CmdResult.ExecuteReader();
@@ -296,9 +296,8 @@ namespace FenroVel
                 qry = Conversions.ToString("Select Properties.PropertyID , Properties.DisplayName ,Properties.InternalName From Properties INNER JOIN ComponentProperties On Properties.PropertyID=ComponentProperties.PropertyID where ComponentProperties.ComponentTypeID = " + dr_Result["ComponentTypeID"] + "");
                 TableResult = this.FillUsingAdapterAndReturnDataTable(qry, "ModelProperties");
                 // The first type's table becomes the starting set. Later types can only remove
-                // rows from it. If a type yields no rows at all, the count drops to zero and the
-                // next type's table replaces the set, so an empty intersection does not stick.
-                if (CommonResult.Rows.Count == 0)
+                // rows from it, so an empty intersection stays empty.
+                if (CommonResult.Columns.Count == 0)
                 {
                     CommonResult = TableResult;
                 }
@@ -323,6 +322,7 @@ namespace FenroVel
                     }
                 }
             }
+            dr_Result.Close();
 
             return CommonResult;
         }

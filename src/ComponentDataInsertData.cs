@@ -16,10 +16,10 @@ namespace FenroVel
 			string sqlString = null;
 			int lastPropertyIndex = GetLastModelPropertyIDUsed() + 1;
 
-            //Remove any space characters as table names cannot have spaces in them
+            //Remove any space or punctuation characters as table names cannot have them
             string PropertyName = "Property" + lastPropertyIndex;
             if (!string.IsNullOrEmpty(Name.Trim())) {
-                PropertyName = Name.Replace(" ", string.Empty);
+                PropertyName = System.Text.RegularExpressions.Regex.Replace(Name, @"\W", string.Empty);
             }
             else {
                 Name = oResManager.GetString("Property") + " " + lastPropertyIndex;
@@ -105,7 +105,7 @@ namespace FenroVel
 
             string PropertyName = "Property" + lastPropertyIndex;
             if (! string.IsNullOrEmpty(Name.Trim())) {
-                PropertyName = Name.Replace(" ", string.Empty);
+                PropertyName = System.Text.RegularExpressions.Regex.Replace(Name, @"\W", string.Empty);
             }
             string MastTableName = PropertyName;
             string CompTableName = "Component" + MastTableName;

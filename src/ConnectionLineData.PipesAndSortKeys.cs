@@ -475,7 +475,7 @@ namespace FenroVel
 
                     if (j > 0 && ((j % 15) == 0 || j == (oProperties.Length - 1)))
                     {
-                        closeBraces = closeBraces.Trim().Remove(closeBraces.Length - 2, 1);
+                        closeBraces = closeBraces.TrimStart().Remove(closeBraces.LastIndexOf('(') - 1, 1);
                         innerJoinTableNames = innerJoinTableNames + (closeBraces + ptoMiaQuerytable + " As " + finalTableNameParam + ")");
                         if (oProperties.Length > 15)
                         {

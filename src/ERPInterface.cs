@@ -48,8 +48,7 @@ namespace FenroVel
 
 
         /// <summary>
-        /// Returns null for an empty query; any fill error is swallowed, leaving an empty or partly
-        /// filled table.
+        /// Returns null for an empty query, and null when the table cannot be filled.
         /// </summary>
         public DataTable ReadExcel(string sqlReadExcel)
         {
@@ -67,6 +66,7 @@ namespace FenroVel
                     }
                     catch (Exception Ex)
                     {
+                        Data = null;
                     }
                     finally
                     {

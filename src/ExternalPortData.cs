@@ -1571,7 +1571,7 @@ namespace FenroVel
                 arrCount = (System.Int16)(arrCount + 1);
                 oPropertySpec = null;
             }
-            ComponentData.Log("GetPortPropertiesWCF " + oPropsArr.Length);
+            ComponentData.Log("GetPortPropertiesWCF " + oPropsArr?.Length);
             return oPropsArr;
         }
 

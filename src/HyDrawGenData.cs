@@ -984,7 +984,7 @@ namespace FenroVel
         public bool UpdateUnit(string oldUnitName, string newUnitName, int precisionValue)
         {
             string sqlCommandText;
-            if (isUnitExists(newUnitName) == true)
+            if (isUnitExists(newUnitName) == false || string.Equals(newUnitName, oldUnitName, StringComparison.OrdinalIgnoreCase))
             {
                 sqlCommandText = "Update Unit Set Unit ='" + EscapeSqlText(newUnitName) + "',UnitPrecision = " + Conversions.ToString(precisionValue) + " Where Unit ='" + EscapeSqlText(oldUnitName) + "'";
                 return TransactedCommandExicuteNonQuery(sqlCommandText);
@@ -2578,7 +2578,7 @@ namespace FenroVel
             // names while ignoring case.
             if (FenvoRa.MComponent.UseSQLLibrary)
             {
-                string strsql = "SELECT * From INFORMATION_SCHEMA.TABLES Where TABLE_SCHEMA = 'dbo'And TABLE_NAME = '" + EscapeSqlText(TblName) + "';";
+                string strsql = "SELECT Count(*) From INFORMATION_SCHEMA.TABLES Where TABLE_SCHEMA = 'dbo'And TABLE_NAME = '" + EscapeSqlText(TblName) + "';";
                 int result = GetIntegerValueUsingCommandExecuteScalar(strsql);
                 return result >= 1;
             }

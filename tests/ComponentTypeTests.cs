@@ -77,6 +77,10 @@ public class ComponentTypeTests
             Assert.Equal("psi", components.GetPropertyUnits("MaxPressure", EnumUnitType.Imperial));
             Assert.Equal("MaxPressure", components.GetPropertyInternalName("Max Pressure"));
             Assert.True(components.CheckIfTableExists("ComponentMaxPressure"));
+            // Punctuation is left out of the internal name, as spaces are.
+            Assert.Equal("O'Ring Size", components.InsertModelProperty("Text", 0, false, "O'Ring Size"));
+            Assert.True(components.CheckIfTableExists("ComponentORingSize"));
+            Assert.Equal("ORing", components.CreateModelPropTables("Text", false, "O'Ring"));
 
             Assert.Equal("Frame Size", components.InsertModelProperty("Text", 0, true, "Frame Size"));
             Assert.True(components.IsPRopertyHasMasterList("FrameSize"));

@@ -24,11 +24,14 @@ public class ErpTests
     }
 
     [Fact]
-    public void EmptySqlGivesNullAndAMissingWorkbookGivesNoRows()
+    public void EmptySqlAMissingSheetAndAMissingWorkbookGiveNull()
     {
         using (var erp = new ERPInterface(Workbook))
+        {
             Assert.Null(erp.ReadExcel(""));
+            Assert.Null(erp.ReadExcel("SELECT * FROM [Orders$]"));
+        }
         using (var missing = new ERPInterface(Workbook + ".missing"))
-            Assert.Equal(0, missing.ReadExcel("SELECT * FROM [Models$]").Rows.Count);
+            Assert.Null(missing.ReadExcel("SELECT * FROM [Models$]"));
     }
 }

@@ -402,14 +402,14 @@ public class MigrationTests
             string file = Path.Combine(data.DataFolder, "ComponentData.mdb");
             // Before CAD2019 one Valve group served hydraulic and pneumatic types.
             Sql(file, "ALTER TABLE ComponentTypeGroup DROP COLUMN MediumCode", "DELETE FROM ComponentTypeGroup WHERE ID = 7",
-                "UPDATE ComponentTypeGroup SET IsPneumatic = -1 WHERE ID = 6", "UPDATE ComponentTypes SET ComponentTypeGroupID = 6 WHERE ComponentTypeID = 6");
+                "UPDATE ComponentTypeGroup SET IsPneumatic = -1, GroupDisplayName = 'Operator''s Valve' WHERE ID = 6", "UPDATE ComponentTypes SET ComponentTypeGroupID = 6 WHERE ComponentTypeID = 6");
             using (var components = new ComponentData(data.DataFolder))
             {
                 Assert.False(components.IsDataAlreadyMigratedInCAD2019());
                 components.UpdateComponentTypeGroupTableForHyDrawCAD2019();
                 Assert.True(components.IsDataAlreadyMigratedInCAD2019());
             }
-            Assert.Equal(new[] { "Directional Valve|1|Valve|Valve|True|False|H", "Pneumatic Valve|2|ValveP|Valve|False|True|P" }, Rows(file,
+            Assert.Equal(new[] { "Directional Valve|1|Valve|Operator's Valve|True|False|H", "Pneumatic Valve|2|ValveP|Operator's Valve|False|True|P" }, Rows(file,
                 "SELECT t.ComponentType, t.ApplicationID, g.GroupInternalName, g.GroupDisplayName, g.IsHydraulic, g.IsPneumatic, g.MediumCode FROM ComponentTypes t JOIN ComponentTypeGroup g ON g.ID = t.ComponentTypeGroupID WHERE t.ComponentTypeID IN (1, 6)"));
         }
     }

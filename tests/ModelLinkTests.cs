@@ -47,6 +47,9 @@ public class ModelLinkTests
 
             Assert.Equal(new object[] { valveA, valveB }, components.GetLinkedModelCodeID("Sym1", 1).Cast<object>());
             Assert.Equal(new[] { "AV-100", "AV-200" }, TestData.Column(components.GetModelDataLinkedToSymbol("Sym1", 1), "ModelCode"));
+            bool severalFamilies = true;
+            components.GetModelDataLinkedToSymbolMultModelFamily("Sym1", 1, ref severalFamilies);
+            Assert.False(severalFamilies);
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolName(valveA), "SymbolName"));
             Assert.Equal(new[] { "Sym1" }, TestData.Column(components.GetSymbolNamesFromPartNumber("PN-A2"), "SymbolName"));
             Assert.Equal(new[] { "Sym1", "Sym2" }, Sorted(components.GetSymbolsLinkedToManufacturer("Acme", 1), "SymbolName"));
@@ -65,6 +68,9 @@ public class ModelLinkTests
             Assert.Empty(TestData.Column(components.GetSymbolName(other), "SymbolName"));
             Assert.True(components.DeleteModelCodeSymbolLink(valveA));
             Assert.Equal(new object[] { valveB }, components.GetLinkedModelCodeID("Sym1").Cast<object>());
+            Assert.True(components.LinkComponentToSymbol("Sym1", other, 1));
+            components.GetModelDataLinkedToSymbolMultModelFamily("Sym1", 1, ref severalFamilies);
+            Assert.True(severalFamilies);
         }
     }
 
@@ -120,7 +126,7 @@ public class ModelLinkTests
             Assert.True(components.InsertDocuments("av100.pdf", "Data Sheet", "Bob's", @"C:\O'Neil", false));
             Assert.True(components.InsertDocuments("av100.dwg", "Drawing", "Bob's", @"C:\O'Neil", false));
             int sheet = components.GetDocumentID("av100.pdf"), drawing = components.GetDocumentID("av100.dwg");
-            Assert.Equal(new[] { @"C:\O'Neil\Bob's\av100.pdf" }, components.GetDocPath(sheet).Where(p => p != null));
+            Assert.Equal(new[] { @"C:\O'Neil\Bob's\av100.pdf" }, components.GetDocPath(sheet));
             Assert.Equal(@"C:\O'Neil", components.GetRootPath("av100.dwg"));
 
             Assert.True(components.InsertDocsLink(valve, sheet, 0, 2));

@@ -261,6 +261,8 @@ public class ModelTests
             // A range in psi finds DV-B (206.8 bar) and shows it in psi.
             DataRow inRange = components.GetSearchDataBaseModel(1, "", "DV", new[] { "MaxPressure", "2990", "3010" }, "ModelCode", 1, EnumUnitType.Imperial, None, ref severalFamilies).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "DV-B", 2999.0 }, new[] { inRange["ModelCode"], inRange["MaxPressure"] });
+            // A range bound that is no number is an error, not an unfiltered result.
+            Assert.ThrowsAny<System.Exception>(() => components.GetSearchDataBaseModel(1, "", "DV", new[] { "MaxPressure", "high", "3010" }, "ModelCode", 1, EnumUnitType.Imperial, None, ref severalFamilies));
 
             // Only the models of the family that are linked to a symbol, also over several types.
             Assert.True(AddModel(components, EnumUnitType.Metric, "DV-A2", "FamA", "Acme", "Valve A2", "", "", "", "", ""));
@@ -302,7 +304,7 @@ public class ModelTests
             int sortKey = 5;
             foreach (string name in new[] { "Length", "FrameSize", "Pumpmount" })
                 components.LinkPropertytoComponentType(5, components.GetPropertyIDByInternalName(name), sortKey++);
-            foreach (string[] adaptor in new[] { new[] { "MPA-1", "120", "90L", "SAE A" }, new[] { "MPA-2", "150", "100L", "SAE B" } })
+            foreach (string[] adaptor in new[] { new[] { "MPA-0", "", "", "" }, new[] { "MPA-1", "120", "90L", "SAE A" }, new[] { "MPA-2", "150", "100L", "SAE B" } })
             {
                 Properties properties = components.GetPropertiesInsertSymbolByID(5, 1, EnumUnitType.Metric);
                 foreach (var value in new[] { ("ModelCode", adaptor[0]), ("Manufacturer", "Acme"), ("Description", "Adaptor"), ("PartNumber", "P" + adaptor[0]), ("Length", adaptor[1]), ("FrameSize", adaptor[2]), ("Pumpmount", adaptor[3]) })
@@ -313,6 +315,8 @@ public class ModelTests
             Assert.Equal(new[] { "SAE A", "SAE B" }, components.GetPumpMount().Rows.Cast<DataRow>().Select(r => (string)r["Pumpmount"]));
             Assert.Equal(new[] { "90L", "100L" }, components.GetMotorFrameSize().Rows.Cast<DataRow>().Select(r => (string)r["FrameSize"]));
             Assert.Equal("MPA-2", components.SelectPumpMotorAdaptor(130, "", "", 1).Rows.Cast<DataRow>().Single()["ModelCode"]);
+            // An adaptor with no length is below any length asked for.
+            Assert.Equal(new[] { "MPA-1", "MPA-2" }, TestData.Column(components.SelectPumpMotorAdaptor(100, "", "", 1), "ModelCode"));
             Assert.Equal("MPA-1", components.SelectPumpMotorAdaptor(0, "90", "SAE", 1).Rows.Cast<DataRow>().Single()["ModelCode"]);
             Assert.Equal("MPA-2", components.SelectPumpMotorAdaptor(new[] { "Acme" }, "MPA", 0, "", "SAE B", None, None, true, 1, false).Rows.Cast<DataRow>().Single()["Model Code"]);
             Assert.Equal("PMPA-1", components.SelectPumpMotorAdaptor(new[] { "" }, "PMPA-1", 0, "", "", None, None, false, 1, false).Rows.Cast<DataRow>().Single()["Part Number"]);

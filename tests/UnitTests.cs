@@ -69,6 +69,10 @@ public class UnitTests
             Assert.Equal("MPa", hyDraw.GetDefaultUnit(1, EnumUnitType.Metric));
             Assert.True(hyDraw.UpdateUnitNameAndPrecision("MPa", "N/mm2", 3));
             Assert.Equal("N/mm2", hyDraw.GetCategoriesWithDefaultUnits(EnumUnitType.Metric).Select("UnitCategoryID = 1")[0]["Unit"]);
+            // A unit is renamed to a free name, or keeps its name with a new precision, but not onto a used name.
+            Assert.True(hyDraw.UpdateUnit("N/mm2", "MN/m2", 2));
+            Assert.True(hyDraw.UpdateUnit("MN/m2", "MN/m2", 3));
+            Assert.False(hyDraw.UpdateUnit("MN/m2", "bar", 3));
             hyDraw.DeleteLinkedUnints(5);
             Assert.Empty(hyDraw.GetUnitsByCategoryID(5).Rows);
             Assert.True(hyDraw.DeleteUnitCategory("Power"));
