@@ -1021,20 +1021,20 @@ namespace FenroVel
 
         /// <summary>
         /// Updates the pair if it exists and inserts it otherwise, so each From/To pair has at most
-        /// one row written through here. The factor is formatted with the current culture and
-        /// written as a quoted literal.
+        /// one row written through here. The factor is written as a number with a decimal point,
+        /// whatever the current culture.
         /// </summary>
         public bool UpdateUnitConversionFactor(int FromUnitID, int ToUnitID, double ConversionFactor)
         {
             string sqlCommandText;
             if (isUnitConversioFactorExists(FromUnitID, ToUnitID))
             {
-                sqlCommandText = "Update UnitConversion set MultiplicationFactor = '" + ConversionFactor.ToString() + "' Where FromUnitID = " + Conversions.ToString(FromUnitID) + " and ToUnitID = " + Conversions.ToString(ToUnitID);
+                sqlCommandText = "Update UnitConversion set MultiplicationFactor = " + ConversionFactor.ToString(System.Globalization.CultureInfo.InvariantCulture) + " Where FromUnitID = " + Conversions.ToString(FromUnitID) + " and ToUnitID = " + Conversions.ToString(ToUnitID);
                 return TransactedCommandExicuteNonQuery(sqlCommandText);
             }
             else
             {
-                sqlCommandText = "Insert Into UnitConversion(FromUnitID,ToUnitID,MultiplicationFactor) Values(" + Conversions.ToString(FromUnitID) + "," + Conversions.ToString(ToUnitID) + ",'" + ConversionFactor.ToString() + "')";
+                sqlCommandText = "Insert Into UnitConversion(FromUnitID,ToUnitID,MultiplicationFactor) Values(" + Conversions.ToString(FromUnitID) + "," + Conversions.ToString(ToUnitID) + "," + ConversionFactor.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
                 return TransactedCommandExicuteNonQuery(sqlCommandText);
             }
         }
@@ -2394,17 +2394,19 @@ namespace FenroVel
 
         /// <summary>
         /// The rename needs exclusive access. Single-user mode rolls back other sessions first, and
-        /// multi-user mode is restored under the new name, so these steps must run in this order.
+        /// multi-user mode is restored under the new name, or under the old one when the rename
+        /// fails, so these steps must run in this order. Returns whether the rename was made.
         /// </summary>
-        public void RenameDatabase(string OldName, string NewName)
+        public bool RenameDatabase(string OldName, string NewName)
         {
             string strsql;
             strsql = "ALTER DATABASE [" + EscapeSqlName(OldName) + "] SET SINGLE_USER WITH ROLLBACK IMMEDIATE";
             _ = CommandExicuteNonQueryForCreate(strsql);
             strsql = "ALTER DATABASE [" + EscapeSqlName(OldName) + "] MODIFY NAME = [" + EscapeSqlName(NewName) + "]";
+            bool renamed = Conversions.ToBoolean(CommandExicuteNonQueryForCreate(strsql));
+            strsql = "ALTER DATABASE [" + EscapeSqlName(renamed ? NewName : OldName) + "] SET MULTI_USER WITH ROLLBACK IMMEDIATE";
             _ = CommandExicuteNonQueryForCreate(strsql);
-            strsql = "ALTER DATABASE [" + EscapeSqlName(NewName) + "] SET MULTI_USER WITH ROLLBACK IMMEDIATE";
-            _ = CommandExicuteNonQueryForCreate(strsql);
+            return renamed;
         }
 
         /// <summary>

@@ -2519,9 +2519,9 @@ namespace FenroVel
                                               "DisplayName = " + MComponent.AddQuotes( DisplayName) +
                                               ", PropertydataType = " + dataType.ToString() +
                                               ",UnitCategory = " + UnitCategoryId.ToString() +
-                                              ",UsedWithHydraulic = " + UsedWithHydraulic.ToString() +
-                                              ",UsedWithPneumatic = " + UsedWithPneumatic.ToString() +
-                                              ",UsedWithElectrical = " + UsedWithElectrical.ToString() +
+                                              ",UsedWithHydraulic = " + MComponent.GetBooleanValue(UsedWithHydraulic) +
+                                              ",UsedWithPneumatic = " + MComponent.GetBooleanValue(UsedWithPneumatic) +
+                                              ",UsedWithElectrical = " + MComponent.GetBooleanValue(UsedWithElectrical) +
                                               " Where InternalName = " + MComponent.AddQuotes( InternalName);
             var abc = TransactedCommandExicuteNonQuery(sqlCommandText);
             return abc;

@@ -65,6 +65,8 @@ public sealed class SqlServerTests : IDisposable
         Assert.Equal(ConnectionState.Closed, missing.oConn.State);
         using (var hyDraw = new HyDrawGenData())
             Assert.Equal("Hydraulic Generic", hyDraw.GetDefaultLibrary());
+        using (var subsystems = new SubSystemsData(data.SubSystemFolder, data.DataFolder))
+            Assert.True(subsystems.UpdateProperty("Color", "Colour", 1, 0, true, false, true));
     }
 
     [Fact]
@@ -90,7 +92,8 @@ public sealed class SqlServerTests : IDisposable
             Assert.True(open.AddNewSymbolData("DV-10", open.GetMenuItemID(0, "Valves"), "Valves", 1, 1, false, DateTime.Now, DateTime.Now, 1));
             // The rows other connections wrote, closed or still open, go along with the rename, and no
             // file keeps the old name; a session still in the catalog is ended, as SINGLE_USER does.
-            hyDraw.RenameDatabase("Pump Library", "Pump Library 2");
+            Assert.False(hyDraw.RenameDatabase("Pump Library", "ComponentData")); // a name in use is refused
+            Assert.True(hyDraw.RenameDatabase("Pump Library", "Pump Library 2"));
             Assert.Equal(ConnectionState.Closed, open.oConn.State);
         }
         Assert.Empty(Directory.GetFiles(server, "Pump Library.mdf*"));

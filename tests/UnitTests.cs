@@ -2,7 +2,9 @@
 // and factors both ways, its default units, and the current unit system as HyDrawGenData,
 // ComponentData and SubSystemsData set and read it.
 using System.Data;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using FenroVel;
 using HyDrawSystem.Utilities;
 using Xunit;
@@ -58,8 +60,18 @@ public class UnitTests
             Assert.Equal(2, hyDraw.GetUnitCategoryID("Flow Rate"));
             Assert.False(hyDraw.IsUerCategory("Pressure"));
 
-            // A second factor for a pair replaces the first; a pair with no factor converts by 1.
-            Assert.True(hyDraw.UpdateUnitConversionFactor(1, 2, 14.5));
+            // A second factor for a pair replaces the first, and reads the same in another culture;
+            // a pair with no factor converts by 1.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(hyDraw.UpdateUnitConversionFactor(1, 2, 14.5));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Single(hyDraw.UnitConversion().Select("FromUnitID = 1 AND ToUnitID = 2"));
             Assert.Equal(14.5, hyDraw.GetUnitConversionFactor(1, 2));
             Assert.Equal(1, hyDraw.GetUnitConversionFactor(1, 4));

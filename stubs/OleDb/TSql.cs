@@ -4,7 +4,8 @@
 // connection without a catalog is on "master"), and the other catalogs there are attached to
 // every connection under their names. Takes the T-SQL the library sends in that mode: N'...'
 // literals, [catalog].dbo.table names, sys.databases, CREATE, DROP and ALTER DATABASE,
-// SELECT * INTO and ALTER TABLE ... ADD DEFAULT ... FOR; the rest goes on as Jet SQL does.
+// SELECT * INTO and ALTER TABLE ... ADD DEFAULT ... FOR; it refuses True and False, which T-SQL
+// lacks, and the rest goes on as Jet SQL does.
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
@@ -88,6 +89,9 @@ namespace System.Data.OleDb
                 }
             }
             List<string> words = tokens.Where(t => !char.IsWhiteSpace(t[0])).ToList();
+            string literal = words.Where((w, k) => k > 0 && (JetSql.IsWord(w, "True") || JetSql.IsWord(w, "False")) && new[] { "=", "<>", ",", "(" }.Contains(words[k - 1])).FirstOrDefault();
+            if (literal != null)
+                throw Error("Invalid column name '" + literal + "'."); // T-SQL has no True or False
             if (words.Count > 2 && JetSql.IsWord(words[1], "DATABASE"))
                 return Database(words, connection);
             int into = words.FindIndex(w => JetSql.IsWord(w, "INTO"));
@@ -128,6 +132,8 @@ namespace System.Data.OleDb
                     if (rename.Success)
                     {
                         string newName = Unbracket(rename.Groups[1].Value);
+                        if (File.Exists(FilePath(newName)))
+                            throw Error("The database name '" + newName + "' already exists. Specify a unique database name.");
                         // As SINGLE_USER WITH ROLLBACK IMMEDIATE: the sessions in the catalog are ended,
                         // closed ones let go of its file, the others find it under its new name.
                         var staying = new List<SqliteConnection> { connection };
