@@ -26,7 +26,7 @@ namespace FenroVel
 			{
 				try
 				{
-					SearchString = "PartNumber LIKE '" + System.Text.RegularExpressions.Regex.Replace(oPartNumber.Trim(), @"[\[\]*%]", "[$0]").Replace("'", "''") + "%'";
+					SearchString = "PartNumber LIKE '" + EscapeQuotes(System.Text.RegularExpressions.Regex.Replace(oPartNumber.Trim(), @"[\[\]*%]", "[$0]")) + "%'";
 					DataRow[] foundRows = oDataTable.Select(SearchString);
 					if (foundRows.GetUpperBound(0) >= 0)
 					{
@@ -168,7 +168,7 @@ namespace FenroVel
 			double TempValue = 0d;
 			if (!string.IsNullOrEmpty(oPartNumber))
 			{
-				SearchString = "PartNumber LIKE '" + System.Text.RegularExpressions.Regex.Replace(oPartNumber.Trim(), @"[\[\]*%]", "[$0]").Replace("'", "''") + "%'";
+				SearchString = "PartNumber LIKE '" + EscapeQuotes(System.Text.RegularExpressions.Regex.Replace(oPartNumber.Trim(), @"[\[\]*%]", "[$0]")) + "%'";
 				DataRow[] foundRows = oDataTable.Select(SearchString);
 				if (foundRows.GetUpperBound(0) >= 0)
 				{
